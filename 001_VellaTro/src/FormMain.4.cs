@@ -1,0 +1,330 @@
+using afz9nrm5AKzv4Sisq4fUV;
+using akpO3zGzJ2Q1XXLAIlxV4;
+using anlmsaGT4RUZYNreNxbV3;
+using apJY7l2pnXN31oz1alyl0;
+using aQQ9KHpjiJbuMhfLrgB7c;
+using aStAdtizlI7WfZGL0nWS1;
+using atKZWxhcVTH7xf0uFDFv5;
+using auiTyHjdJdfWmuaIEE95d;
+using aYzKmbL15oZmydIU2caqb;
+using azBQ1Bn3by085feBk0wNU;
+using CCWin;
+using CCWin.SkinControl;
+using FastTreeNS;
+using QA64u1tJDGqHtm7RAoBoL;
+using QRCoder;
+using SimpleUpdater;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Data.SQLite;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.IO;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using XystvlE7pzR4qWdJXk40V;
+
+#pragma warning disable CS0108
+#pragma warning disable CS0115
+namespace VellaTro
+{
+	public partial class FormMain : Skin_Metro
+	{
+		public void AddLabel(string label)
+		{
+			using (SQLiteConnection sQLiteConnection = new SQLiteConnection(this.aBnd8GXIoguRuNr687wd3))
+			{
+				sQLiteConnection.Open();
+				using (SQLiteCommand sQLiteCommand = new SQLiteCommand(sQLiteConnection))
+				{
+					try
+					{
+						if (!aeT3wubAscpSNBuJO81mJ())
+						{
+							sQLiteCommand.CommandText = "alter table config add column labels text";
+							sQLiteCommand.ExecuteNonQuery();
+						}
+						string text = "";
+						sQLiteCommand.CommandText = "select labels from config where id=1";
+						using (SQLiteDataReader sQLiteDataReader = sQLiteCommand.ExecuteReader())
+						{
+							if (sQLiteDataReader.HasRows)
+							{
+								while (sQLiteDataReader.Read())
+								{
+									text = sQLiteDataReader["labels"].ToString();
+								}
+							}
+						}
+						sQLiteCommand.CommandText = "update config set labels= :labels  where id=1";
+						// Labels are kept as one comma-joined string in row id=1. Each add
+						// prepends a comma, so "" becomes ",a" and then ",a,b".
+						sQLiteCommand.Parameters.Add("labels", DbType.String).Value = text + "," + label;
+						sQLiteCommand.ExecuteNonQuery();
+						// The in-memory list and its count change only after the update succeeds.
+						// Any exception above is swallowed with no message.
+						this.aO4zDxJJqFVm7XhkWG1PP.Add(label);
+						this.abmCRgcC9wycf7tJ7Wjbe.aoHPhBsb9OLuYGj8G86vl = this.aO4zDxJJqFVm7XhkWG1PP.Count;
+						MessageBox.Show("添加收藏成功！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					}
+					catch (Exception)
+					{
+					}
+				}
+			}
+		}
+		private void OnLabelListItemNeeded(object sender, StringItemEventArgs e)
+		{
+			e.Result = this.aO4zDxJJqFVm7XhkWG1PP[e.ItemIndex];
+		}
+		private void OnBookPanelResize(object sender, EventArgs e)
+		{
+			// Viewer children are resized to the panel only in this mode.
+			if (aIg5w4bXpj91WliXkna1y == 1)
+			{
+				foreach (Control current in this.aYT9ETLFGL4P5A6e4kHkv.Controls)
+				{
+					PdfiumViewer.aAp3e8JHikkhIxLB8pTwQ pdfiumViewer_Viewer;
+					if ((pdfiumViewer_Viewer = (current as PdfiumViewer.aAp3e8JHikkhIxLB8pTwQ)) != null)
+					{
+						pdfiumViewer_Viewer.Size = this.aYT9ETLFGL4P5A6e4kHkv.Size;
+					}
+				}
+			}
+		}
+		private void OnAddFolderClick(object sender, EventArgs e)
+		{
+			FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
+			folderBrowserDialog.Description = "请选择书籍存放的文件夹，并按Enter按键确认";
+			string path = "";
+			if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
+			{
+				path = folderBrowserDialog.SelectedPath;
+			}
+			// On cancel the path stays empty. SaveBookPaths drops it because it is neither an
+			// existing file nor a folder. The reload thread starts either way.
+			this.SaveBookPaths(new List<string>
+			{
+				path
+			});
+			new Thread(new ThreadStart(this.asMljwgOgeUIUayKmLgnq))
+			{
+				IsBackground = true
+			}.Start();
+		}
+		private void SaveBookPaths(List<string> paths)
+		{
+			string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+			List<string> list = new List<string>();
+			// New paths go first, so they keep their place ahead of stored entries in the
+			// rewritten file.
+			if (paths != null && paths.Count != 0)
+			{
+				list.AddRange(paths);
+			}
+			// The read is outside the try, so only write failures reach the message box.
+			using (StreamReader streamReader = new StreamReader(baseDirectory + "/config.txt", Encoding.Default))
+			{
+				string text;
+				while ((text = streamReader.ReadLine()) != null)
+				{
+					list.Add(text.Trim());
+				}
+			}
+			foreach (andlP0Xt57YzCAMIUXlfF book in this.apXCXqvQQqSctoDLxhzFu)
+			{
+				list.Add(book.ac2mpLF8MvAH2p7PItVou);
+			}
+			List<string> list2 = new List<string>();
+			// Only existing files or folders survive, each kept once at its first position.
+			// Missing entries drop out of config.txt.
+			foreach (string current in list)
+			{
+				bool flag = File.Exists(current);
+				bool flag2 = Directory.Exists(current);
+				if (flag)
+				{
+					if (!list2.Contains(current))
+					{
+						list2.Add(current);
+					}
+				}
+				else if (flag2 && !list2.Contains(current))
+				{
+					list2.Add(current);
+				}
+			}
+			try
+			{
+				// This overwrites the whole file with the merged list.
+				using (StreamWriter streamWriter = new StreamWriter(baseDirectory + "/config.txt", false, Encoding.Default))
+				{
+					foreach (string current in list2)
+					{
+						streamWriter.WriteLine(current);
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.ToString());
+			}
+		}
+		private void OnNewBooksClick(object sender, EventArgs e)
+		{
+			Process.Start(new ProcessStartInfo
+			{
+				FileName = "https://library.example/new_books",
+				UseShellExecute = true
+			});
+		}
+		private void OnBooksUpdateClick(object sender, EventArgs e)
+		{
+			Process.Start(new ProcessStartInfo
+			{
+				FileName = "https://library.example/books_update",
+				UseShellExecute = true
+			});
+		}
+		private void OnXianzhiClick(object sender, EventArgs e)
+		{
+			Process.Start(new ProcessStartInfo
+			{
+				FileName = "https://xianzhi.library.example/",
+				UseShellExecute = true
+			});
+		}
+		private void OnGujiClick(object sender, EventArgs e)
+		{
+			Process.Start(new ProcessStartInfo
+			{
+				FileName = "https://guji.library.example/",
+				UseShellExecute = true
+			});
+		}
+		private void OnZhongyiClick(object sender, EventArgs e)
+		{
+			Process.Start(new ProcessStartInfo
+			{
+				FileName = "https://zhongyi.library.example/",
+				UseShellExecute = true
+			});
+		}
+		private void OnJiapuClick(object sender, EventArgs e)
+		{
+			Process.Start(new ProcessStartInfo
+			{
+				FileName = "https://jiapu.library.example/",
+				UseShellExecute = true
+			});
+		}
+		private void OnDownloadClick(object sender, EventArgs e)
+		{
+			Process.Start(new ProcessStartInfo
+			{
+				FileName = "https://library.example/download",
+				UseShellExecute = true
+			});
+		}
+		private void OnHomeClick(object sender, EventArgs e)
+		{
+			Process.Start(new ProcessStartInfo
+			{
+				FileName = "https://library.example/",
+				UseShellExecute = true
+			});
+		}
+		private void OnBookDragDrop(object sender, DragEventArgs e)
+		{
+			e.Effect = DragDropEffects.Copy;
+			string[] array = (string[])e.Data.GetData(DataFormats.FileDrop, true);
+			List<string> list = new List<string>();
+			string[] array2 = array;
+			for (int i = 0; i < array2.Length; i++)
+			{
+				string text = array2[i];
+				// Suffixes must match exactly, including case. Each rejected file shows its own
+				// message, and the accepted ones are still saved.
+				if (text.Substring(text.Length - 4) == ".dat" || text.Substring(text.Length - 3) == ".ts" || text.Substring(text.Length - 3) == ".db")
+				{
+					list.Add(text);
+				}
+				else
+				{
+					MessageBox.Show("书籍格式不正确，请检查是否下载完整！\r\n正常文件后缀为ts、dat、db。", "错误", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				}
+			}
+			// This may be an empty list. SaveBookPaths still rewrites config.txt from the stored
+			// and loaded entries.
+			this.SaveBookPaths(list);
+			this.asMljwgOgeUIUayKmLgnq();
+		}
+		private void OnBookDragEnter(object sender, DragEventArgs e)
+		{
+			if (e.Data.GetDataPresent(DataFormats.FileDrop))
+			{
+				e.Effect = DragDropEffects.Link;
+				return;
+			}
+			e.Effect = DragDropEffects.None;
+		}
+		private void OnClearSearchClick(object sender, EventArgs e)
+		{
+			this.aYcx7VyrVB9iqjPmYuYQH.Text = string.Empty;
+		}
+		private void OnClearFilterClick(object sender, EventArgs e)
+		{
+			this.ach5S061gugxkbQE9Hqzq.Text = string.Empty;
+		}
+		private void OnChatBoxMouseWheel(object sender, MouseEventArgs e)
+		{
+			HandledMouseEventArgs handledArgs = e as HandledMouseEventArgs;
+			if (handledArgs != null)
+			{
+				// Marking the event handled stops the control's own wheel scrolling from adding to
+				// the manual scroll below.
+				handledArgs.Handled = true;
+			}
+			// Only the sign of Delta is used. Each notch moves the position by 100 units per
+			// system wheel line, so 3 lines move it 300, clamped to the range read below.
+			int num = GetScrollPos(this.aGBS4clgnfGSEumPsIhqq.Handle, 1);
+			int mouseWheelScrollLines = SystemInformation.MouseWheelScrollLines;
+			GetScrollRange(this.aGBS4clgnfGSEumPsIhqq.Handle, 1, out this.min, out this.max);
+			for (int i = 0; i < mouseWheelScrollLines; i++)
+			{
+				if (e.Delta > 0)
+				{
+					num -= 100;
+					if (num < this.min)
+					{
+						num = this.min;
+					}
+				}
+				else
+				{
+					num += 100;
+					if (num > this.max)
+					{
+						num = this.max;
+					}
+				}
+				SetScrollPos(this.aGBS4clgnfGSEumPsIhqq.Handle, 1, num, true);
+				// The low word 4 is SB_THUMBPOSITION and the high word carries the position. For
+				// example, num = 300 gives 4 + 300 × 65536 = 19660804.
+				PostMessage(this.aGBS4clgnfGSEumPsIhqq.Handle, WM_VSCROLL, 4 + 65536 * num, 0);
+			}
+		}
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && this.components != null)
+			{
+				this.components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+	}
+}
