@@ -27,14 +27,14 @@ namespace VellaTro
         #region 左侧导航按钮
         private void BackToShelf_Click(object sender, EventArgs e)
         {
-            this.tocItem.Enabled = true;
-            this.tabControl2.SelectedIndex = 0;
-            this.tabControl3.SelectedIndex = 0;
-            this.panel3.Visible = false;
-            this.panel5.Visible = true;
-            this.pdfBookmarkTree.Clear();
-            this.bookmarkListView.ItemCount = 0;
-            this.searchTextBox.Text = "";
+            this.btn_TopicPage.Enabled = true;
+            this.skinTabControl2.SelectedIndex = 0;
+            this.tabBooks.SelectedIndex = 0;
+            this.groupBox2.Visible = false;
+            this.groupBox1.Visible = true;
+            this.books_labels.Clear();
+            this.skinTreeView1.ItemCount = 0;
+            this.label1.Text = "";
             Text = "时光图书馆经典珍藏系列";
             this.HideReaderButtons();
             // contentType still holds the closing book's type here, so this must run before
@@ -45,16 +45,16 @@ namespace VellaTro
             }
             else if (this.contentType == "1")
             {
-                // zoomFactor is reset before ClearRichText, so the cleared text box goes back to
+                // currentScale is reset before ClearRichText, so the cleared text box goes back to
                 // zoom 1.
-                this.zoomFactor = 1f;
+                this.currentScale = 1f;
                 // Passing true also empties panel4, which removes the rich text box created in
                 // InitReader.
                 Invoke(new ClearDocHandle(this.ClearRichText), true);
             }
             else if (this.contentType == "2")
             {
-                Invoke(new InvokeHandle(this.ClearPdfPages));
+                Invoke(new InvokeHandle(this.ClearViewPanel));
             }
             // LoadChapters only appends to these lists, so they must be emptied before the next
             // book opens.
@@ -62,10 +62,10 @@ namespace VellaTro
             this.displayTitles.Clear();
             this.chapterIds.Clear();
             this.displayIds.Clear();
-            this.currentKey = "";
-            this.tocListView.ItemCount = 0;
+            this.searchKey = "";
+            this.treeView1.ItemCount = 0;
             // The shelf is refreshed only after the reader state above is cleared.
-            this.BookList_Refresh(null, null);
+            this.btn_perch_Click(null, null);
             this.ShowBookShelf();
         }
         #endregion
@@ -83,7 +83,7 @@ namespace VellaTro
             {
                 // The rich text box exists only for type "1". AppendRichContent and ClearRichText
                 // depend on it.
-                contentRichTextBox = new SkinChatRichTextBox
+                rtxbChat = new SkinChatRichTextBox
                 {
                     Width = panel4.Width,
                     Height = panel4.Height,
@@ -93,10 +93,10 @@ namespace VellaTro
                     WordWrap = true,
                     PopoutImageWhenDoubleClick = false
                 };
-                SetCopyOnlyContextMenu(contentRichTextBox);
-                contentRichTextBox.MouseDoubleClick += RichTextBox_MouseDoubleClick;
-                contentRichTextBox.MouseWheel += new MouseEventHandler(this.RichTextBox_MouseWheel);
-                panel4.Controls.Add(contentRichTextBox);
+                SetCopyOnlyContextMenu(rtxbChat);
+                rtxbChat.MouseDoubleClick += RichTextBox_MouseDoubleClick;
+                rtxbChat.MouseWheel += new MouseEventHandler(this.OnChatBoxMouseWheel);
+                panel4.Controls.Add(rtxbChat);
                 panel4.AutoScroll = false;
                 // 50 is the value ResetZoom returns to and corresponds to a PDF zoom of 1.0.
                 trackBar1.Value = 50;
@@ -130,7 +130,7 @@ namespace VellaTro
         private void LoadConfig()
         {
             string bookname = "";
-            using (SQLiteConnection myConn = new SQLiteConnection(connectionString))
+            using (SQLiteConnection myConn = new SQLiteConnection(cs))
             {
                 using (SQLiteCommand myCommand = new SQLiteCommand("select * from config where id=1", myConn))
                 {
@@ -267,7 +267,7 @@ namespace VellaTro
             Dictionary<int, string> tempDic = new Dictionary<int, string>();
             try
             {
-                using (SQLiteConnection myConn = new SQLiteConnection(connectionString))
+                using (SQLiteConnection myConn = new SQLiteConnection(cs))
                 {
                     using (SQLiteCommand myCommand = new SQLiteCommand("select title,id from content", myConn))
                     {
@@ -306,9 +306,9 @@ namespace VellaTro
 
         private void TreeList_PanelComplete(int targetindex)
         {
-            this.searchTextBox.Text = this.chapterTitles[targetindex];
-            this.tocListView.SelectItem(targetindex, true);
-            this.ChapterDataBinding(this.chapterIds[targetindex]);
+            this.label1.Text = this.chapterTitles[targetindex];
+            this.treeView1.SelectItem(targetindex, true);
+            this.OpenChapter(this.chapterIds[targetindex]);
         }
         #region 章节列表
         /// <summary>
@@ -334,9 +334,9 @@ namespace VellaTro
                 this.displayIds.Add(j);
             }));
 
-            this.tocListView.ItemCount = this.displayTitles.Count;
+            this.treeView1.ItemCount = this.displayTitles.Count;
             // Cleared only after ItemCount is set, once the display lists are complete.
-            this.isBindingChapters = false;
+            this.is_currentChapter = false;
         }
 
 
@@ -369,7 +369,7 @@ namespace VellaTro
             // while the free branch reads the row again.
             object value = new object();
             bool bl = false;
-            using (SQLiteConnection myConn = new SQLiteConnection(connectionString))
+            using (SQLiteConnection myConn = new SQLiteConnection(cs))
             {
                 using (SQLiteCommand myCommand = new SQLiteCommand("select  data from content where id=@id", myConn))
                 {
@@ -394,7 +394,7 @@ namespace VellaTro
             }
             if (!bl)
             {
-                Invoke(new InvokeHandle(this.HideLoading));
+                Invoke(new InvokeHandle(this.HideLoadingForm));
                 MessageBox.Show("未找到该章节数据，可联系作者进行反馈！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
@@ -405,7 +405,7 @@ namespace VellaTro
             // check.
             if (Convert.ToInt32(chapterId) <= Convert.ToInt32(chapterIds[freeChapterIndex]))//体验章节
             {
-                using (SQLiteConnection myConn = new SQLiteConnection(connectionString))
+                using (SQLiteConnection myConn = new SQLiteConnection(cs))
                 {
                     using (SQLiteCommand myCommand = new SQLiteCommand("select data from content where id=@id", myConn))
                     {
@@ -451,11 +451,11 @@ namespace VellaTro
                 // never shown together.
                 if (!licensing)//未授权
                 {
-                    Invoke(new InvokeHandle(this.HideLoading));
+                    Invoke(new InvokeHandle(this.HideLoadingForm));
                     try
                     {
-                        string tijiao = GetRegisterInfo();
-                        Invoke(new ShowRegisterHandle(ShowRegisterDialog), tijiao, true);
+                        string tijiao = GetSkinBytesString();
+                        Invoke(new ShowRegisterHandle(ShowRegister), tijiao, true);
                     }
                     catch (Exception)
                     {
@@ -480,9 +480,9 @@ namespace VellaTro
                     }
                     catch (Exception)
                     {                      
-                        Invoke(new InvokeHandle(this.HideLoading));
-                        string tijiao = GetRegisterInfo();
-                        Invoke(new ShowRegisterHandle(ShowRegisterDialog), tijiao, true);
+                        Invoke(new InvokeHandle(this.HideLoadingForm));
+                        string tijiao = GetSkinBytesString();
+                        Invoke(new ShowRegisterHandle(ShowRegister), tijiao, true);
                         return;
                     }
                 }
@@ -536,15 +536,15 @@ namespace VellaTro
                         }
                         subBytes = null;
                     } while (chunkLength < UncompressedBytesLength);
-                    Invoke(new InvokeHandle(this.HideLoading));
+                    Invoke(new InvokeHandle(this.HideLoadingForm));
                 }
             }
             catch (Exception)
             {                
-                Invoke(new InvokeHandle(this.HideLoading));
-                string tijiao = GetRegisterInfo();
+                Invoke(new InvokeHandle(this.HideLoadingForm));
+                string tijiao = GetSkinBytesString();
                 MessageBox.Show("读取书籍失败，如果已经注册，请关闭软件并重新打开！","提示");
-                Invoke(new ShowRegisterHandle(ShowRegisterDialog), tijiao, false);
+                Invoke(new ShowRegisterHandle(ShowRegister), tijiao, false);
                 return;
             }
         }
@@ -564,7 +564,7 @@ namespace VellaTro
             each2.Width = PageWidth;
             // The height keeps the image's ratio. A ratio of 1.5 at width 420 gives 630.
             each2.Height =  Convert.ToInt32(Convert.ToDouble(PageWidth) * myheight);
-            each2.ImageBox.MouseMove += new MouseEventHandler(this.Page_MouseMove);
+            each2.ImageBox.MouseMove += new MouseEventHandler(this.ViewPanel_MouseMove);
             // Each page subscribes to ThumbnailZoomChanged, so one event resizes all loaded pages.
             ThumbnailZoomChanged += new ThumbnailDocEventHandler(each2.OnThumbnailZoom);
             panel4.Controls.Add(each2);
@@ -611,7 +611,7 @@ namespace VellaTro
                 // Paged mode opens on the first page.
                 each2.GoToPage(0);
             }          
-            each2.Renderer.MouseMove += new MouseEventHandler(this.Page_MouseMove);
+            each2.Renderer.MouseMove += new MouseEventHandler(this.ViewPanel_MouseMove);
             ThumbnailZoomChanged += new ThumbnailDocEventHandler(each2.OnThumbnailZoom);
             panel4.Controls.Add(each2);
         }
@@ -624,7 +624,7 @@ namespace VellaTro
 
         private void AppendRichContent(byte[] data)
         {
-            this.contentRichTextBox.Visible = true;
+            this.rtxbChat.Visible = true;
             btn_Comment.Visible = true;
             btn_Info.Visible = true;
             trackBar1.Visible = true;
@@ -635,31 +635,31 @@ namespace VellaTro
             {
                 MemoryStream memoryStream = new MemoryStream();
                 memoryStream.Write(data, 0, data.Length);
-                contentRichTextBox.AppendText("        ");
-                GifBox insertTanoshimiGif = contentRichTextBox.InsertImage(Image.FromStream(memoryStream));
+                rtxbChat.AppendText("        ");
+                GifBox insertTanoshimiGif = rtxbChat.InsertImage(Image.FromStream(memoryStream));
                 // Wide images are clamped to the reading pane's width, so the text box does not
                 // scroll sideways for them.
                 if (insertTanoshimiGif.Width > splitContainer1.Panel2.Width)
                 {
                     insertTanoshimiGif.Width = splitContainer1.Panel2.Width;
                 }
-                contentRichTextBox.AppendText("\r\n");
+                rtxbChat.AppendText("\r\n");
                 return;
             }
             string myGif = Encoding.UTF8.GetString(data);
-            contentRichTextBox.AppendText(myGif);
-            contentRichTextBox.AppendText("\r\n");
+            rtxbChat.AppendText(myGif);
+            rtxbChat.AppendText("\r\n");
         }
 
         private void ClearRichText(bool clearPanel)
         {
-            if (contentRichTextBox.Text != "")
+            if (rtxbChat.Text != "")
             {
-                contentRichTextBox.Clear();
-                // Setting 1 first makes the next assignment a real change, so zoomFactor is
+                rtxbChat.Clear();
+                // Setting 1 first makes the next assignment a real change, so currentScale is
                 // applied again after Clear.
-                contentRichTextBox.ZoomFactor = 1f;
-                contentRichTextBox.ZoomFactor = zoomFactor;
+                rtxbChat.ZoomFactor = 1f;
+                rtxbChat.ZoomFactor = currentScale;
             }
             if (clearPanel)
             {

@@ -18,24 +18,24 @@ namespace VellaTro
         // 清空面板 
         private void ClearViewPanel()
         {
-            foreach (var i in aYT9ETLFGL4P5A6e4kHkv.Controls)
+            foreach (var i in panel4.Controls)
             {
                 // PdfiumViewer controls get their own call before any control in the panel is
                 // disposed.
-                var j = i as PdfiumViewer.aAp3e8JHikkhIxLB8pTwQ;
+                var j = i as PdfPageView;
                 if (j != null)
                 {
-                    j.a2EVe2xB0uK9dLogq5Ppf();
+                    j.ReleasePdf();
                 }
             }
 
-            foreach (Control i in aYT9ETLFGL4P5A6e4kHkv.Controls)
+            foreach (Control i in panel4.Controls)
             {
                 i.Dispose();
             }
             // The panel is emptied explicitly after disposal, so the next chapter starts with no
             // children.
-            aYT9ETLFGL4P5A6e4kHkv.Controls.Clear();
+            panel4.Controls.Clear();
         }
 
         // 获取字节数组的字符串
@@ -54,7 +54,7 @@ namespace VellaTro
             // When askFirst is set, answering No leaves without opening the dialog.
             if (askFirst)
             {
-                if (MessageBox.Show("前" + aVPqM0AVONrKDwyxwlgYq.ToString() + "章节免费，后续为收费章节，是否进行注册？", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
+                if (MessageBox.Show("前" + freeChapterIndex.ToString() + "章节免费，后续为收费章节，是否进行注册？", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
                 {
                     return;
                 }
@@ -62,24 +62,24 @@ namespace VellaTro
 
             register registerForm = new register();
 
-            registerForm.atvyYStVJ3vbxCzLKYM0z = caption + aGWdjE8ONVRcDDDicf7lC;
-            registerForm.aQaP0HtbRa92nRCsee9pD = aGWdjE8ONVRcDDDicf7lC;
-            registerForm.aiqtYJAmDUaWiLv1qsEC5 = aVPqM0AVONrKDwyxwlgYq;
+            registerForm.SubmitText = caption + seriesName;
+            registerForm.Series = seriesName;
+            registerForm.FreeChapters = freeChapterIndex;
             // The list is filled on first use before it is walked.
-            if (axYLWSlcA0DL7WyKWYWVz == null)
+            if (books == null)
             {
-                ajN9cO0XeM1mkdLuy5q31();
+                showLocalData();
             }
             // Only the first matching entry sets the price. A failure here is swallowed, so the
             // dialog still opens without one.
             try
             {
-                foreach (var i in axYLWSlcA0DL7WyKWYWVz)
+                foreach (var i in books)
                 {
-                    if (i.k == aGWdjE8ONVRcDDDicf7lC)
+                    if (i.k == seriesName)
                     {
                         registerForm.Price = i.v.ToString();
-                        registerForm.aJxAezObE9xAn7YFJLfRB = aSYxYmWmjjvPMp0RuK9QD;
+                        registerForm.Notice = notice;
                         break;
                     }
                 }
@@ -87,8 +87,8 @@ namespace VellaTro
             catch (Exception)
             {
             }
-            registerForm.aWGwdU8uqauO5OCsJUYYz = aBnd8GXIoguRuNr687wd3;
-            registerForm.aISXtizA10FcjOykwJbfe = ajv5axhAjr6vRUa5tXbCN;
+            registerForm.ConnectionString = cs;
+            registerForm.BookTitle = dbfileopen;
             registerForm.FormClosing += new FormClosingEventHandler(RegisterForm_FormClosing);
 
             registerForm.ShowDialog();
@@ -99,9 +99,9 @@ namespace VellaTro
         {
             // The selected chapter is reopened once the registration dialog closes, after the
             // refresh call.
-            a61N42HeqxjR7IvDkf8B9();
-            int index = a4DRi7loAtHjaHrruQQMl.SelectedItemIndex;
-            OpenChapter(agzTEDINzmV4705d42mx8[index]);
+            LoadConfig();
+            int index = treeView1.SelectedItemIndex;
+            OpenChapter(displayIds[index]);
         }
 
         // 关闭显示加载画面
@@ -116,16 +116,16 @@ namespace VellaTro
 
             // Clicks are ignored while the loading overlay is visible, so a second load cannot
             // start over a running one.
-            if (a4DRi7loAtHjaHrruQQMl.SelectedItemIndex == -1 || aP9FSs7rMv4EDM0cXiQrM.Visible)
+            if (treeView1.SelectedItemIndex == -1 || frmloading.Visible)
             {
                 return;
             }
 
-            string title = aPwLKzXrqserI456Dwp5E[a4DRi7loAtHjaHrruQQMl.SelectedItemIndex];
-            if (!aXzOJ2kb95EvhCFnHQv2f)
+            string title = displayTitles[treeView1.SelectedItemIndex];
+            if (!is_currentChapter)
             {
-                a8cAEQ3tNbywKy2VQgJrG.Text = title;
-                string chapterKey = agzTEDINzmV4705d42mx8[a4DRi7loAtHjaHrruQQMl.SelectedItemIndex];
+                label1.Text = title;
+                string chapterKey = displayIds[treeView1.SelectedItemIndex];
                 OpenChapter(chapterKey);
             }
         }
@@ -139,29 +139,29 @@ namespace VellaTro
 
             // Each mode clears its own view on the UI thread through Invoke. Any other mode value
             // clears nothing.
-            if (aql7N3e8m2ntflHHYf5mS == "0")  //  排版
+            if (contentType == "0")  //  排版
             {
-                Invoke(new akhKj7ijl9ekogyeyae4O(agQ4hiKGEcspPgnlfRjcv));
+                Invoke(new InvokeHandle(ClearImagePages));
             }
-            else if (aql7N3e8m2ntflHHYf5mS == "1")   // 漫画
+            else if (contentType == "1")   // 漫画
             {
-                Invoke(new awThSyJznUQmVBEUlOXsD(a2ElqMrTQfJV8tR1gkSBF), false);
+                Invoke(new ClearDocHandle(ClearRichText), false);
             }
-            else if (aql7N3e8m2ntflHHYf5mS == "2")   // pdf
+            else if (contentType == "2")   // pdf
             {
-                Invoke(new akhKj7ijl9ekogyeyae4O(ClearViewPanel));
+                Invoke(new InvokeHandle(ClearViewPanel));
             }
             // 显示加载画面
 
-            SizeF titleSize = this.a4DRi7loAtHjaHrruQQMl.CreateGraphics().MeasureString(a8cAEQ3tNbywKy2VQgJrG.Text, a4DRi7loAtHjaHrruQQMl.Font);
+            SizeF titleSize = this.treeView1.CreateGraphics().MeasureString(label1.Text, treeView1.Font);
             var titleWidth = (int)titleSize.Width;
             // Centres the title. With a width of 1000 and a title of 200, x is 500 - 100 = 400.
-            a8cAEQ3tNbywKy2VQgJrG.Location = new Point(this.Width / 2 - titleWidth / 2, 8);
+            label1.Location = new Point(this.Width / 2 - titleWidth / 2, 8);
 
             // The overlay is shown before the loader thread starts, so it is up before any content
             // arrives. The thread gets the key as its start argument.
             ShowLoadingForm();
-            new Thread(agm9rkwg05na1F0IdzFbc)
+            new Thread(LoadChapterData)
             {
                 IsBackground = true
             }.Start(chapterKey);
@@ -170,10 +170,10 @@ namespace VellaTro
         // 显示加载动画
         private void ShowLoadingForm()
         {
-            if (!aOjFihDJ6oM1ve7IUcKL7)
+            if (!isOldBooks)
             {
-                aP9FSs7rMv4EDM0cXiQrM.Show();
-                aP9FSs7rMv4EDM0cXiQrM.Visible = true;
+                frmloading.Show();
+                frmloading.Visible = true;
             }
 
         }
@@ -181,7 +181,7 @@ namespace VellaTro
         // 关闭加载动画
         private void HideLoadingForm()
         {
-            aP9FSs7rMv4EDM0cXiQrM.Visible = false;
+            frmloading.Visible = false;
         }
         #endregion
 
@@ -189,7 +189,7 @@ namespace VellaTro
         // 清空搜索框并执行一次搜索（还原列表）
         private void ClearChapterSearch_Click(object sender, EventArgs e)
         {
-            aYcx7VyrVB9iqjPmYuYQH.Text = "";
+            txt_bInfo.Text = "";
             FilterChapters();
         }
 
@@ -197,87 +197,87 @@ namespace VellaTro
         private void FilterChapters()
         {
             // An empty keyword with every chapter already shown leaves nothing to rebuild.
-            if (aYcx7VyrVB9iqjPmYuYQH.Text.Trim() == "" && a4DRi7loAtHjaHrruQQMl.aoHPhBsb9OLuYGj8G86vl == a5fspaiz4Piomg9k5UgRE.Count)
+            if (txt_bInfo.Text.Trim() == "" && treeView1.ItemCount == chapterTitles.Count)
             {
                 return;
             }
             // 搜索未填任何关键字  但是显示不完全章节时  显示所有章节
-            if (aYcx7VyrVB9iqjPmYuYQH.Text.Trim() == "" && a4DRi7loAtHjaHrruQQMl.aoHPhBsb9OLuYGj8G86vl != a5fspaiz4Piomg9k5UgRE.Count)
+            if (txt_bInfo.Text.Trim() == "" && treeView1.ItemCount != chapterTitles.Count)
             {
 
                 // The count is dropped to 0 before the backing lists are emptied and restored only
                 // after they are refilled. The list never reports more rows than the lists hold.
-                a4DRi7loAtHjaHrruQQMl.aoHPhBsb9OLuYGj8G86vl = 0;
+                treeView1.ItemCount = 0;
 
-                aPwLKzXrqserI456Dwp5E.Clear();
-                agzTEDINzmV4705d42mx8.Clear();
-                a5fspaiz4Piomg9k5UgRE.ForEach(i =>
+                displayTitles.Clear();
+                displayIds.Clear();
+                chapterTitles.ForEach(i =>
                 {
-                    aPwLKzXrqserI456Dwp5E.Add(i);
+                    displayTitles.Add(i);
                 });
 
-                a3u3YFQL5erfo6mmanNRq.ForEach(i =>
+                chapterIds.ForEach(i =>
                 {
-                    agzTEDINzmV4705d42mx8.Add(i);
+                    displayIds.Add(i);
                 });
-                a4DRi7loAtHjaHrruQQMl.aoHPhBsb9OLuYGj8G86vl = aPwLKzXrqserI456Dwp5E.Count;
+                treeView1.ItemCount = displayTitles.Count;
                 return;
             }
-            a4DRi7loAtHjaHrruQQMl.aoHPhBsb9OLuYGj8G86vl = 0;
-            aPwLKzXrqserI456Dwp5E.Clear();
-            agzTEDINzmV4705d42mx8.Clear();
+            treeView1.ItemCount = 0;
+            displayTitles.Clear();
+            displayIds.Clear();
 
             // The index walks the full title list so each kept title gets the key at the same
             // position. The displayed titles and keys must stay index-aligned for the click
             // handlers.
             int index = 0;
-            foreach (var i in a5fspaiz4Piomg9k5UgRE)
+            foreach (var i in chapterTitles)
             {
                 // String.Contains is ordinal and case-sensitive, and it uses the untrimmed box
                 // text, unlike the blank test above.
-                if (i.Contains(aYcx7VyrVB9iqjPmYuYQH.Text))
+                if (i.Contains(txt_bInfo.Text))
                 {
-                    aPwLKzXrqserI456Dwp5E.Add(i);
-                    agzTEDINzmV4705d42mx8.Add(a3u3YFQL5erfo6mmanNRq[index]);
+                    displayTitles.Add(i);
+                    displayIds.Add(chapterIds[index]);
                 }
                 index++;
             }
-            a4DRi7loAtHjaHrruQQMl.aoHPhBsb9OLuYGj8G86vl = aPwLKzXrqserI456Dwp5E.Count;
+            treeView1.ItemCount = displayTitles.Count;
         }
 
         // 缩放
         private void ZoomTrackBar_ValueChanged(object sender, EventArgs e)
         {
-            if (aql7N3e8m2ntflHHYf5mS == "0" && aYT9ETLFGL4P5A6e4kHkv.Controls.Count > 0)
+            if (contentType == "0" && panel4.Controls.Count > 0)
             {
-                aXzIyxGdyXyDe4DKu0HeR.Invoke(this, new ThumbnailDocEventArgs(aDkbLDnzxlF959nWGBEPv));
+                ThumbnailZoomChanged.Invoke(this, new ThumbnailDocEventArgs(PageWidth));
             }
-            else if (aql7N3e8m2ntflHHYf5mS == "1" && aYT9ETLFGL4P5A6e4kHkv.Controls.Count > 0)
+            else if (contentType == "1" && panel4.Controls.Count > 0)
             {
-                if (aWjEr6lXQbtTI2M06ULhk.Value - 50 > 0)
+                if (trackBar1.Value - 50 > 0)
                 {
                     // Above the midpoint each 5 steps add 0.5: a value of 60 gives 1 + 10/5*0.5 =
                     // 2.0.
-                    aKwQEwMtdc8h99MAcKken = 1 + (aWjEr6lXQbtTI2M06ULhk.Value - 50f) / 5 * 0.5f;
+                    currentScale = 1 + (trackBar1.Value - 50f) / 5 * 0.5f;
                 }
                 else
                 {
                     // At or below the midpoint each 5 steps take off only 0.1: 50 gives 1.0 and 40
                     // gives 0.8, so zooming in is five times steeper than zooming out.
-                    aKwQEwMtdc8h99MAcKken = 1 - (50f - aWjEr6lXQbtTI2M06ULhk.Value) / 5 * 0.1f;
+                    currentScale = 1 - (50f - trackBar1.Value) / 5 * 0.1f;
                 }
-                aGBS4clgnfGSEumPsIhqq.ZoomFactor = aKwQEwMtdc8h99MAcKken;
+                rtxbChat.ZoomFactor = currentScale;
             }
-            else if (aql7N3e8m2ntflHHYf5mS == "2" && aYT9ETLFGL4P5A6e4kHkv.Controls.Count > 0)
+            else if (contentType == "2" && panel4.Controls.Count > 0)
             {
 
-                if (aIg5w4bXpj91WliXkna1y == 0)
+                if (pdfPageMode == 0)
                 {
-                    aXzIyxGdyXyDe4DKu0HeR.Invoke(this, new ThumbnailDocEventArgs(aDkbLDnzxlF959nWGBEPv));
+                    ThumbnailZoomChanged.Invoke(this, new ThumbnailDocEventArgs(PageWidth));
                 }
                 else
                 {
-                    aXzIyxGdyXyDe4DKu0HeR.Invoke(this, new ThumbnailDocEventArgs(aWjEr6lXQbtTI2M06ULhk.Value, aIg5w4bXpj91WliXkna1y));
+                    ThumbnailZoomChanged.Invoke(this, new ThumbnailDocEventArgs(trackBar1.Value, pdfPageMode));
                 }
 
             }
@@ -296,36 +296,36 @@ namespace VellaTro
         // 拖动视图
         private void ViewPanel_MouseMove(object sender, MouseEventArgs e)
         {
-            aYT9ETLFGL4P5A6e4kHkv.Focus();
+            panel4.Focus();
             Point mouse = System.Windows.Forms.Control.MousePosition;
             if (e.Button == MouseButtons.Left)
             {
-                Point _move = new Point(mouse.X - auq36W6putNec2OyP5sXK.X
-    , mouse.Y - auq36W6putNec2OyP5sXK.Y);
-                if (mouse.X != auq36W6putNec2OyP5sXK.X || mouse.Y != auq36W6putNec2OyP5sXK.Y)
+                Point _move = new Point(mouse.X - mouseOffset.X
+    , mouse.Y - mouseOffset.Y);
+                if (mouse.X != mouseOffset.X || mouse.Y != mouseOffset.Y)
                 {
                     // AutoScrollPosition reads back negative offsets but takes positive ones when
                     // set, so the current value is negated before the pointer delta is subtracted.
                     // Dragging 10 px right moves the offset 10 px left, and the content follows
                     // the pointer.
-                    aYT9ETLFGL4P5A6e4kHkv.AutoScrollPosition = new Point(-aYT9ETLFGL4P5A6e4kHkv.AutoScrollPosition.X - _move.X
-                        , -aYT9ETLFGL4P5A6e4kHkv.AutoScrollPosition.Y - _move.Y);
+                    panel4.AutoScrollPosition = new Point(-panel4.AutoScrollPosition.X - _move.X
+                        , -panel4.AutoScrollPosition.Y - _move.Y);
                 }
 
             }
             // The last pointer position is stored even when no button is held, so a new drag
             // measures from where the pointer really was and does not jump.
-            auq36W6putNec2OyP5sXK.X = mouse.X;
-            auq36W6putNec2OyP5sXK.Y = mouse.Y;
+            mouseOffset.X = mouse.X;
+            mouseOffset.Y = mouse.Y;
         }
 
         // 缩小一档
         private void ZoomOut_Click(object sender, EventArgs e)
         {
             // The bounds check keeps Value inside Minimum..Maximum, which the setter requires.
-            if (aWjEr6lXQbtTI2M06ULhk.Value > aWjEr6lXQbtTI2M06ULhk.Minimum)
+            if (trackBar1.Value > trackBar1.Minimum)
             {
-                this.aWjEr6lXQbtTI2M06ULhk.Value--;
+                this.trackBar1.Value--;
             }
 
         }
@@ -333,9 +333,9 @@ namespace VellaTro
         // 放大一档
         private void ZoomIn_Click(object sender, EventArgs e)
         {
-            if (aWjEr6lXQbtTI2M06ULhk.Value < aWjEr6lXQbtTI2M06ULhk.Maximum)
+            if (trackBar1.Value < trackBar1.Maximum)
             {
-                this.aWjEr6lXQbtTI2M06ULhk.Value++;
+                this.trackBar1.Value++;
             }
         }
 
@@ -343,10 +343,10 @@ namespace VellaTro
         private void Splitter_SplitterMoved(object sender, SplitterEventArgs e)
         {
             // The splitter can move before this view exists, hence the null check.
-            if (aGBS4clgnfGSEumPsIhqq != null)
+            if (rtxbChat != null)
             {
-                aGBS4clgnfGSEumPsIhqq.Width = aYT9ETLFGL4P5A6e4kHkv.Width;
-                aGBS4clgnfGSEumPsIhqq.Height = aYT9ETLFGL4P5A6e4kHkv.Height;
+                rtxbChat.Width = panel4.Width;
+                rtxbChat.Height = panel4.Height;
             }
         }
 
@@ -354,27 +354,27 @@ namespace VellaTro
         private void ChapterList_MouseMove(object sender, MouseEventArgs e)
         {
             // Focus moves on hover so page-up and page-down keys reach the list.
-            a4DRi7loAtHjaHrruQQMl.Focus();
+            treeView1.Focus();
         }
 
         // 清空书名搜索，显示全部结果
         private void ClearBookSearch_Click(object sender, EventArgs e)
         {
 
-            ach5S061gugxkbQE9Hqzq.Text = "";
-            ar0HfTc2Gjaug3MdI8m2N.Controls.Clear();
-            foreach (var i in apXCXqvQQqSctoDLxhzFu)
+            txt_search.Text = "";
+            big_panel.Controls.Clear();
+            foreach (var i in books_list)
             {
                 // Each rebuilt item gets both click handlers wired, the same way as in the name
                 // search below.
-                a5kfK2twiqsyeiX1SytXo item = new a5kfK2twiqsyeiX1SytXo();
-                item.aICjvgUu2xwGffPXPKeAB = i.a7J9rjaSw2s2bGj8hpSGh;
-                item.acpSINkgCFGHonKz6eJwm = i.ac2mpLF8MvAH2p7PItVou;
-                item.aOWWsQcSYIC6nlqShWDqI = aeTuFNy0W1MA9BSCHs05E(item.acpSINkgCFGHonKz6eJwm);
-                item.aNRquDcAjouMIpuMGIioX.Click += aVMtRxkEMNGofA3qPyk2s;
+                bk item = new bk();
+                item.fTitle = i.BookTag;
+                item.fbkpath = i.BookPath;
+                item.skinTreeView1 = LoadCatalogueTree(item.fbkpath);
+                item.skinButton1.Click += SKinButton1_Click;
 
-                item.ajyPCV8wTyOhukAa6sBET.Click += abqzPaLrClOYjRbWy9Tgv;
-                ar0HfTc2Gjaug3MdI8m2N.Controls.Add(item);
+                item.skinButton2.Click += SkinButton2_Click;
+                big_panel.Controls.Add(item);
             }
         }
 
@@ -382,23 +382,23 @@ namespace VellaTro
         private void SearchBooksByName()
         {
             // A blank name keeps the current results rather than clearing them.
-            if (ach5S061gugxkbQE9Hqzq.Text.Trim() == "")
+            if (txt_search.Text.Trim() == "")
             {
                 return;
             }
-            ar0HfTc2Gjaug3MdI8m2N.Controls.Clear();
+            big_panel.Controls.Clear();
             // Matching is a case-sensitive substring test on the name.
-            List<andlP0Xt57YzCAMIUXlfF> matches = apXCXqvQQqSctoDLxhzFu.FindAll(s => s.a7J9rjaSw2s2bGj8hpSGh.Contains(ach5S061gugxkbQE9Hqzq.Text));
+            List<Book> matches = books_list.FindAll(s => s.BookTag.Contains(txt_search.Text));
             foreach (var i in matches)
             {
-                a5kfK2twiqsyeiX1SytXo item = new a5kfK2twiqsyeiX1SytXo();
-                item.aICjvgUu2xwGffPXPKeAB = i.a7J9rjaSw2s2bGj8hpSGh;
-                item.acpSINkgCFGHonKz6eJwm = i.ac2mpLF8MvAH2p7PItVou;
-                item.aOWWsQcSYIC6nlqShWDqI = aeTuFNy0W1MA9BSCHs05E(item.acpSINkgCFGHonKz6eJwm);
-                item.aNRquDcAjouMIpuMGIioX.Click += aVMtRxkEMNGofA3qPyk2s;
+                bk item = new bk();
+                item.fTitle = i.BookTag;
+                item.fbkpath = i.BookPath;
+                item.skinTreeView1 = LoadCatalogueTree(item.fbkpath);
+                item.skinButton1.Click += SKinButton1_Click;
 
-                item.ajyPCV8wTyOhukAa6sBET.Click += abqzPaLrClOYjRbWy9Tgv;
-                ar0HfTc2Gjaug3MdI8m2N.Controls.Add(item);
+                item.skinButton2.Click += SkinButton2_Click;
+                big_panel.Controls.Add(item);
             }
         }
 
@@ -409,7 +409,7 @@ namespace VellaTro
             {
                 // The button stays disabled while the search window is open. It is enabled again
                 // either on close or when a result is opened.
-                aQSzFtyzn4HtrWvflyHzV.Enabled = false;
+                btn_TopicPage.Enabled = false;
                 // The search dialog runs modally on its own background thread. Its events arrive
                 // there, which is why the close and pick handlers go through Invoke.
                 new Thread(ShowGlobalSearchForm)
@@ -427,7 +427,7 @@ namespace VellaTro
         private bool SupportsGlobalSearch()
         {
             bool result = false;
-            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(aBnd8GXIoguRuNr687wd3))
+            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(cs))
             {
                 conn.Open();
                 try
@@ -458,10 +458,10 @@ namespace VellaTro
         // 显示全局搜索窗口
         private void ShowGlobalSearchForm()
         {
-            var searchForm = new aBeAySq0TYFKSAbftHNmD();
-            searchForm.a60KjXrsR9h7WonMhdjF8.MouseUp += new MouseEventHandler(SearchResultList_MouseUp);
+            var searchForm = new GlobalSearchForm();
+            searchForm.ResultList.MouseUp += new MouseEventHandler(SearchResultList_MouseUp);
             searchForm.FormClosed += new FormClosedEventHandler(GlobalSearchForm_FormClosed);
-            searchForm.aUK1ElfkeFXQudvFKQL8G = aBnd8GXIoguRuNr687wd3;
+            searchForm.ConnectionString = cs;
             searchForm.ShowDialog();
         }
 
@@ -470,13 +470,13 @@ namespace VellaTro
         {
             // The dialog closes on its own thread, so the UI update is marshalled back with
             // Invoke.
-            Invoke(new akhKj7ijl9ekogyeyae4O(RestoreAfterGlobalSearch));
+            Invoke(new InvokeHandle(RestoreAfterGlobalSearch));
         }
 
         // 关闭全局搜索窗口  刷新界面
         private void RestoreAfterGlobalSearch()
         {
-            aQSzFtyzn4HtrWvflyHzV.Enabled = true;
+            btn_TopicPage.Enabled = true;
             ClearChapterSearch_Click(null, null);
         }
 
@@ -493,26 +493,26 @@ namespace VellaTro
                 string keyword = keys[list.SelectedItemIndex].Split(':')[0];
                 // Picking the same keyword as last time is ignored, so repeated mouse-ups do not
                 // reload the list.
-                if (keyword != anYNrfWpxl35Bhyz9YULz)
+                if (keyword != searchKey)
                 {
-                    Invoke(new a7yYHCTsb8S7mvLmbFBiv(OpenFirstMatch), keyword);
+                    Invoke(new OpenKeywordHandle(OpenFirstMatch), keyword);
                 }
-                anYNrfWpxl35Bhyz9YULz = keyword;
+                searchKey = keyword;
             }
         }
 
         //  搜索关键字 加载列表 打开第一个章节
         private void OpenFirstMatch(string keyword)
         {
-            aQSzFtyzn4HtrWvflyHzV.Enabled = true;
-            aYcx7VyrVB9iqjPmYuYQH.Text = keyword;
+            btn_TopicPage.Enabled = true;
+            txt_bInfo.Text = keyword;
             FilterChapters();
             // The first filtered row is selected. If nothing matched, the index stays -1 and no
             // chapter opens.
-            a4DRi7loAtHjaHrruQQMl.SelectItem(0, true);
-            if (a4DRi7loAtHjaHrruQQMl.SelectedItemIndex != -1)
+            treeView1.SelectItem(0, true);
+            if (treeView1.SelectedItemIndex != -1)
             {
-                string chapterKey = agzTEDINzmV4705d42mx8[a4DRi7loAtHjaHrruQQMl.SelectedItemIndex];
+                string chapterKey = displayIds[treeView1.SelectedItemIndex];
                 OpenChapter(chapterKey);
             }
         }
@@ -521,10 +521,10 @@ namespace VellaTro
         private void ViewPanel_SizeChanged(object sender, EventArgs e)
         {
             // Only comic mode keeps this view the same size as the panel.
-            if (aql7N3e8m2ntflHHYf5mS == "1")
+            if (contentType == "1")
             {
-                aGBS4clgnfGSEumPsIhqq.Width = aYT9ETLFGL4P5A6e4kHkv.Width;
-                aGBS4clgnfGSEumPsIhqq.Height = aYT9ETLFGL4P5A6e4kHkv.Height;
+                rtxbChat.Width = panel4.Width;
+                rtxbChat.Height = panel4.Height;
             }
         }
 
@@ -543,11 +543,11 @@ namespace VellaTro
             {
                 // With nothing selected, the index is -1 and the list indexer throws. That lands
                 // in the catch and shows the "no chapter selected" message.
-                a4DRi7loAtHjaHrruQQMl.SelectPrev(true);
-                int index = a4DRi7loAtHjaHrruQQMl.SelectedItemIndex;
-                a8cAEQ3tNbywKy2VQgJrG.Text = aPwLKzXrqserI456Dwp5E[index];
-                a4DRi7loAtHjaHrruQQMl.SelectItem(index, true);
-                OpenChapter(agzTEDINzmV4705d42mx8[index]);
+                treeView1.SelectPrev(true);
+                int index = treeView1.SelectedItemIndex;
+                label1.Text = displayTitles[index];
+                treeView1.SelectItem(index, true);
+                OpenChapter(displayIds[index]);
             }
             catch (Exception)
             {
@@ -560,11 +560,11 @@ namespace VellaTro
         {
             try
             {
-                a4DRi7loAtHjaHrruQQMl.SelectNext(true);
-                int index = a4DRi7loAtHjaHrruQQMl.SelectedItemIndex;
-                a8cAEQ3tNbywKy2VQgJrG.Text = aPwLKzXrqserI456Dwp5E[index];
-                a4DRi7loAtHjaHrruQQMl.SelectItem(index, true);
-                OpenChapter(agzTEDINzmV4705d42mx8[index]);
+                treeView1.SelectNext(true);
+                int index = treeView1.SelectedItemIndex;
+                label1.Text = displayTitles[index];
+                treeView1.SelectItem(index, true);
+                OpenChapter(displayIds[index]);
 
             }
             catch (Exception)
@@ -576,12 +576,12 @@ namespace VellaTro
         // 删除收藏
         private void DeleteBookmarks_Click(object sender, EventArgs e)
         {
-            if (aO4zDxJJqFVm7XhkWG1PP.Count == 0)
+            if (books_labels.Count == 0)
             {
                 return;
             }
             // Bookmarks are deleted by checked items, not by the highlighted row.
-            if (abmCRgcC9wycf7tJ7Wjbe.CheckedItemIndex.Count == 0)
+            if (skinTreeView1.CheckedItemIndex.Count == 0)
             {
                 MessageBox.Show("没有选择收藏！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
@@ -591,15 +591,15 @@ namespace VellaTro
             {
                 List<string> selected = new List<string>();
 
-                foreach (var i in abmCRgcC9wycf7tJ7Wjbe.CheckedItemIndex)
+                foreach (var i in skinTreeView1.CheckedItemIndex)
                 {
-                    selected.Add(aO4zDxJJqFVm7XhkWG1PP[i]);
+                    selected.Add(books_labels[i]);
                 }
                 List<string> remaining = new List<string>();
                 // Labels are stored joined with a trailing comma, e.g. "A,B,". The loader skips
                 // the empty last piece.
                 string labels = "";
-                foreach (string label in aO4zDxJJqFVm7XhkWG1PP)
+                foreach (string label in books_labels)
                 {
                     if (!selected.Contains(label))
                     {
@@ -608,7 +608,7 @@ namespace VellaTro
 
                     }
                 }
-                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(aBnd8GXIoguRuNr687wd3))
+                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(cs))
                 {
                     conn.Open();
 
@@ -630,10 +630,10 @@ namespace VellaTro
                             cmd.ExecuteNonQuery();
                             // The in-memory list is swapped only after the update succeeds. On an
                             // exception the method returns with the old list intact.
-                            aO4zDxJJqFVm7XhkWG1PP.Clear();
-                            abmCRgcC9wycf7tJ7Wjbe.aoHPhBsb9OLuYGj8G86vl = 0;
-                            aO4zDxJJqFVm7XhkWG1PP = remaining;
-                            abmCRgcC9wycf7tJ7Wjbe.aoHPhBsb9OLuYGj8G86vl = aO4zDxJJqFVm7XhkWG1PP.Count;
+                            books_labels.Clear();
+                            skinTreeView1.ItemCount = 0;
+                            books_labels = remaining;
+                            skinTreeView1.ItemCount = books_labels.Count;
                         }
                         catch (Exception)
                         {
@@ -647,18 +647,18 @@ namespace VellaTro
         // 双击收藏
         private void BookmarkList_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            if (abmCRgcC9wycf7tJ7Wjbe.SelectedItemIndex == -1)
+            if (skinTreeView1.SelectedItemIndex == -1)
             {
                 return;
             }
-            string title = aO4zDxJJqFVm7XhkWG1PP[abmCRgcC9wycf7tJ7Wjbe.SelectedItemIndex];
-            if (!aXzOJ2kb95EvhCFnHQv2f)
+            string title = books_labels[skinTreeView1.SelectedItemIndex];
+            if (!is_currentChapter)
             {
-                a8cAEQ3tNbywKy2VQgJrG.Text = title;
+                label1.Text = title;
                 // The title is looked up in the full chapter list rather than the filtered one, so
                 // a bookmark opens whatever filter is active.
-                int index = a5fspaiz4Piomg9k5UgRE.IndexOf(title);
-                string chapterKey = a3u3YFQL5erfo6mmanNRq[index];
+                int index = chapterTitles.IndexOf(title);
+                string chapterKey = chapterIds[index];
                 OpenChapter(chapterKey);
             }
         }
@@ -666,18 +666,18 @@ namespace VellaTro
         // 添加收藏
         private void AddBookmark_Click(object sender, EventArgs e)
         {
-            if (a4DRi7loAtHjaHrruQQMl.SelectedItemIndex == -1)
+            if (treeView1.SelectedItemIndex == -1)
             {
                 return;
             }
-            string title = aPwLKzXrqserI456Dwp5E[a4DRi7loAtHjaHrruQQMl.SelectedItemIndex];
+            string title = displayTitles[treeView1.SelectedItemIndex];
             // The same title is never bookmarked twice.
-            if (aO4zDxJJqFVm7XhkWG1PP.Contains(title))
+            if (books_labels.Contains(title))
             {
                 MessageBox.Show("收藏已存在!", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
-            aaEChjd0f91NEGa5xzsEt(title);
+            AddLabel(title);
         }
         #endregion
 
@@ -687,7 +687,7 @@ namespace VellaTro
         public bool HasLabelsColumn()
         {
             bool result = false;
-            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(aBnd8GXIoguRuNr687wd3))
+            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(cs))
             {
                 // Matches by text in the stored CREATE statement, so any occurrence of "labels" in
                 // the config definition counts. SQLite LIKE ignores ASCII case.
@@ -714,7 +714,7 @@ namespace VellaTro
             try
             {
                 string labels = "";
-                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(aBnd8GXIoguRuNr687wd3))
+                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(cs))
                 {
 
                     using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand("select labels from config where id=1", conn))
@@ -741,10 +741,10 @@ namespace VellaTro
                 {
                     if (i != "")
                     {
-                        aO4zDxJJqFVm7XhkWG1PP.Add(i.Trim());
+                        books_labels.Add(i.Trim());
                     }
                 }
-                abmCRgcC9wycf7tJ7Wjbe.aoHPhBsb9OLuYGj8G86vl = aO4zDxJJqFVm7XhkWG1PP.Count;
+                skinTreeView1.ItemCount = books_labels.Count;
             }
             catch (Exception)
             {

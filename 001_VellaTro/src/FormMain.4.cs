@@ -1,19 +1,7 @@
-using afz9nrm5AKzv4Sisq4fUV;
-using akpO3zGzJ2Q1XXLAIlxV4;
-using anlmsaGT4RUZYNreNxbV3;
-using apJY7l2pnXN31oz1alyl0;
-using aQQ9KHpjiJbuMhfLrgB7c;
-using aStAdtizlI7WfZGL0nWS1;
-using atKZWxhcVTH7xf0uFDFv5;
-using auiTyHjdJdfWmuaIEE95d;
-using aYzKmbL15oZmydIU2caqb;
-using azBQ1Bn3by085feBk0wNU;
 using CCWin;
 using CCWin.SkinControl;
 using FastTreeNS;
-using QA64u1tJDGqHtm7RAoBoL;
 using QRCoder;
-using SimpleUpdater;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -26,7 +14,6 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using XystvlE7pzR4qWdJXk40V;
 
 #pragma warning disable CS0108
 #pragma warning disable CS0115
@@ -36,14 +23,14 @@ namespace VellaTro
 	{
 		public void AddLabel(string label)
 		{
-			using (SQLiteConnection sQLiteConnection = new SQLiteConnection(this.aBnd8GXIoguRuNr687wd3))
+			using (SQLiteConnection sQLiteConnection = new SQLiteConnection(this.cs))
 			{
 				sQLiteConnection.Open();
 				using (SQLiteCommand sQLiteCommand = new SQLiteCommand(sQLiteConnection))
 				{
 					try
 					{
-						if (!aeT3wubAscpSNBuJO81mJ())
+						if (!HasLabelsColumn())
 						{
 							sQLiteCommand.CommandText = "alter table config add column labels text";
 							sQLiteCommand.ExecuteNonQuery();
@@ -67,8 +54,8 @@ namespace VellaTro
 						sQLiteCommand.ExecuteNonQuery();
 						// The in-memory list and its count change only after the update succeeds.
 						// Any exception above is swallowed with no message.
-						this.aO4zDxJJqFVm7XhkWG1PP.Add(label);
-						this.abmCRgcC9wycf7tJ7Wjbe.aoHPhBsb9OLuYGj8G86vl = this.aO4zDxJJqFVm7XhkWG1PP.Count;
+						this.books_labels.Add(label);
+						this.skinTreeView1.ItemCount = this.books_labels.Count;
 						MessageBox.Show("添加收藏成功！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					}
 					catch (Exception)
@@ -79,19 +66,19 @@ namespace VellaTro
 		}
 		private void OnLabelListItemNeeded(object sender, StringItemEventArgs e)
 		{
-			e.Result = this.aO4zDxJJqFVm7XhkWG1PP[e.ItemIndex];
+			e.Result = this.books_labels[e.ItemIndex];
 		}
 		private void OnBookPanelResize(object sender, EventArgs e)
 		{
 			// Viewer children are resized to the panel only in this mode.
-			if (aIg5w4bXpj91WliXkna1y == 1)
+			if (pdfPageMode == 1)
 			{
-				foreach (Control current in this.aYT9ETLFGL4P5A6e4kHkv.Controls)
+				foreach (Control current in this.panel4.Controls)
 				{
-					PdfiumViewer.aAp3e8JHikkhIxLB8pTwQ pdfiumViewer_Viewer;
-					if ((pdfiumViewer_Viewer = (current as PdfiumViewer.aAp3e8JHikkhIxLB8pTwQ)) != null)
+					PdfPageView pdfiumViewer_Viewer;
+					if ((pdfiumViewer_Viewer = (current as PdfPageView)) != null)
 					{
-						pdfiumViewer_Viewer.Size = this.aYT9ETLFGL4P5A6e4kHkv.Size;
+						pdfiumViewer_Viewer.Size = this.panel4.Size;
 					}
 				}
 			}
@@ -111,7 +98,7 @@ namespace VellaTro
 			{
 				path
 			});
-			new Thread(new ThreadStart(this.asMljwgOgeUIUayKmLgnq))
+			new Thread(new ThreadStart(this.searchBooks))
 			{
 				IsBackground = true
 			}.Start();
@@ -135,9 +122,9 @@ namespace VellaTro
 					list.Add(text.Trim());
 				}
 			}
-			foreach (andlP0Xt57YzCAMIUXlfF book in this.apXCXqvQQqSctoDLxhzFu)
+			foreach (Book book in this.books_list)
 			{
-				list.Add(book.ac2mpLF8MvAH2p7PItVou);
+				list.Add(book.BookPath);
 			}
 			List<string> list2 = new List<string>();
 			// Only existing files or folders survive, each kept once at its first position.
@@ -261,7 +248,7 @@ namespace VellaTro
 			// This may be an empty list. SaveBookPaths still rewrites config.txt from the stored
 			// and loaded entries.
 			this.SaveBookPaths(list);
-			this.asMljwgOgeUIUayKmLgnq();
+			this.searchBooks();
 		}
 		private void OnBookDragEnter(object sender, DragEventArgs e)
 		{
@@ -274,11 +261,11 @@ namespace VellaTro
 		}
 		private void OnClearSearchClick(object sender, EventArgs e)
 		{
-			this.aYcx7VyrVB9iqjPmYuYQH.Text = string.Empty;
+			this.txt_bInfo.Text = string.Empty;
 		}
 		private void OnClearFilterClick(object sender, EventArgs e)
 		{
-			this.ach5S061gugxkbQE9Hqzq.Text = string.Empty;
+			this.txt_search.Text = string.Empty;
 		}
 		private void OnChatBoxMouseWheel(object sender, MouseEventArgs e)
 		{
@@ -291,9 +278,9 @@ namespace VellaTro
 			}
 			// Only the sign of Delta is used. Each notch moves the position by 100 units per
 			// system wheel line, so 3 lines move it 300, clamped to the range read below.
-			int num = GetScrollPos(this.aGBS4clgnfGSEumPsIhqq.Handle, 1);
+			int num = GetScrollPos(this.rtxbChat.Handle, 1);
 			int mouseWheelScrollLines = SystemInformation.MouseWheelScrollLines;
-			GetScrollRange(this.aGBS4clgnfGSEumPsIhqq.Handle, 1, out this.min, out this.max);
+			GetScrollRange(this.rtxbChat.Handle, 1, out this.min, out this.max);
 			for (int i = 0; i < mouseWheelScrollLines; i++)
 			{
 				if (e.Delta > 0)
@@ -312,10 +299,10 @@ namespace VellaTro
 						num = this.max;
 					}
 				}
-				SetScrollPos(this.aGBS4clgnfGSEumPsIhqq.Handle, 1, num, true);
+				SetScrollPos(this.rtxbChat.Handle, 1, num, true);
 				// The low word 4 is SB_THUMBPOSITION and the high word carries the position. For
 				// example, num = 300 gives 4 + 300 × 65536 = 19660804.
-				PostMessage(this.aGBS4clgnfGSEumPsIhqq.Handle, WM_VSCROLL, 4 + 65536 * num, 0);
+				PostMessage(this.rtxbChat.Handle, WM_VSCROLL, 4 + 65536 * num, 0);
 			}
 		}
 		protected override void Dispose(bool disposing)

@@ -240,12 +240,12 @@ namespace VellaTro
         {
             if (string.IsNullOrEmpty(txt_bInfo.Text))
             {
-                skinFlowLayoutPanel1_Click(null, null);
+                ClearChapterSearch_Click(null, null);
                 txt_search.Icon = null;
             }
             else
             {
-                lbl_bInfo_TextChanged();
+                FilterChapters();
             }
         }
 
@@ -253,12 +253,12 @@ namespace VellaTro
         {
             if (string.IsNullOrEmpty(txt_search.Text))
             {
-                middle_panel_Click(null, null);
+                ClearBookSearch_Click(null, null);
                 txt_search.Icon = null;
             }
             else
             {
-                search_name_TextChanged();
+                SearchBooksByName();
             }
         }
 
@@ -694,12 +694,12 @@ namespace VellaTro
             this.cs = "data source =" + ext.fbkpath;
             dbfileopen = ext.fTitle;
 
-            lv_click_read();//列表选项加载
+            InitReader();//列表选项加载
             is_currentChapter = true;
-            read_cur_chapter();
-            new Thread(new ThreadStart(LoadChapterNames)) { IsBackground = true }.Start();
+            LoadBookmarks();
+            new Thread(new ThreadStart(LoadChapters)) { IsBackground = true }.Start();
 
-            reset_chapter_buttons();
+            HideReaderButtons();
         }
 
         public void cur_chapter()

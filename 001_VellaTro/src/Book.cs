@@ -1,0 +1,9 @@
+namespace VellaTro
+{
+    public class Book
+    {
+        public string BookTag { get; set; }
+
+        public string BookPath { get; set; }
+    }
+}

@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Data.SQLite;
+using CCWin;
+
+namespace VellaTro
+{
+    public partial class FormMain : Skin_Metro
+    {
+        private string licenseCode = "";
+
+        private string seriesName = "";
+
+        private string contentType = "";
+
+        private int startChapterIndex;
+
+        private int freeChapterIndex;
+
+        private int pdfPageMode;
+
+        private List<string> chapterTitles = new List<string>();
+
+        private List<string> chapterIds = new List<string>();
+
+        private List<string> displayTitles = new List<string>();
+
+        private List<string> displayIds = new List<string>();
+
+        // 读取书籍章节名称（数据损坏时抛出异常）
+        private List<string> LoadCatalogueTree(string bookPath)
+        {
+            List<string> titles = new List<string>();
+            using (SQLiteConnection conn = new SQLiteConnection("data source =" + bookPath))
+            {
+                using (SQLiteCommand cmd = new SQLiteCommand("select title from content order by id", conn))
+                {
+                    conn.Open();
+                    using (SQLiteDataReader reader = cmd.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            titles.Add(reader["title"].ToString());
+                        }
+                    }
+                }
+            }
+            return titles;
+        }
+
+        // 隐藏阅读工具按钮
+        private void HideReaderButtons()
+        {
+            btn_Comment.Visible = false;
+            btn_Info.Visible = false;
+            trackBar1.Visible = false;
+            btn_TopicPage.Visible = false;
+        }
+
+        // 显示书柜页
+        private void ShowBookShelf()
+        {
+            skinTabControl2.SelectedIndex = 0;
+        }
+
+        private void lv_click(object sender)
+        {
+            Invoke(new InvokeHandle(ShowBookShelf));
+        }
+    }
+}

@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace VellaTro.Tests
+{
+    // Drives FormMain as a user would: opens it on a config.txt, answers its dialogs, pumps events.
+    public static class Ui
+    {
+        private const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        private static readonly HashSet<Form> Seen = new HashSet<Form>();
+        private static readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
+        private static readonly List<FormMain> Opened = new List<FormMain>();
+
+        /// <summary>Texts of the message boxes shown so far.</summary>
+        public static readonly List<string> Messages = new List<string>();
+
+        /// <summary>The answer given to the next message boxes.</summary>
+        public static DialogResult Answer = DialogResult.Yes;
+
+        /// <summary>Called with each other dialog that opens (on its own thread).</summary>
+        public static Action<Form> OnDialog;
+
+        public static string AppDir => AppDomain.CurrentDomain.BaseDirectory;
+
+        static Ui()
+        {
+            // The maker's server is not reached: a closed local port refuses at once.
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
+            var thread = new Thread(Loop) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
+        // One UI thread for every test: it runs their bodies and answers dialogs in between.
+        private static void Loop()
+        {
+            var watcher = new System.Windows.Forms.Timer { Interval = 30 };
+            watcher.Tick += (s, e) => Scan();
+            watcher.Start();
+            while (true)
+            {
+                if (Work.TryTake(out Action work, 10))
+                {
+                    work();
+                }
+                Application.DoEvents();
+            }
+        }
+
+        /// <summary>Runs a test body on the UI thread.</summary>
+        public static void Run(Action body)
+        {
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                Work.Add(() =>
+                {
+                    try
+                    {
+                        body();
+                    }
+                    catch (Exception e)
+                    {
+                        error = e;
+                    }
+                    done.Set();
+                });
+                done.Wait();
+            }
+            if (error != null)
+            {
+                ExceptionDispatchInfo.Capture(error).Throw();
+            }
+        }
+
+        private static void Scan()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+            {
+                if (f is FormMain || f is loading_form || !Seen.Add(f))
+                {
+                    continue;
+                }
+                if (f.GetType().Name == "MessageBoxForm")
+                {
+                    lock (Messages)
+                    {
+                        Messages.Add((string)f.GetType().GetField("msgbox_text", All).GetValue(f));
+                    }
+                    DialogResult answer = Answer;
+                    f.BeginInvoke(new Action(() => f.DialogResult = answer));
+                }
+                else if (OnDialog != null)
+                {
+                    Action<Form> handler = OnDialog;
+                    f.BeginInvoke(new Action(() => handler(f)));
+                }
+            }
+        }
+
+        public static void Reset()
+        {
+            lock (Messages)
+            {
+                Messages.Clear();
+            }
+            Answer = DialogResult.Yes;
+            OnDialog = null;
+        }
+
+        public static bool Said(string part)
+        {
+            lock (Messages)
+            {
+                return Messages.Any(m => m.Contains(part));
+            }
+        }
+
+        /// <summary>Writes config.txt beside the program and opens its main window.</summary>
+        public static FormMain Open(params string[] configLines)
+        {
+            foreach (FormMain old in Opened)
+            {
+                old.Hide();
+            }
+            Reset();
+            File.WriteAllLines(Path.Combine(AppDir, "config.txt"), configLines);
+            var form = new FormMain();
+            Opened.Add(form);
+            form.Show();
+            Pump(300);
+            return form;
+        }
+
+        public static void Pump(int ms)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+        }
+
+        public static void Until(Func<bool> done, int ms = 10000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!done())
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+            Pump(50);
+        }
+
+        public static T Get<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, All);
+                if (f != null)
+                {
+                    return (T)f.GetValue(o);
+                }
+                PropertyInfo p = t.GetProperty(name, All);
+                if (p != null)
+                {
+                    return (T)p.GetValue(o);
+                }
+            }
+            throw new MissingMemberException(name);
+        }
+
+        public static object Call(object o, string name, params object[] args)
+        {
+            try
+            {
+                return o.GetType().GetMethod(name, All).Invoke(o, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
+        }
+
+        /// <summary>Clicks a handler-wired control or tool strip item as the user would.</summary>
+        public static void Click(object control)
+        {
+            if (control is ToolStripItem item)
+            {
+                item.PerformClick();
+            }
+            else
+            {
+                ((Button)control).PerformClick();
+            }
+            Pump(50);
+        }
+
+        public static List<bk> Cards(FormMain form)
+        {
+            return Get<Control>(form, "big_panel").Controls.OfType<bk>().ToList();
+        }
+    }
+}

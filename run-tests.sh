@@ -1,0 +1,31 @@
+#!/usr/bin/env bash
+# Installs what is missing (Debian packages, NuGet restore), builds everything and runs all tests.
+# Prints "N passed, N failed" at the end; exits non-zero when a test or the build fails.
+set -euo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all AVALONIA_TELEMETRY_OPTOUT=1 DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_NOLOGO=1
+packages="mono-runtime mono-devel libmono-system-windows-forms4.0-cil libmono-system-web-extensions4.0-cil
+  libmono-system-drawing4.0-cil libgdiplus libsqlite3-0 xvfb xauth x11-apps imagemagick fonts-dejavu-core
+  fonts-wqy-microhei python3 gcc libc6-dev"
+missing=$(for p in $packages; do dpkg-query -W -f='${Status}' "$p" 2>/dev/null | grep -q "ok installed" || echo "$p"; done)
+if [ -n "$missing" ]; then
+  apt-get update
+  DEBIAN_FRONTEND=noninteractive apt-get install -y --no-install-recommends $missing
+fi
+
+dotnet build 001_VellaTro/tests/VellaTro.Tests -nologo -v q
+mkdir -p results
+out=001_VellaTro/tests/VellaTro.Tests/bin/Debug/net48
+status=0
+xvfb-run -a -s "-screen 0 1280x1024x24" mono "$(cat $out/xunit-console.path)" $out/VellaTro.Tests.dll \
+  -noshadow -parallel none -xml results/desktop.xml || status=$?
+
+python3 - results/*.xml <<'PY'
+import sys, xml.etree.ElementTree as ET
+passed = failed = 0
+for f in sys.argv[1:]:
+    for a in ET.parse(f).getroot().iter("assembly"):
+        passed += int(a.get("passed", 0)); failed += int(a.get("failed", 0)) + int(a.get("errors", 0))
+print(f"{passed} passed, {failed} failed")
+PY
+exit $status
