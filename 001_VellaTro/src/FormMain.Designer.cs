@@ -8,7 +8,7 @@ namespace VellaTro
 {
     public partial class FormMain : Skin_Metro
     {
-        private Panel panel4;
+        private ViewPanel panel4;
 
         private SkinButton btn_Comment;
 
@@ -53,7 +53,7 @@ namespace VellaTro
             this.btn_chapter_down = new ToolStripButton();
             this.btn_add_label = new ToolStripButton();
             this.btn_del_label = new ToolStripButton();
-            this.panel4 = new Panel();
+            this.panel4 = new ViewPanel();
             this.details = new SkinFlowLayoutPanel();
             this.pictureBox1 = new PictureBox();
             this.btn_new_books = new SkinButton();
@@ -176,6 +176,8 @@ namespace VellaTro
             // splitContainer1
             // 
             this.splitContainer1.Dock = DockStyle.Fill;
+            this.splitContainer1.Size = new Size(1180, 700);
+            this.splitContainer1.FixedPanel = FixedPanel.Panel1;
             this.splitContainer1.SplitterDistance = 240;
             this.splitContainer1.Panel1.Controls.Add(this.tabBooks);
             this.splitContainer1.Panel2.Controls.Add(this.panel4);

@@ -81,7 +81,7 @@ namespace VellaTro.Tests
             }
         }
 
-        public static string Make(string path, string contentType = "1", int chapters = 3, string tag1 = "1", string tag2 = "0",
+        public static string Make(string path, string contentType = "1", int chapters = 3, string tag1 = "2", string tag2 = "0",
             string alias = "", string labels = null, bool search = false, string license = "")
         {
             using (var conn = new SQLiteConnection("data source =" + path))

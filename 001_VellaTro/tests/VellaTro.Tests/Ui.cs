@@ -99,9 +99,10 @@ namespace VellaTro.Tests
                     DialogResult answer = Answer;
                     f.BeginInvoke(new Action(() => f.DialogResult = answer));
                 }
-                else if (OnDialog != null)
+                else
                 {
-                    Action<Form> handler = OnDialog;
+                    // A dialog the test does not handle is noted and closed.
+                    Action<Form> handler = OnDialog ?? (d => { Messages.Add(d.GetType().Name); d.Close(); });
                     f.BeginInvoke(new Action(() => handler(f)));
                 }
             }
@@ -207,6 +208,31 @@ namespace VellaTro.Tests
             }
             Pump(50);
         }
+
+        /// <summary>Presses a row of a FastList with the mouse (clicks = 2 for a double click).</summary>
+        public static void ClickRow(Control list, int row, int clicks = 1)
+        {
+            var e = new MouseEventArgs(MouseButtons.Left, clicks, 30, row * 22 + 5, 0);
+            Call(list, "OnMouseDown", e);
+            Call(list, clicks == 2 ? "OnMouseDoubleClick" : "OnMouseClick", e);
+            Call(list, "OnMouseUp", e);
+            Pump(50);
+        }
+
+        /// <summary>Presses a card's read button and waits until the saved chapter has loaded.</summary>
+        public static void Read(FormMain form, int card = 0)
+        {
+            Click(Cards(form)[card].skinButton1);
+            Until(() => !Get<bool>(form, "is_currentChapter") && Idle(form));
+        }
+
+        /// <summary>The reader has nothing loading and shows the chapter content.</summary>
+        public static bool Idle(FormMain form)
+        {
+            return !Get<loading_form>(form, "frmloading").Visible && Get<Control>(form, "panel4").Controls.Count > 0;
+        }
+
+        public static List<string> Strings(FormMain form, string name) => Get<List<string>>(form, name);
 
         public static List<bk> Cards(FormMain form)
         {

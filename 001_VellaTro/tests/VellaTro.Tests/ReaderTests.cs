@@ -1,0 +1,185 @@
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using CCWin.SkinControl;
+using FastTreeNS;
+using Xunit;
+
+namespace VellaTro.Tests
+{
+    public class ReaderTests
+    {
+        private static FormMain OpenBook(string contentType = "1", string alias = "", string labels = null, string tag2 = "0", int chapters = 3)
+        {
+            string book = Books.Make(Path.Combine(Books.NewDir(), "书.db"), contentType, chapters, alias: alias, labels: labels, tag2: tag2);
+            FormMain form = Ui.Open(book);
+            Ui.Read(form);
+            return form;
+        }
+
+        private static string Title(FormMain form) => Ui.Get<Label>(form, "label1").Text;
+
+        [Fact]
+        public void D8_ReadButtonOpensContentsAtSavedChapterWithBookmarks() => Ui.Run(() =>
+        {
+            FormMain form = OpenBook(alias: "2", labels: ",第1章,第3章");
+            Assert.Equal(new[] { "10", "20", "30" }, Ui.Strings(form, "chapterIds"));
+            Assert.Equal(3, Ui.Get<FastList>(form, "treeView1").ItemCount);
+            Assert.Equal(2, Ui.Get<FastList>(form, "treeView1").SelectedItemIndex);
+            Assert.Equal("第3章", Title(form));
+            Assert.Contains("第3章正文", Ui.Get<RichTextBox>(form, "rtxbChat").Text);
+            Assert.Equal(new[] { "第1章", "第3章" }, Ui.Strings(form, "books_labels"));
+            Assert.Equal(2, Ui.Get<FastList>(form, "skinTreeView1").ItemCount);
+            Assert.EndsWith("书", form.Text);
+            Assert.Equal(1, Ui.Get<TabControl>(form, "skinTabControl2").SelectedIndex);
+        });
+
+        [Theory]
+        [InlineData("", 0)]
+        [InlineData("-3", 0)]
+        [InlineData("abc", 0)]
+        [InlineData("1", 1)]
+        public void D8_AliasFallsBackToTheFirstChapter(string alias, int index) => Ui.Run(() =>
+        {
+            FormMain form = OpenBook(alias: alias);
+            Assert.Equal(index, Ui.Get<FastList>(form, "treeView1").SelectedItemIndex);
+        });
+
+        [Fact]
+        public void D9_ImageChapterShowsEachChunkAsAPage() => Ui.Run(() =>
+        {
+            FormMain form = OpenBook("0");
+            var pages = Ui.Get<Panel>(form, "panel4").Controls.OfType<ImagePageView>().ToList();
+            Assert.Equal(2, pages.Count);
+            Assert.Equal(new[] { 630, 210 }, pages.Select(p => p.Height).OrderByDescending(h => h));
+            Assert.True(Ui.Get<SkinTrackBar>(form, "trackBar1").Visible);
+        });
+
+        [Fact]
+        public void D9_TextChapterShowsTextAndPictures() => Ui.Run(() =>
+        {
+            FormMain form = OpenBook("1");
+            var text = Ui.Get<SkinChatRichTextBox>(form, "rtxbChat");
+            Assert.Contains("第1章正文", text.Text);
+            Assert.Contains("后文", text.Text);
+            Assert.Single(text.Controls.OfType<GifBox>());
+        });
+
+        [Theory]
+        [InlineData("0")]
+        [InlineData("1")]
+        public void D9_PdfChapterAsListOrSinglePage(string tag2) => Ui.Run(() =>
+        {
+            FormMain form = OpenBook("2", tag2: tag2);
+            var panel = Ui.Get<Panel>(form, "panel4");
+            var view = Assert.Single(panel.Controls.OfType<PdfPageView>());
+            Assert.Equal(tag2 != "0", view.PagedMode);
+            Assert.Equal(tag2 == "0" ? 1530 : panel.Height, view.Height);
+            Assert.False(Ui.Get<SkinButton>(form, "btn_TopicPage").Visible);
+        });
+
+        [Fact]
+        public void D10_ClickPrevNextOpenChapters() => Ui.Run(() =>
+        {
+            FormMain form = OpenBook();
+            var list = Ui.Get<FastList>(form, "treeView1");
+            var text = Ui.Get<RichTextBox>(form, "rtxbChat");
+            Ui.ClickRow(list, 2);
+            Ui.Until(() => text.Text.Contains("第3章正文") && Ui.Idle(form));
+            Ui.Click(Ui.Get<ToolStripItem>(form, "btn_chapter_up"));
+            Ui.Until(() => text.Text.Contains("第2章正文") && Ui.Idle(form));
+            Ui.Click(Ui.Get<ToolStripItem>(form, "btn_chapter_down"));
+            Ui.Until(() => text.Text.Contains("第3章正文") && Ui.Idle(form));
+            Assert.Equal("第3章", Title(form));
+            list.ItemCount = 0;
+            list.ItemCount = 3;
+            Ui.Click(Ui.Get<ToolStripItem>(form, "btn_chapter_down"));
+            Assert.True(Ui.Said("左侧未选择章节"));
+        });
+
+        [Fact]
+        public void D11_ChapterSearchFiltersAndKeepsIdsAligned() => Ui.Run(() =>
+        {
+            FormMain form = OpenBook();
+            var box = Ui.Get<SkinTextBox>(form, "txt_bInfo");
+            var list = Ui.Get<FastList>(form, "treeView1");
+            box.Text = "3";
+            Assert.Equal(new[] { "第3章" }, Ui.Strings(form, "displayTitles"));
+            Assert.Equal(new[] { "30" }, Ui.Strings(form, "displayIds"));
+            Ui.ClickRow(list, 0);
+            Ui.Until(() => Ui.Get<RichTextBox>(form, "rtxbChat").Text.Contains("第3章正文") && Ui.Idle(form));
+            box.Text = "";
+            Assert.Equal(3, list.ItemCount);
+            Assert.Equal(new[] { "10", "20", "30" }, Ui.Strings(form, "displayIds"));
+        });
+
+        [Fact]
+        public void D12_ZoomResizesImagesTextAndPdf() => Ui.Run(() =>
+        {
+            FormMain form = OpenBook("0");
+            var bar = Ui.Get<SkinTrackBar>(form, "trackBar1");
+            Ui.Click(Ui.Get<SkinButton>(form, "btn_Info"));
+            Assert.Equal(21, bar.Value);
+            Assert.Contains(Ui.Get<Panel>(form, "panel4").Controls.OfType<ImagePageView>(), p => p.Height == 660);
+
+            form = OpenBook("1");
+            bar = Ui.Get<SkinTrackBar>(form, "trackBar1");
+            bar.Value = 60;
+            Assert.Equal(2f, Ui.Get<RichTextBox>(form, "rtxbChat").ZoomFactor);
+            Ui.Click(Ui.Get<SkinButton>(form, "btn_Comment"));
+            Assert.Equal(59, bar.Value);
+
+            form = OpenBook("2", tag2: "1");
+            Ui.Get<SkinTrackBar>(form, "trackBar1").Value = 100;
+            Assert.Equal(2.0, Ui.Get<Panel>(form, "panel4").Controls.OfType<PdfPageView>().Single().Renderer.Zoom);
+        });
+
+        [Fact]
+        public void D13_DragWheelAndPictureDialog() => Ui.Run(() =>
+        {
+            FormMain form = OpenBook("0");
+            var panel = Ui.Get<Panel>(form, "panel4");
+            var page = panel.Controls.OfType<ImagePageView>().First();
+            Cursor.Position = new Point(300, 600);
+            Ui.Call(page.ImageBox, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0));
+            Cursor.Position = new Point(300, 500);
+            Ui.Pump(50);
+            Ui.Call(page.ImageBox, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 0, 0, 0));
+            Assert.Equal(-100, panel.AutoScrollPosition.Y);
+
+            form = OpenBook("1");
+            var text = Ui.Get<SkinChatRichTextBox>(form, "rtxbChat");
+            var wheel = new HandledMouseEventArgs(MouseButtons.None, 0, 0, 0, -120);
+            Ui.Call(text, "OnMouseWheel", wheel);
+            Assert.True(wheel.Handled);
+            Ui.Call(text.Controls.OfType<GifBox>().Single(), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0));
+            Ui.Pump(100);
+            Assert.True(Ui.Said("ImageDialog"));
+        });
+
+        [Fact]
+        public void D19_BackToShelfClearsAndClosingSavesTheChapter() => Ui.Run(() =>
+        {
+            string book = Books.Make(Path.Combine(Books.NewDir(), "书.db"), "1", labels: ",第2章");
+            FormMain form = Ui.Open(book);
+            Ui.Read(form);
+            Ui.ClickRow(Ui.Get<FastList>(form, "treeView1"), 1);
+            Ui.Until(() => Ui.Get<RichTextBox>(form, "rtxbChat").Text.Contains("第2章正文") && Ui.Idle(form));
+            Ui.Click(Ui.Get<SkinButton>(form, "btn_return"));
+            Assert.Equal(0, Ui.Get<TabControl>(form, "skinTabControl2").SelectedIndex);
+            Assert.Empty(Ui.Get<Panel>(form, "panel4").Controls);
+            Assert.Empty(Ui.Strings(form, "chapterTitles"));
+            Assert.Empty(Ui.Strings(form, "books_labels"));
+            Assert.Equal(0, Ui.Get<FastList>(form, "treeView1").ItemCount);
+
+            Ui.Read(form);
+            Assert.Equal(3, Ui.Strings(form, "chapterTitles").Count);
+            Ui.ClickRow(Ui.Get<FastList>(form, "treeView1"), 1);
+            Ui.Until(() => Ui.Get<RichTextBox>(form, "rtxbChat").Text.Contains("第2章正文") && Ui.Idle(form));
+            Ui.Pump(500);
+            form.Close();
+            Assert.Equal("1", Books.Config(book, "alias"));
+        });
+    }
+}
