@@ -458,7 +458,7 @@ namespace VellaTro
                     try
                     {
                         File_Attributes_ReadOnly(file.FullName);
-                        File.Move(file.FullName, file.FullName.Replace(".dat", ".db"));
+                        UpdateTopstuff(file.FullName, ".dat");
                     }
                     catch (Exception ex)
                     {
