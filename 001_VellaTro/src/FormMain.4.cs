@@ -163,7 +163,7 @@ namespace VellaTro
 		}
 		private void OnNewBooksClick(object sender, EventArgs e)
 		{
-			Process.Start(new ProcessStartInfo
+			StartUrl(new ProcessStartInfo
 			{
 				FileName = "https://library.example/new_books",
 				UseShellExecute = true
@@ -171,7 +171,7 @@ namespace VellaTro
 		}
 		private void OnBooksUpdateClick(object sender, EventArgs e)
 		{
-			Process.Start(new ProcessStartInfo
+			StartUrl(new ProcessStartInfo
 			{
 				FileName = "https://library.example/books_update",
 				UseShellExecute = true
@@ -179,7 +179,7 @@ namespace VellaTro
 		}
 		private void OnXianzhiClick(object sender, EventArgs e)
 		{
-			Process.Start(new ProcessStartInfo
+			StartUrl(new ProcessStartInfo
 			{
 				FileName = "https://xianzhi.library.example/",
 				UseShellExecute = true
@@ -187,7 +187,7 @@ namespace VellaTro
 		}
 		private void OnGujiClick(object sender, EventArgs e)
 		{
-			Process.Start(new ProcessStartInfo
+			StartUrl(new ProcessStartInfo
 			{
 				FileName = "https://guji.library.example/",
 				UseShellExecute = true
@@ -195,7 +195,7 @@ namespace VellaTro
 		}
 		private void OnZhongyiClick(object sender, EventArgs e)
 		{
-			Process.Start(new ProcessStartInfo
+			StartUrl(new ProcessStartInfo
 			{
 				FileName = "https://zhongyi.library.example/",
 				UseShellExecute = true
@@ -203,7 +203,7 @@ namespace VellaTro
 		}
 		private void OnJiapuClick(object sender, EventArgs e)
 		{
-			Process.Start(new ProcessStartInfo
+			StartUrl(new ProcessStartInfo
 			{
 				FileName = "https://jiapu.library.example/",
 				UseShellExecute = true
@@ -211,7 +211,7 @@ namespace VellaTro
 		}
 		private void OnDownloadClick(object sender, EventArgs e)
 		{
-			Process.Start(new ProcessStartInfo
+			StartUrl(new ProcessStartInfo
 			{
 				FileName = "https://library.example/download",
 				UseShellExecute = true
@@ -219,7 +219,7 @@ namespace VellaTro
 		}
 		private void OnHomeClick(object sender, EventArgs e)
 		{
-			Process.Start(new ProcessStartInfo
+			StartUrl(new ProcessStartInfo
 			{
 				FileName = "https://library.example/",
 				UseShellExecute = true

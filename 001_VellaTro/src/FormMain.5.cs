@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Data.SQLite;
 using CCWin;
 
@@ -60,6 +62,19 @@ namespace VellaTro
         private void ShowBookShelf()
         {
             skinTabControl2.SelectedIndex = 0;
+        }
+
+        // 打开网页：Mono 的外壳打不开网址，Unix 上交给 xdg-open
+        private static void StartUrl(ProcessStartInfo info)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                Process.Start(new ProcessStartInfo("xdg-open", info.FileName) { UseShellExecute = false });
+            }
+            else
+            {
+                Process.Start(info);
+            }
         }
 
         private void lv_click(object sender)

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Diagnostics;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -35,6 +37,7 @@ namespace VellaTro.Tests
         {
             // The maker's server is not reached: a closed local port refuses at once.
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
+            Directory.SetCurrentDirectory(AppDir);
             var thread = new Thread(Loop) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
@@ -134,6 +137,13 @@ namespace VellaTro.Tests
                 old.Hide();
             }
             Reset();
+            if (server != null && !serverFresh)
+            {
+                server.Kill();
+                server = null;
+                WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
+            }
+            serverFresh = false;
             File.WriteAllLines(Path.Combine(AppDir, "config.txt"), configLines);
             var form = new FormMain();
             Opened.Add(form);
@@ -182,6 +192,60 @@ namespace VellaTro.Tests
             throw new MissingMemberException(name);
         }
 
+        public static void Set(object o, string name, object value)
+        {
+            o.GetType().GetField(name, All).SetValue(o, value);
+        }
+
+        public static string Repo
+        {
+            get
+            {
+                string dir = AppDir;
+                while (!Directory.Exists(Path.Combine(dir, "stubs")))
+                {
+                    dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+                }
+                return dir;
+            }
+        }
+
+        private static Process server;
+        private static bool serverFresh;
+
+        /// <summary>Starts the stand-in of the maker's server on these files, as the proxy of the next Open.</summary>
+        public static void Server(params string[] pathsAndContents)
+        {
+            string root = Books.NewDir();
+            for (int i = 0; i < pathsAndContents.Length; i += 2)
+            {
+                string file = Path.Combine(root, pathsAndContents[i]);
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, pathsAndContents[i + 1]);
+            }
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            server = Process.Start(new ProcessStartInfo("python3", $"{Repo}/stubs/server/books_server.py {root} {port}") { UseShellExecute = false, RedirectStandardError = true });
+            Process started = server;
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => started.Kill();
+            Until(() =>
+            {
+                try
+                {
+                    new TcpClient("127.0.0.1", port).Close();
+                    return true;
+                }
+                catch (SocketException)
+                {
+                    return false;
+                }
+            });
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+            serverFresh = true;
+        }
+
         public static object Call(object o, string name, params object[] args)
         {
             try
@@ -210,9 +274,9 @@ namespace VellaTro.Tests
         }
 
         /// <summary>Presses a row of a FastList with the mouse (clicks = 2 for a double click).</summary>
-        public static void ClickRow(Control list, int row, int clicks = 1)
+        public static void ClickRow(Control list, int row, int clicks = 1, int x = 30)
         {
-            var e = new MouseEventArgs(MouseButtons.Left, clicks, 30, row * 22 + 5, 0);
+            var e = new MouseEventArgs(MouseButtons.Left, clicks, x, row * 22 + 5, 0);
             Call(list, "OnMouseDown", e);
             Call(list, clicks == 2 ? "OnMouseDoubleClick" : "OnMouseClick", e);
             Call(list, "OnMouseUp", e);
