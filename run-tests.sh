@@ -14,18 +14,23 @@ if [ -n "$missing" ]; then
 fi
 
 dotnet build 001_VellaTro/tests/VellaTro.Tests -nologo -v q
+dotnet build 002_VellaTroAndroid/example -nologo -v q
+rm -rf results
 mkdir -p results
 out=001_VellaTro/tests/VellaTro.Tests/bin/Debug/net48
 status=0
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$(cat $out/xunit-console.path)" $out/VellaTro.Tests.dll \
   -noshadow -parallel none -xml results/desktop.xml || status=$?
+dotnet test 002_VellaTroAndroid/tests/VellaTroAndroid.Tests -nologo --logger "trx;LogFileName=android.trx" \
+  --results-directory results || status=$?
 
-python3 - results/*.xml <<'PY'
+python3 - results/*.xml results/*.trx <<'PY'
 import sys, xml.etree.ElementTree as ET
 passed = failed = 0
 for f in sys.argv[1:]:
-    for a in ET.parse(f).getroot().iter("assembly"):
-        passed += int(a.get("passed", 0)); failed += int(a.get("failed", 0)) + int(a.get("errors", 0))
+    for e in ET.parse(f).getroot().iter():
+        if e.tag == "assembly" or e.tag.endswith("}Counters"):
+            passed += int(e.get("passed", 0)); failed += int(e.get("failed", 0)) + int(e.get("errors", 0))
 print(f"{passed} passed, {failed} failed")
 PY
 exit $status
