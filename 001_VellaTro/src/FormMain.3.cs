@@ -29,7 +29,7 @@ namespace VellaTro
                 }
             }
 
-            foreach (Control i in panel4.Controls)
+            foreach (Control i in panel4.Controls.Cast<Control>().ToArray())
             {
                 i.Dispose();
             }

@@ -77,7 +77,7 @@ namespace VellaTro.Tests
             {
                 case "0": return new[] { Png(60, 90), Png(60, 30) };
                 case "1": return new[] { Encoding.UTF8.GetBytes("第" + chapter + "章正文"), Png(40, 20), Encoding.UTF8.GetBytes("后文") };
-                default: return new[] { Pdf() };
+                default: return new[] { Pdf(), Pdf(2) };
             }
         }
 

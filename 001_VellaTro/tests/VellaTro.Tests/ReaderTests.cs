@@ -73,10 +73,14 @@ namespace VellaTro.Tests
         {
             FormMain form = OpenBook("2", tag2: tag2);
             var panel = Ui.Get<Panel>(form, "panel4");
-            var view = Assert.Single(panel.Controls.OfType<PdfPageView>());
-            Assert.Equal(tag2 != "0", view.PagedMode);
-            Assert.Equal(tag2 == "0" ? 1530 : panel.Height, view.Height);
+            var views = panel.Controls.OfType<PdfPageView>().ToList();
+            Assert.Equal(2, views.Count);
+            Assert.All(views, v => Assert.Equal(tag2 != "0", v.PagedMode));
+            Assert.All(views, v => Assert.Equal(tag2 == "0" ? 1530 : panel.Height, v.Height));
             Assert.False(Ui.Get<SkinButton>(form, "btn_TopicPage").Visible);
+            Ui.Click(Ui.Get<ToolStripItem>(form, "btn_chapter_down"));
+            Ui.Until(() => Ui.Idle(form) && Title(form) == "第2章");
+            Assert.All(views, v => Assert.True(v.IsDisposed));
         });
 
         [Fact]
@@ -132,7 +136,7 @@ namespace VellaTro.Tests
 
             form = OpenBook("2", tag2: "1");
             Ui.Get<SkinTrackBar>(form, "trackBar1").Value = 100;
-            Assert.Equal(2.0, Ui.Get<Panel>(form, "panel4").Controls.OfType<PdfPageView>().Single().Renderer.Zoom);
+            Assert.All(Ui.Get<Panel>(form, "panel4").Controls.OfType<PdfPageView>(), v => Assert.Equal(2.0, v.Renderer.Zoom));
         });
 
         [Fact]

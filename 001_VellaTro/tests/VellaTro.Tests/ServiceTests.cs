@@ -132,7 +132,7 @@ namespace VellaTro.Tests
         {
             string log = Path.Combine(Books.NewDir(), "urls.log");
             Environment.SetEnvironmentVariable("XDG_OPEN_LOG", log);
-            Environment.SetEnvironmentVariable("PATH", Ui.Repo + "/stubs/bin:" + Environment.GetEnvironmentVariable("PATH"));
+            Environment.SetEnvironmentVariable("PATH", Ui.Repo + "/stubs/browser:" + Environment.GetEnvironmentVariable("PATH"));
             FormMain form = Ui.Open(Books.Make(Path.Combine(Books.NewDir(), "书.db")));
             Ui.Click(Ui.Get<ToolStripItem>(form, "btn_about"));
             Assert.True(Ui.Said("About"));
