@@ -24,7 +24,7 @@ xvfb-run -a -s "-screen 0 1280x1024x24" mono "$(cat $out/xunit-console.path)" $o
 dotnet test 002_VellaTroAndroid/tests/VellaTroAndroid.Tests -nologo --logger "trx;LogFileName=android.trx" \
   --results-directory results || status=$?
 
-python3 - results/*.xml results/*.trx <<'PY'
+python3 - results/*.xml results/*.trx <<'PY' | tee results/summary.txt
 import sys, xml.etree.ElementTree as ET
 passed = failed = 0
 for f in sys.argv[1:]:
@@ -33,4 +33,5 @@ for f in sys.argv[1:]:
             passed += int(e.get("passed", 0)); failed += int(e.get("failed", 0)) + int(e.get("errors", 0))
 print(f"{passed} passed, {failed} failed")
 PY
+[ $status -eq 0 ] || echo "a build or test step failed (exit $status)" >&2
 exit $status
