@@ -4,6 +4,7 @@
 using System;
 using System.Net;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -12,9 +13,10 @@ namespace FSLib.App.SimpleUpdater
 {
     public static class Updater
     {
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void CheckUpdateSimple(string urlTemplate, string fileName)
         {
-            Version current = (Assembly.GetEntryAssembly() ?? Assembly.GetCallingAssembly()).GetName().Version;
+            Version current = Assembly.GetCallingAssembly().GetName().Version;
             new Thread(() =>
             {
                 try

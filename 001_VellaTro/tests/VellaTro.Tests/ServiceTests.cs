@@ -124,7 +124,7 @@ namespace VellaTro.Tests
             Ui.Server("win_update/update.xml", "<UpdateInfo><version>" + version + "</version></UpdateInfo>");
             Ui.Open(Books.Make(Path.Combine(Books.NewDir(), "书.db")));
             Ui.Pump(1500);
-            Assert.Equal(told, Ui.Said("发现新版本 " + version));
+            Assert.Equal(told, Ui.Said("发现新版本 " + version + "（当前版本 1.0.0.0）"));
         });
 
         [Fact]
