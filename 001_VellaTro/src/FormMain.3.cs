@@ -25,7 +25,7 @@ namespace VellaTro
                 var j = i as PdfPageView;
                 if (j != null)
                 {
-                    j.ReleasePdf();
+                    j.ReleaseImage();
                 }
             }
 

@@ -52,7 +52,7 @@ namespace VellaTro
             }
         }
 
-        public void ReleasePdf()
+        public void ReleaseImage()
         {
             PdfDocument document = Document;
             Document = null;

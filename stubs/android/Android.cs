@@ -154,7 +154,6 @@ namespace Android.OS
 {
     public enum BuildVersionCodes
     {
-        Q = 29,
         R = 30
     }
 

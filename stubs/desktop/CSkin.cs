@@ -16,9 +16,7 @@ namespace CCWin.SkinControl
 {
     public enum DrawStyle
     {
-        None,
-        Img,
-        Draw
+        None
     }
 
     public class SkinFlowLayoutPanel : FlowLayoutPanel { }
@@ -37,7 +35,7 @@ namespace CCWin.SkinControl
 
     public class SkinTabControl : TabControl
     {
-        public DrawStyle DrawType { get; set; } = DrawStyle.Img;
+        public DrawStyle DrawType { get; set; }
     }
 
     /// <summary>A text box with an optional icon at its right end.</summary>
