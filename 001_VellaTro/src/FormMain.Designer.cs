@@ -188,6 +188,7 @@ namespace VellaTro
             this.groupBox2.Controls.Add(this.splitContainer1);
             this.skinTabPage2.Text = "阅读";
             this.skinTabPage2.Controls.Add(this.groupBox2);
+            this.skinTabControl2.ItemSize = new Size(100, 30);
             this.skinTabControl2.Controls.Add(this.skinTabPage1);
             this.skinTabControl2.Controls.Add(this.skinTabPage2);
             // 

@@ -17,7 +17,8 @@ namespace VellaTro
 
         public void ShowImage(Image image)
         {
-            pictureBox.Image = image;
+            // A 32-bit copy, as ImagePageView shows: Mono's double-buffered picture box draws no 24-bit image.
+            pictureBox.Image = new Bitmap(image);
             Rectangle area = Screen.FromControl(this).WorkingArea;
             ClientSize = new Size(System.Math.Min(image.Width, area.Width - 40), System.Math.Min(image.Height, area.Height - 80));
         }

@@ -3,6 +3,7 @@
 // members the program calls.
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace CCWin
@@ -74,11 +75,16 @@ namespace CCWin.SkinControl
     {
         internal int CharIndex;
 
+        internal float NormalWidth;
+
         public GifBox(Image image)
         {
             Image = image;
             SizeMode = PictureBoxSizeMode.Zoom;
             Size = image.Size;
+            // Mono draws nothing of a 24-bit image into a double buffer, so the picture is
+            // painted straight onto the window.
+            DoubleBuffered = false;
         }
 
         protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
@@ -105,17 +111,39 @@ namespace CCWin.SkinControl
 
     /// <summary>
     /// A rich text box that shows inserted pictures: each is a GifBox laid over blank lines kept
-    /// free for it, moved along when the text scrolls.
+    /// free for it, moved along when the text scrolls. ZoomFactor sizes the text and pictures.
     /// </summary>
     public class SkinChatRichTextBox : RichTextBox
     {
+        private Font normalFont;
+
         public Control SelectControl { get; set; }
 
         public bool PopoutImageWhenDoubleClick { get; set; } = true;
 
+        /// <summary>Mono's RichTextBox only stores the factor: here the text is set in a font of that many times its size.</summary>
+        public new float ZoomFactor
+        {
+            get { return base.ZoomFactor; }
+            set
+            {
+                float old = base.ZoomFactor;
+                base.ZoomFactor = value;
+                normalFont = normalFont ?? Font;
+                Font = new Font(normalFont.Name, normalFont.Size * value, normalFont.Style);
+                foreach (GifBox box in Controls.OfType<GifBox>())
+                {
+                    box.NormalWidth = box.NormalWidth > 0 ? box.NormalWidth : box.Width / old;
+                    box.Width = (int)Math.Round(box.NormalWidth * value);
+                }
+                PlacePictures();
+            }
+        }
+
         public GifBox InsertImage(Image image)
         {
             var box = new GifBox(image) { CharIndex = TextLength };
+            box.Width = (int)Math.Round(box.Width * ZoomFactor);
             Controls.Add(box);
             int lines = Math.Max(1, box.Height / Math.Max(1, Font.Height) + 1);
             AppendText(new string('\n', lines));

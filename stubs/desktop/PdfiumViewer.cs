@@ -68,11 +68,12 @@ namespace PdfiumViewer
         }
     }
 
-    /// <summary>Draws one page across its width times Zoom; scrolls when that is larger.</summary>
+    /// <summary>Draws one page at its height times Zoom, centred; scrolls where that is larger.</summary>
     public class PdfRenderer : ScrollableControl
     {
         private double zoom = 1;
         private int page;
+        private int viewHeight;
         private Image image;
 
         public PdfRenderer()
@@ -100,9 +101,12 @@ namespace PdfiumViewer
         {
             image?.Dispose();
             image = null;
-            if (Document != null && page < Document.PageSizes.Count && ClientSize.Width > 0)
+            if (Document != null && page < Document.PageSizes.Count && Height > 0)
             {
-                image = Document.Render(page, Math.Max(0.05, ClientSize.Width * zoom / Document.PageSizes[page].Width));
+                SizeF size = Document.PageSizes[page];
+                // A page wider than the view is fitted above the sideways scroll bar.
+                viewHeight = size.Width * Height * zoom / size.Height > Width ? Height - SystemInformation.HorizontalScrollBarHeight : Height;
+                image = Document.Render(page, Math.Max(0.05, viewHeight * zoom / size.Height));
                 AutoScrollMinSize = image.Size;
             }
             Invalidate();
@@ -119,7 +123,8 @@ namespace PdfiumViewer
             base.OnPaint(e);
             if (image != null)
             {
-                e.Graphics.DrawImage(image, AutoScrollPosition.X + Math.Max(0, (ClientSize.Width - image.Width) / 2), AutoScrollPosition.Y, image.Width, image.Height);
+                e.Graphics.DrawImage(image, AutoScrollPosition.X + Math.Max(0, (ClientSize.Width - image.Width) / 2),
+                    AutoScrollPosition.Y + Math.Max(0, (viewHeight - image.Height) / 2), image.Width, image.Height);
             }
         }
 

@@ -36,7 +36,7 @@ namespace VellaTro.Tests
 
         public static byte[] Png(int w, int h)
         {
-            using (var b = new Bitmap(w, h))
+            using (var b = new Bitmap(w, h, PixelFormat.Format24bppRgb))
             using (var s = new MemoryStream())
             {
                 using (Graphics g = Graphics.FromImage(b))
@@ -76,7 +76,7 @@ namespace VellaTro.Tests
             switch (contentType)
             {
                 case "0": return new[] { Png(60, 90), Png(60, 30) };
-                case "1": return new[] { Encoding.UTF8.GetBytes("第" + chapter + "章正文"), Png(40, 20), Encoding.UTF8.GetBytes("后文") };
+                case "1": return new[] { Encoding.UTF8.GetBytes("第" + chapter + "章正文"), Png(120, 80), Encoding.UTF8.GetBytes("后文") };
                 default: return new[] { Pdf(), Pdf(2) };
             }
         }

@@ -63,7 +63,8 @@ namespace VellaTro.Tests
             var text = Ui.Get<SkinChatRichTextBox>(form, "rtxbChat");
             Assert.Contains("第1章正文", text.Text);
             Assert.Contains("后文", text.Text);
-            Assert.Single(text.Controls.OfType<GifBox>());
+            GifBox box = text.Controls.OfType<GifBox>().Single();
+            Assert.Equal(Color.SteelBlue.ToArgb(), Ui.Shot(box).GetPixel(box.Width / 2, box.Height / 2).ToArgb());
         });
 
         [Theory]
@@ -129,10 +130,27 @@ namespace VellaTro.Tests
 
             form = OpenBook("1");
             bar = Ui.Get<SkinTrackBar>(form, "trackBar1");
+            var text = Ui.Get<SkinChatRichTextBox>(form, "rtxbChat");
+            System.Func<int> line = () => text.GetPositionFromCharIndex(text.Text.IndexOf('\n') + 1).Y;
+            int normal = line();
             bar.Value = 60;
-            Assert.Equal(2f, Ui.Get<RichTextBox>(form, "rtxbChat").ZoomFactor);
+            Assert.Equal(2f, text.ZoomFactor);
+            Ui.Click(Ui.Get<ToolStripItem>(form, "btn_chapter_down"));
+            Ui.Until(() => text.Text.Contains("第2章正文") && Ui.Idle(form));
+            Assert.InRange(line(), 2 * normal - 3, 2 * normal + 3);
+            Assert.Equal(240, text.Controls.OfType<GifBox>().Single().Width);
+            bar.Value = 50;
+            Assert.Equal(normal, line());
+            Assert.Equal(120, text.Controls.OfType<GifBox>().Single().Width);
             Ui.Click(Ui.Get<SkinButton>(form, "btn_Comment"));
-            Assert.Equal(59, bar.Value);
+            Assert.Equal(49, bar.Value);
+
+            form = OpenBook("2");
+            var panel = Ui.Get<Panel>(form, "panel4");
+            System.Func<int> white = () => { Bitmap shot = Ui.Shot(panel); return Enumerable.Range(0, shot.Width).Count(x => shot.GetPixel(x, 40).B > 250); };
+            Assert.InRange(white(), 500, 2000);
+            Ui.Get<SkinTrackBar>(form, "trackBar1").Value = 20;
+            Assert.InRange(white(), 415, 425);
 
             form = OpenBook("2", tag2: "1");
             Ui.Get<SkinTrackBar>(form, "trackBar1").Value = 100;
@@ -157,9 +175,14 @@ namespace VellaTro.Tests
             var wheel = new HandledMouseEventArgs(MouseButtons.None, 0, 0, 0, -120);
             Ui.Call(text, "OnMouseWheel", wheel);
             Assert.True(wheel.Handled);
+            Form dialog = null;
+            Ui.OnDialog = d => dialog = d;
             Ui.Call(text.Controls.OfType<GifBox>().Single(), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0));
-            Ui.Pump(100);
-            Assert.True(Ui.Said("ImageDialog"));
+            Ui.Until(() => dialog != null);
+            Assert.IsType<ImageDialog>(dialog);
+            Bitmap shot = Ui.Shot(dialog);
+            Assert.Equal(Color.SteelBlue.ToArgb(), shot.GetPixel(shot.Width / 2, shot.Height / 2).ToArgb());
+            dialog.Close();
         });
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -172,6 +173,18 @@ namespace VellaTro.Tests
                 Thread.Sleep(5);
             }
             Pump(50);
+        }
+
+        /// <summary>What the screen shows of a control's client area.</summary>
+        public static Bitmap Shot(Control c)
+        {
+            Pump(200);
+            var shot = new Bitmap(c.ClientSize.Width, c.ClientSize.Height);
+            using (Graphics g = Graphics.FromImage(shot))
+            {
+                g.CopyFromScreen(c.PointToScreen(Point.Empty), Point.Empty, shot.Size);
+            }
+            return shot;
         }
 
         public static T Get<T>(object o, string name)
