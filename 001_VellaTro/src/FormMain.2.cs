@@ -629,9 +629,10 @@ namespace VellaTro
             btn_Info.Visible = true;
             trackBar1.Visible = true;
             btn_TopicPage.Visible = true;
-            // Data starting with one of these four 3-byte signatures is inserted as an image.
-            // Everything else is read as UTF-8 text.
-            if (data[0] == 255 & data[1] == 216 & data[2] == 255 || data[0] == 71 & data[1] == 73 & data[2] == 70 || data[0] == 137 & data[1] == 80 & data[2] == 78 || data[0] == 66 & data[1] == 77 & data[2] == 232)
+            // Data starting with one of these four signatures (JPEG, GIF, PNG, then a bitmap's
+            // "BM", whose next bytes are its size) is inserted as an image. Everything else is
+            // read as UTF-8 text.
+            if (data[0] == 255 & data[1] == 216 & data[2] == 255 || data[0] == 71 & data[1] == 73 & data[2] == 70 || data[0] == 137 & data[1] == 80 & data[2] == 78 || data[0] == 66 & data[1] == 77)
             {
                 MemoryStream memoryStream = new MemoryStream();
                 memoryStream.Write(data, 0, data.Length);
@@ -663,6 +664,7 @@ namespace VellaTro
             }
             if (clearPanel)
             {
+                rtxbChat.Dispose();
                 panel4.Controls.Clear();
             }
         }

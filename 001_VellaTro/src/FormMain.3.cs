@@ -153,7 +153,11 @@ namespace VellaTro
             }
             // 显示加载画面
 
-            SizeF titleSize = this.treeView1.CreateGraphics().MeasureString(label1.Text, treeView1.Font);
+            SizeF titleSize;
+            using (Graphics g = this.treeView1.CreateGraphics())
+            {
+                titleSize = g.MeasureString(label1.Text, treeView1.Font);
+            }
             var titleWidth = (int)titleSize.Width;
             // Centres the title. With a width of 1000 and a title of 200, x is 500 - 100 = 400.
             label1.Location = new Point(this.Width / 2 - titleWidth / 2, 8);
@@ -637,6 +641,7 @@ namespace VellaTro
                         }
                         catch (Exception)
                         {
+                            MessageBox.Show("删除收藏失败！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             return;
                         }
                     }
@@ -652,7 +657,9 @@ namespace VellaTro
                 return;
             }
             string title = books_labels[skinTreeView1.SelectedItemIndex];
-            if (!is_currentChapter)
+            // A label that names no chapter, such as one piece of a title that held a comma,
+            // opens nothing.
+            if (!is_currentChapter && chapterTitles.Contains(title))
             {
                 label1.Text = title;
                 // The title is looked up in the full chapter list rather than the filtered one, so

@@ -53,13 +53,14 @@ namespace VellaTro
 						sQLiteCommand.Parameters.Add("labels", DbType.String).Value = text + "," + label;
 						sQLiteCommand.ExecuteNonQuery();
 						// The in-memory list and its count change only after the update succeeds.
-						// Any exception above is swallowed with no message.
+						// Any exception above is reported and leaves them as they were.
 						this.books_labels.Add(label);
 						this.skinTreeView1.ItemCount = this.books_labels.Count;
 						MessageBox.Show("添加收藏成功！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					}
 					catch (Exception)
 					{
+						MessageBox.Show("添加收藏失败！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
 				}
 			}

@@ -241,7 +241,7 @@ namespace VellaTro
             if (string.IsNullOrEmpty(txt_bInfo.Text))
             {
                 ClearChapterSearch_Click(null, null);
-                txt_search.Icon = null;
+                txt_bInfo.Icon = null;
             }
             else
             {
@@ -269,27 +269,32 @@ namespace VellaTro
             {
                 WebRequest request = WebRequest.Create(" http://books.example/data.txt");
                 request.Timeout = 5000;
-                WebResponse response = request.GetResponse();
-                StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding("utf-8"));
-                string data = reader.ReadToEnd();
-                reader.Close();
-                reader.Dispose();
-                response.Close();
-
-                using (StreamWriter streamWriter = new StreamWriter("data.config", false, Encoding.Default))
+                string data;
+                using (WebResponse response = request.GetResponse())
+                using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding("utf-8")))
                 {
-                    streamWriter.Write(data);
+                    data = reader.ReadToEnd();
                 }
+
+                // Only data that parses replaces the cache, so a bad answer keeps the last good copy.
                 if (data != "")
                 {
                     serializerData(data);
+                    using (StreamWriter streamWriter = new StreamWriter("data.config", false, Encoding.Default))
+                    {
+                        streamWriter.Write(data);
+                    }
                 }
             }
             catch (Exception e)
             {
                 showLocalData();
             }
-            Invoke(new SolveDataDispaly(ShowUIControl));
+            // The window may have been closed while the request was pending.
+            if (!IsDisposed)
+            {
+                Invoke(new SolveDataDispaly(ShowUIControl));
+            }
         }
 
         public void showLocalData()
@@ -556,7 +561,7 @@ namespace VellaTro
                 try
                 {
                     UpdateTopstuff(bookPath, ".ts");
-                    bookPath = bookPath.Replace(".ts", ".db");
+                    bookPath = Path.ChangeExtension(bookPath, ".db");
                 }
                 catch (Exception ex)
                 {
@@ -568,7 +573,7 @@ namespace VellaTro
                 try
                 {
                     UpdateTopstuff(bookPath, ".dat");
-                    bookPath = bookPath.Replace(".dat", ".db");
+                    bookPath = Path.ChangeExtension(bookPath, ".db");
                 }
                 catch (Exception ex2)
                 {
@@ -631,7 +636,7 @@ namespace VellaTro
                 fs.WriteByte(0x4c);
                 fs.WriteByte(0x69);
             }
-            File.Move(filename, filename.Replace(type, ".db"));
+            File.Move(filename, Path.ChangeExtension(filename, ".db"));
         }
 
         private void File_Attributes_ReadOnly(string fileName)

@@ -96,6 +96,14 @@ namespace VellaTro.Android
             }
             catch (Exception ex)
             {
+                // A device without this package's page gets the page that lists every app with
+                // all-files access.
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.R)
+                {
+                    var intent = new global::Android.Content.Intent();
+                    intent.SetAction(global::Android.Provider.Settings.ActionManageAllFilesAccessPermission);
+                    this.StartActivity(intent);
+                }
             }
         }
         private static readonly String[] PERMISSIONS_TO_REQUEST = new[] {

@@ -79,7 +79,8 @@ namespace Android.Content
             }
             bool taken = intent.Action == Intent.ActionView
                 ? intent.Data != null && Device.AppSchemes.Contains(intent.Data.Scheme)
-                : intent.Action == Android.Provider.Settings.ActionManageAppAllFilesAccessPermission && Device.SdkInt >= 30;
+                : (intent.Action == Android.Provider.Settings.ActionManageAppAllFilesAccessPermission
+                    || intent.Action == Android.Provider.Settings.ActionManageAllFilesAccessPermission) && Device.SdkInt >= 30;
             if (!taken)
             {
                 throw new ActivityNotFoundException("No Activity found to handle " + intent);
@@ -213,6 +214,7 @@ namespace Android.Provider
     public static class Settings
     {
         public const string ActionManageAppAllFilesAccessPermission = "android.settings.MANAGE_APP_ALL_FILES_ACCESS_PERMISSION";
+        public const string ActionManageAllFilesAccessPermission = "android.settings.MANAGE_ALL_FILES_ACCESS_PERMISSION";
     }
 }
 

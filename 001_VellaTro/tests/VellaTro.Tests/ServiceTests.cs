@@ -47,6 +47,15 @@ namespace VellaTro.Tests
         });
 
         [Fact]
+        public void D14_BookmarkThatNamesNoChapterOpensNothing() => Ui.Run(() =>
+        {
+            // A title with a comma is stored comma-joined and comes back in pieces.
+            FormMain form = Read(Books.Make(Path.Combine(Books.NewDir(), "书.db"), labels: ",第2章,上"));
+            Ui.ClickRow(Ui.Get<FastList>(form, "skinTreeView1"), 1, 2);
+            Assert.Equal("第1章", Ui.Get<Label>(form, "label1").Text);
+        });
+
+        [Fact]
         public void D15_GlobalSearchPicksAndOpensTheFirstMatch() => Ui.Run(() =>
         {
             FormMain form = Read(Books.Make(Path.Combine(Books.NewDir(), "书.db"), search: true));
