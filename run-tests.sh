@@ -13,15 +13,15 @@ if [ -n "$missing" ]; then
   DEBIAN_FRONTEND=noninteractive apt-get install -y --no-install-recommends $missing
 fi
 
-dotnet build 001_VellaTro/tests/VellaTro.Tests -nologo -v q
-dotnet build 002_VellaTroAndroid/example -nologo -v q
+dotnet build VellaTro/tests/VellaTro.Tests -nologo -v q
+dotnet build VellaTroAndroid/example -nologo -v q
 rm -rf results
 mkdir -p results
-out=001_VellaTro/tests/VellaTro.Tests/bin/Debug/net48
+out=VellaTro/tests/VellaTro.Tests/bin/Debug/net48
 status=0
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$(cat $out/xunit-console.path)" $out/VellaTro.Tests.dll \
   -noshadow -parallel none -xml results/desktop.xml || status=$?
-dotnet test 002_VellaTroAndroid/tests/VellaTroAndroid.Tests -nologo --logger "trx;LogFileName=android.trx" \
+dotnet test VellaTroAndroid/tests/VellaTroAndroid.Tests -nologo --logger "trx;LogFileName=android.trx" \
   --results-directory results || status=$?
 
 python3 - results/*.xml results/*.trx <<'PY' | tee results/summary.txt

@@ -1,4 +1,4 @@
-// Usage: dotnet run --project 002_VellaTroAndroid/example -- [--sdk N] [--unmounted] [--taobao]
+// Usage: dotnet run --project VellaTroAndroid/example -- [--sdk N] [--unmounted] [--taobao]
 using System;
 using System.Linq;
 using Android;
