@@ -4,11 +4,9 @@ using System.Windows.Forms;
 
 namespace VellaTro
 {
-    public delegate void SolveDataDispaly();
-
     public delegate void InvokeHandle();
 
-    public delegate void RefreshPaihangBang(Control control);
+    public delegate void AddControlHandle(Control control);
 
     public delegate void ClearDocHandle(bool clearPanel);
 
@@ -16,9 +14,9 @@ namespace VellaTro
 
     public delegate void SelectChapterHandle(int index);
 
-    public delegate void LoadThePDFSnapshotListHandle(MemoryStream stream);
+    public delegate void AddPageHandle(MemoryStream stream);
 
-    public delegate void RTFContentDisplayDelegate(byte[] data);
+    public delegate void AppendContentHandle(byte[] data);
 
     public delegate void ShowRegisterHandle(string caption, bool askFirst);
 

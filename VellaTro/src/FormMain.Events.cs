@@ -23,7 +23,7 @@ namespace VellaTro
 	{
 		public void AddLabel(string label)
 		{
-			using (SQLiteConnection sQLiteConnection = new SQLiteConnection(this.cs))
+			using (SQLiteConnection sQLiteConnection = new SQLiteConnection(this.connectionString))
 			{
 				sQLiteConnection.Open();
 				using (SQLiteCommand sQLiteCommand = new SQLiteCommand(sQLiteConnection))
@@ -55,7 +55,7 @@ namespace VellaTro
 						// The in-memory list and its count change only after the update succeeds.
 						// Any exception above is reported and leaves them as they were.
 						this.books_labels.Add(label);
-						this.skinTreeView1.ItemCount = this.books_labels.Count;
+						this.bookmarkListView.ItemCount = this.books_labels.Count;
 						MessageBox.Show("添加收藏成功！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					}
 					catch (Exception)
@@ -74,12 +74,12 @@ namespace VellaTro
 			// Viewer children are resized to the panel only in this mode.
 			if (pdfPageMode == 1)
 			{
-				foreach (Control current in this.panel4.Controls)
+				foreach (Control current in this.viewPanel.Controls)
 				{
 					PdfPageView pdfiumViewer_Viewer;
 					if ((pdfiumViewer_Viewer = (current as PdfPageView)) != null)
 					{
-						pdfiumViewer_Viewer.Size = this.panel4.Size;
+						pdfiumViewer_Viewer.Size = this.viewPanel.Size;
 					}
 				}
 			}
@@ -99,7 +99,7 @@ namespace VellaTro
 			{
 				path
 			});
-			new Thread(new ThreadStart(this.searchBooks))
+			new Thread(new ThreadStart(this.LoadShelf))
 			{
 				IsBackground = true
 			}.Start();
@@ -249,7 +249,7 @@ namespace VellaTro
 			// This may be an empty list. SaveBookPaths still rewrites config.txt from the stored
 			// and loaded entries.
 			this.SaveBookPaths(list);
-			this.searchBooks();
+			this.LoadShelf();
 		}
 		private void OnBookDragEnter(object sender, DragEventArgs e)
 		{
@@ -262,7 +262,7 @@ namespace VellaTro
 		}
 		private void OnClearSearchClick(object sender, EventArgs e)
 		{
-			this.txt_bInfo.Text = string.Empty;
+			this.txt_chapter_search.Text = string.Empty;
 		}
 		private void OnClearFilterClick(object sender, EventArgs e)
 		{
@@ -279,9 +279,9 @@ namespace VellaTro
 			}
 			// Only the sign of Delta is used. Each notch moves the position by 100 units per
 			// system wheel line, so 3 lines move it 300, clamped to the range read below.
-			int num = GetScrollPos(this.rtxbChat.Handle, 1);
+			int num = GetScrollPos(this.contentRichTextBox.Handle, 1);
 			int mouseWheelScrollLines = SystemInformation.MouseWheelScrollLines;
-			GetScrollRange(this.rtxbChat.Handle, 1, out this.min, out this.max);
+			GetScrollRange(this.contentRichTextBox.Handle, 1, out this.min, out this.max);
 			for (int i = 0; i < mouseWheelScrollLines; i++)
 			{
 				if (e.Delta > 0)
@@ -300,10 +300,10 @@ namespace VellaTro
 						num = this.max;
 					}
 				}
-				SetScrollPos(this.rtxbChat.Handle, 1, num, true);
+				SetScrollPos(this.contentRichTextBox.Handle, 1, num, true);
 				// The low word 4 is SB_THUMBPOSITION and the high word carries the position. For
 				// example, num = 300 gives 4 + 300 × 65536 = 19660804.
-				PostMessage(this.rtxbChat.Handle, WM_VSCROLL, 4 + 65536 * num, 0);
+				PostMessage(this.contentRichTextBox.Handle, WM_VSCROLL, 4 + 65536 * num, 0);
 			}
 		}
 		protected override void Dispose(bool disposing)

@@ -29,7 +29,7 @@ namespace VellaTro
         private List<string> displayIds = new List<string>();
 
         // 读取书籍章节名称（数据损坏时抛出异常）
-        private List<string> LoadCatalogueTree(string bookPath)
+        private List<string> LoadChapterTitles(string bookPath)
         {
             List<string> titles = new List<string>();
             using (SQLiteConnection conn = new SQLiteConnection("data source =" + bookPath))
@@ -52,16 +52,16 @@ namespace VellaTro
         // 隐藏阅读工具按钮
         private void HideReaderButtons()
         {
-            btn_Comment.Visible = false;
-            btn_Info.Visible = false;
-            trackBar1.Visible = false;
-            btn_TopicPage.Visible = false;
+            btn_zoom_out.Visible = false;
+            btn_zoom_in.Visible = false;
+            zoomTrackBar.Visible = false;
+            btn_global_search.Visible = false;
         }
 
         // 显示书柜页
         private void ShowBookShelf()
         {
-            skinTabControl2.SelectedIndex = 0;
+            mainTabControl.SelectedIndex = 0;
         }
 
         // 打开网页：Mono 的外壳打不开网址，Unix 上交给 xdg-open
@@ -77,7 +77,7 @@ namespace VellaTro
             }
         }
 
-        private void lv_click(object sender)
+        private void InvokeShowBookShelf(object sender)
         {
             Invoke(new InvokeHandle(ShowBookShelf));
         }

@@ -27,14 +27,14 @@ namespace VellaTro
         #region 左侧导航按钮
         private void BackToShelf_Click(object sender, EventArgs e)
         {
-            this.btn_TopicPage.Enabled = true;
-            this.skinTabControl2.SelectedIndex = 0;
+            this.btn_global_search.Enabled = true;
+            this.mainTabControl.SelectedIndex = 0;
             this.tabBooks.SelectedIndex = 0;
-            this.groupBox2.Visible = false;
-            this.groupBox1.Visible = true;
+            this.readerGroupBox.Visible = false;
+            this.shelfGroupBox.Visible = true;
             this.books_labels.Clear();
-            this.skinTreeView1.ItemCount = 0;
-            this.label1.Text = "";
+            this.bookmarkListView.ItemCount = 0;
+            this.chapterTitleLabel.Text = "";
             Text = "时光图书馆经典珍藏系列";
             this.HideReaderButtons();
             // contentType still holds the closing book's type here, so this must run before
@@ -45,10 +45,10 @@ namespace VellaTro
             }
             else if (this.contentType == "1")
             {
-                // currentScale is reset before ClearRichText, so the cleared text box goes back to
+                // zoomFactor is reset before ClearRichText, so the cleared text box goes back to
                 // zoom 1.
-                this.currentScale = 1f;
-                // Passing true also empties panel4, which removes the rich text box created in
+                this.zoomFactor = 1f;
+                // Passing true also empties viewPanel, which removes the rich text box created in
                 // InitReader.
                 Invoke(new ClearDocHandle(this.ClearRichText), true);
             }
@@ -63,9 +63,9 @@ namespace VellaTro
             this.chapterIds.Clear();
             this.displayIds.Clear();
             this.searchKey = "";
-            this.treeView1.ItemCount = 0;
+            this.tocListView.ItemCount = 0;
             // The shelf is refreshed only after the reader state above is cleared.
-            this.btn_perch_Click(null, null);
+            this.RefreshShelf_Click(null, null);
             this.ShowBookShelf();
         }
         #endregion
@@ -76,35 +76,35 @@ namespace VellaTro
             if (contentType == "0")
             {
                 // 20 gives a PageWidth of 420 pixels for image pages.
-                trackBar1.Value = 20;
-                panel4.AutoScroll = true;
+                zoomTrackBar.Value = 20;
+                viewPanel.AutoScroll = true;
             }
             else if (contentType == "1")
             {
                 // The rich text box exists only for type "1". AppendRichContent and ClearRichText
                 // depend on it.
-                rtxbChat = new SkinChatRichTextBox
+                contentRichTextBox = new SkinChatRichTextBox
                 {
-                    Width = panel4.Width,
-                    Height = panel4.Height,
+                    Width = viewPanel.Width,
+                    Height = viewPanel.Height,
                     Visible = false,
                     BackColor = Color.Bisque,
                     ScrollBars = RichTextBoxScrollBars.Both,
                     WordWrap = true,
                     PopoutImageWhenDoubleClick = false
                 };
-                SetCopyOnlyContextMenu(rtxbChat);
-                rtxbChat.MouseDoubleClick += RichTextBox_MouseDoubleClick;
-                rtxbChat.MouseWheel += new MouseEventHandler(this.OnChatBoxMouseWheel);
-                panel4.Controls.Add(rtxbChat);
-                panel4.AutoScroll = false;
+                SetCopyOnlyContextMenu(contentRichTextBox);
+                contentRichTextBox.MouseDoubleClick += RichTextBox_MouseDoubleClick;
+                contentRichTextBox.MouseWheel += new MouseEventHandler(this.OnChatBoxMouseWheel);
+                viewPanel.Controls.Add(contentRichTextBox);
+                viewPanel.AutoScroll = false;
                 // 50 is the value ResetZoom returns to and corresponds to a PDF zoom of 1.0.
-                trackBar1.Value = 50;
+                zoomTrackBar.Value = 50;
             }
             else if (contentType == "2")
             {
-                trackBar1.Value = 50;
-                panel4.AutoScroll = true;
+                zoomTrackBar.Value = 50;
+                viewPanel.AutoScroll = true;
             }
         }
         /// <summary>
@@ -130,7 +130,7 @@ namespace VellaTro
         private void LoadConfig()
         {
             string bookname = "";
-            using (SQLiteConnection myConn = new SQLiteConnection(cs))
+            using (SQLiteConnection myConn = new SQLiteConnection(connectionString))
             {
                 using (SQLiteCommand myCommand = new SQLiteCommand("select * from config where id=1", myConn))
                 {
@@ -267,7 +267,7 @@ namespace VellaTro
             Dictionary<int, string> tempDic = new Dictionary<int, string>();
             try
             {
-                using (SQLiteConnection myConn = new SQLiteConnection(cs))
+                using (SQLiteConnection myConn = new SQLiteConnection(connectionString))
                 {
                     using (SQLiteCommand myCommand = new SQLiteCommand("select title,id from content", myConn))
                     {
@@ -301,13 +301,13 @@ namespace VellaTro
                 return;
             }
             // startChapterIndex is a position in the sorted lists, not a chapter id.
-            Invoke(new SelectChapterHandle(TreeList_PanelComplete), startChapterIndex);
+            Invoke(new SelectChapterHandle(SelectStartChapter), startChapterIndex);
         }
 
-        private void TreeList_PanelComplete(int targetindex)
+        private void SelectStartChapter(int targetindex)
         {
-            this.label1.Text = this.chapterTitles[targetindex];
-            this.treeView1.SelectItem(targetindex, true);
+            this.chapterTitleLabel.Text = this.chapterTitles[targetindex];
+            this.tocListView.SelectItem(targetindex, true);
             this.OpenChapter(this.chapterIds[targetindex]);
         }
         #region 章节列表
@@ -334,9 +334,9 @@ namespace VellaTro
                 this.displayIds.Add(j);
             }));
 
-            this.treeView1.ItemCount = this.displayTitles.Count;
+            this.tocListView.ItemCount = this.displayTitles.Count;
             // Cleared only after ItemCount is set, once the display lists are complete.
-            this.is_currentChapter = false;
+            this.isBindingChapters = false;
         }
 
 
@@ -352,7 +352,7 @@ namespace VellaTro
             get
             {
                // Slider value 20 gives 420 pixels and 50 gives 1020.
-               return 20 * (trackBar1.Value + 1);                
+               return 20 * (zoomTrackBar.Value + 1);                
             }
         }
 
@@ -369,7 +369,7 @@ namespace VellaTro
             // while the free branch reads the row again.
             object value = new object();
             bool bl = false;
-            using (SQLiteConnection myConn = new SQLiteConnection(cs))
+            using (SQLiteConnection myConn = new SQLiteConnection(connectionString))
             {
                 using (SQLiteCommand myCommand = new SQLiteCommand("select  data from content where id=@id", myConn))
                 {
@@ -405,7 +405,7 @@ namespace VellaTro
             // check.
             if (Convert.ToInt32(chapterId) <= Convert.ToInt32(chapterIds[freeChapterIndex]))//体验章节
             {
-                using (SQLiteConnection myConn = new SQLiteConnection(cs))
+                using (SQLiteConnection myConn = new SQLiteConnection(connectionString))
                 {
                     using (SQLiteCommand myCommand = new SQLiteCommand("select data from content where id=@id", myConn))
                     {
@@ -512,7 +512,7 @@ namespace VellaTro
                                     stream.Write(subBytes, 0, subBytes.Length);
                                     // Invoke returns only after AddImagePage has run, so the using
                                     // block disposes the stream after the page has loaded it.
-                                    Invoke(new LoadThePDFSnapshotListHandle(AddImagePage), stream);
+                                    Invoke(new AddPageHandle(AddImagePage), stream);
                                 }
                             }
                         }
@@ -520,7 +520,7 @@ namespace VellaTro
                         {
                             try
                             {
-                                Invoke(new RTFContentDisplayDelegate(AppendRichContent), subBytes);
+                                Invoke(new AppendContentHandle(AppendRichContent), subBytes);
                             }
                             catch (Exception)
                             {
@@ -532,7 +532,7 @@ namespace VellaTro
                             // Unlike the image branch, this stream is left open after the call.
                             MemoryStream stream = new MemoryStream();
                             stream.Write(subBytes, 0, subBytes.Length);
-                            Invoke(new LoadThePDFSnapshotListHandle(AddPdfPage), stream);
+                            Invoke(new AddPageHandle(AddPdfPage), stream);
                         }
                         subBytes = null;
                     } while (chunkLength < UncompressedBytesLength);
@@ -556,10 +556,10 @@ namespace VellaTro
                 Dock = DockStyle.Bottom
             };
            
-            btn_Comment.Visible = true;
-            btn_Info.Visible = true;
-            trackBar1.Visible = true;
-            btn_TopicPage.Visible = true;
+            btn_zoom_out.Visible = true;
+            btn_zoom_in.Visible = true;
+            zoomTrackBar.Visible = true;
+            btn_global_search.Visible = true;
             float myheight = each2.LoadImage(imageStream);
             each2.Width = PageWidth;
             // The height keeps the image's ratio. A ratio of 1.5 at width 420 gives 630.
@@ -567,8 +567,8 @@ namespace VellaTro
             each2.ImageBox.MouseMove += new MouseEventHandler(this.ViewPanel_MouseMove);
             // Each page subscribes to ThumbnailZoomChanged, so one event resizes all loaded pages.
             ThumbnailZoomChanged += new ThumbnailDocEventHandler(each2.OnThumbnailZoom);
-            panel4.Controls.Add(each2);
-            panel4.AutoScroll = true;
+            viewPanel.Controls.Add(each2);
+            viewPanel.AutoScroll = true;
         }
 
         private void AddPdfPage(MemoryStream pdfStream)
@@ -583,52 +583,52 @@ namespace VellaTro
             var myheight = each2.Document.PageSizes[0].Height / each2.Document.PageSizes[0].Width;
             if (pdfPageMode == 0)
             {
-                btn_Comment.Visible = true;
-                btn_Info.Visible = true;
-                trackBar1.Visible = true;
-                btn_TopicPage.Visible = false;
+                btn_zoom_out.Visible = true;
+                btn_zoom_in.Visible = true;
+                zoomTrackBar.Visible = true;
+                btn_global_search.Visible = false;
                 each2.Size = new Size(PageWidth, Convert.ToInt32(Convert.ToDouble(PageWidth) * myheight));
                 each2.FitScreenClicked += new PdfPageView.fitScreenClick(ResetZoom);
                 each2.ShowToolbar = false;
                 each2.PagedMode = false;
                 each2.ThumbnailMode = true;
-                panel4.AutoScroll = true;
+                viewPanel.AutoScroll = true;
             }
             else
             {
-                btn_Comment.Visible = true;
-                btn_Info.Visible = true;
-                trackBar1.Visible = true;
-                btn_TopicPage.Visible = false;
-                each2.Size = new Size(panel4.Size.Width,panel4.Size.Height);
+                btn_zoom_out.Visible = true;
+                btn_zoom_in.Visible = true;
+                zoomTrackBar.Visible = true;
+                btn_global_search.Visible = false;
+                each2.Size = new Size(viewPanel.Size.Width,viewPanel.Size.Height);
                 // Slider 50 maps to zoom 1.0, and 100 maps to 2.0.
-                each2.Renderer.Zoom =Convert.ToDouble(trackBar1.Value)/50;
+                each2.Renderer.Zoom =Convert.ToDouble(zoomTrackBar.Value)/50;
                 each2.FitScreenClicked += new PdfPageView.fitScreenClick(ResetZoom);
                 each2.ShowToolbar = false;
                 each2.PagedMode = true;
                 each2.ThumbnailMode = false;
-                panel4.AutoScroll = false;
+                viewPanel.AutoScroll = false;
                 // Paged mode opens on the first page.
                 each2.GoToPage(0);
             }          
             each2.Renderer.MouseMove += new MouseEventHandler(this.ViewPanel_MouseMove);
             ThumbnailZoomChanged += new ThumbnailDocEventHandler(each2.OnThumbnailZoom);
-            panel4.Controls.Add(each2);
+            viewPanel.Controls.Add(each2);
         }
 
         private void ResetZoom()
         {
             // 50 maps to a zoom of 1.0 in paged PDF mode.
-            this.trackBar1.Value = 50;
+            this.zoomTrackBar.Value = 50;
         }
 
         private void AppendRichContent(byte[] data)
         {
-            this.rtxbChat.Visible = true;
-            btn_Comment.Visible = true;
-            btn_Info.Visible = true;
-            trackBar1.Visible = true;
-            btn_TopicPage.Visible = true;
+            this.contentRichTextBox.Visible = true;
+            btn_zoom_out.Visible = true;
+            btn_zoom_in.Visible = true;
+            zoomTrackBar.Visible = true;
+            btn_global_search.Visible = true;
             // Data starting with one of these four signatures (JPEG, GIF, PNG, then a bitmap's
             // "BM", whose next bytes are its size) is inserted as an image. Everything else is
             // read as UTF-8 text.
@@ -636,36 +636,36 @@ namespace VellaTro
             {
                 MemoryStream memoryStream = new MemoryStream();
                 memoryStream.Write(data, 0, data.Length);
-                rtxbChat.AppendText("        ");
-                GifBox insertTanoshimiGif = rtxbChat.InsertImage(Image.FromStream(memoryStream));
+                contentRichTextBox.AppendText("        ");
+                GifBox insertTanoshimiGif = contentRichTextBox.InsertImage(Image.FromStream(memoryStream));
                 // Wide images are clamped to the reading pane's width, so the text box does not
                 // scroll sideways for them.
-                if (insertTanoshimiGif.Width > splitContainer1.Panel2.Width)
+                if (insertTanoshimiGif.Width > readerSplitContainer.Panel2.Width)
                 {
-                    insertTanoshimiGif.Width = splitContainer1.Panel2.Width;
+                    insertTanoshimiGif.Width = readerSplitContainer.Panel2.Width;
                 }
-                rtxbChat.AppendText("\r\n");
+                contentRichTextBox.AppendText("\r\n");
                 return;
             }
             string myGif = Encoding.UTF8.GetString(data);
-            rtxbChat.AppendText(myGif);
-            rtxbChat.AppendText("\r\n");
+            contentRichTextBox.AppendText(myGif);
+            contentRichTextBox.AppendText("\r\n");
         }
 
         private void ClearRichText(bool clearPanel)
         {
-            if (rtxbChat.Text != "")
+            if (contentRichTextBox.Text != "")
             {
-                rtxbChat.Clear();
-                // Setting 1 first makes the next assignment a real change, so currentScale is
+                contentRichTextBox.Clear();
+                // Setting 1 first makes the next assignment a real change, so zoomFactor is
                 // applied again after Clear.
-                rtxbChat.ZoomFactor = 1f;
-                rtxbChat.ZoomFactor = currentScale;
+                contentRichTextBox.ZoomFactor = 1f;
+                contentRichTextBox.ZoomFactor = zoomFactor;
             }
             if (clearPanel)
             {
-                rtxbChat.Dispose();
-                panel4.Controls.Clear();
+                contentRichTextBox.Dispose();
+                viewPanel.Controls.Clear();
             }
         }
 
@@ -673,7 +673,7 @@ namespace VellaTro
         private void ClearImagePages()
         {
             // Images are released for every page before any control is disposed.
-            foreach (object each in panel4.Controls)
+            foreach (object each in viewPanel.Controls)
             {
                 var onecc2 = each as ImagePageView;
                 if (onecc2 != null)
@@ -681,14 +681,14 @@ namespace VellaTro
                     onecc2.ReleaseImage();
                 }
             }
-            // Disposing a control removes it from panel4.Controls. Iterating over a copied array
+            // Disposing a control removes it from viewPanel.Controls. Iterating over a copied array
             // keeps the loop off the collection it is changing.
-            foreach (object each in panel4.Controls.Cast<Control>().ToArray())
+            foreach (object each in viewPanel.Controls.Cast<Control>().ToArray())
             {
                 var onecc2 = each as Control;
                 onecc2.Dispose();
             }
-            panel4.Controls.Clear();
+            viewPanel.Controls.Clear();
         }
 
 

@@ -18,7 +18,7 @@ namespace VellaTro
         // 清空面板 
         private void ClearViewPanel()
         {
-            foreach (var i in panel4.Controls)
+            foreach (var i in viewPanel.Controls)
             {
                 // PdfiumViewer controls get their own call before any control in the panel is
                 // disposed.
@@ -29,13 +29,13 @@ namespace VellaTro
                 }
             }
 
-            foreach (Control i in panel4.Controls.Cast<Control>().ToArray())
+            foreach (Control i in viewPanel.Controls.Cast<Control>().ToArray())
             {
                 i.Dispose();
             }
             // The panel is emptied explicitly after disposal, so the next chapter starts with no
             // children.
-            panel4.Controls.Clear();
+            viewPanel.Controls.Clear();
         }
 
         // 获取字节数组的字符串
@@ -66,15 +66,15 @@ namespace VellaTro
             registerForm.Series = seriesName;
             registerForm.FreeChapters = freeChapterIndex;
             // The list is filled on first use before it is walked.
-            if (books == null)
+            if (priceList == null)
             {
-                showLocalData();
+                LoadLocalData();
             }
             // Only the first matching entry sets the price. A failure here is swallowed, so the
             // dialog still opens without one.
             try
             {
-                foreach (var i in books)
+                foreach (var i in priceList)
                 {
                     if (i.k == seriesName)
                     {
@@ -87,8 +87,8 @@ namespace VellaTro
             catch (Exception)
             {
             }
-            registerForm.ConnectionString = cs;
-            registerForm.BookTitle = dbfileopen;
+            registerForm.ConnectionString = connectionString;
+            registerForm.BookTitle = openBookTitle;
             registerForm.FormClosing += new FormClosingEventHandler(RegisterForm_FormClosing);
 
             registerForm.ShowDialog();
@@ -100,7 +100,7 @@ namespace VellaTro
             // The selected chapter is reopened once the registration dialog closes, after the
             // refresh call.
             LoadConfig();
-            int index = treeView1.SelectedItemIndex;
+            int index = tocListView.SelectedItemIndex;
             OpenChapter(displayIds[index]);
         }
 
@@ -116,16 +116,16 @@ namespace VellaTro
 
             // Clicks are ignored while the loading overlay is visible, so a second load cannot
             // start over a running one.
-            if (treeView1.SelectedItemIndex == -1 || frmloading.Visible)
+            if (tocListView.SelectedItemIndex == -1 || loadingForm.Visible)
             {
                 return;
             }
 
-            string title = displayTitles[treeView1.SelectedItemIndex];
-            if (!is_currentChapter)
+            string title = displayTitles[tocListView.SelectedItemIndex];
+            if (!isBindingChapters)
             {
-                label1.Text = title;
-                string chapterKey = displayIds[treeView1.SelectedItemIndex];
+                chapterTitleLabel.Text = title;
+                string chapterKey = displayIds[tocListView.SelectedItemIndex];
                 OpenChapter(chapterKey);
             }
         }
@@ -154,13 +154,13 @@ namespace VellaTro
             // 显示加载画面
 
             SizeF titleSize;
-            using (Graphics g = this.treeView1.CreateGraphics())
+            using (Graphics g = this.tocListView.CreateGraphics())
             {
-                titleSize = g.MeasureString(label1.Text, treeView1.Font);
+                titleSize = g.MeasureString(chapterTitleLabel.Text, tocListView.Font);
             }
             var titleWidth = (int)titleSize.Width;
             // Centres the title. With a width of 1000 and a title of 200, x is 500 - 100 = 400.
-            label1.Location = new Point(this.Width / 2 - titleWidth / 2, 8);
+            chapterTitleLabel.Location = new Point(this.Width / 2 - titleWidth / 2, 8);
 
             // The overlay is shown before the loader thread starts, so it is up before any content
             // arrives. The thread gets the key as its start argument.
@@ -176,8 +176,8 @@ namespace VellaTro
         {
             if (!isOldBooks)
             {
-                frmloading.Show();
-                frmloading.Visible = true;
+                loadingForm.Show();
+                loadingForm.Visible = true;
             }
 
         }
@@ -185,7 +185,7 @@ namespace VellaTro
         // 关闭加载动画
         private void HideLoadingForm()
         {
-            frmloading.Visible = false;
+            loadingForm.Visible = false;
         }
         #endregion
 
@@ -193,7 +193,7 @@ namespace VellaTro
         // 清空搜索框并执行一次搜索（还原列表）
         private void ClearChapterSearch_Click(object sender, EventArgs e)
         {
-            txt_bInfo.Text = "";
+            txt_chapter_search.Text = "";
             FilterChapters();
         }
 
@@ -201,17 +201,17 @@ namespace VellaTro
         private void FilterChapters()
         {
             // An empty keyword with every chapter already shown leaves nothing to rebuild.
-            if (txt_bInfo.Text.Trim() == "" && treeView1.ItemCount == chapterTitles.Count)
+            if (txt_chapter_search.Text.Trim() == "" && tocListView.ItemCount == chapterTitles.Count)
             {
                 return;
             }
             // 搜索未填任何关键字  但是显示不完全章节时  显示所有章节
-            if (txt_bInfo.Text.Trim() == "" && treeView1.ItemCount != chapterTitles.Count)
+            if (txt_chapter_search.Text.Trim() == "" && tocListView.ItemCount != chapterTitles.Count)
             {
 
                 // The count is dropped to 0 before the backing lists are emptied and restored only
                 // after they are refilled. The list never reports more rows than the lists hold.
-                treeView1.ItemCount = 0;
+                tocListView.ItemCount = 0;
 
                 displayTitles.Clear();
                 displayIds.Clear();
@@ -224,10 +224,10 @@ namespace VellaTro
                 {
                     displayIds.Add(i);
                 });
-                treeView1.ItemCount = displayTitles.Count;
+                tocListView.ItemCount = displayTitles.Count;
                 return;
             }
-            treeView1.ItemCount = 0;
+            tocListView.ItemCount = 0;
             displayTitles.Clear();
             displayIds.Clear();
 
@@ -239,40 +239,40 @@ namespace VellaTro
             {
                 // String.Contains is ordinal and case-sensitive, and it uses the untrimmed box
                 // text, unlike the blank test above.
-                if (i.Contains(txt_bInfo.Text))
+                if (i.Contains(txt_chapter_search.Text))
                 {
                     displayTitles.Add(i);
                     displayIds.Add(chapterIds[index]);
                 }
                 index++;
             }
-            treeView1.ItemCount = displayTitles.Count;
+            tocListView.ItemCount = displayTitles.Count;
         }
 
         // 缩放
         private void ZoomTrackBar_ValueChanged(object sender, EventArgs e)
         {
-            if (contentType == "0" && panel4.Controls.Count > 0)
+            if (contentType == "0" && viewPanel.Controls.Count > 0)
             {
                 ThumbnailZoomChanged.Invoke(this, new ThumbnailDocEventArgs(PageWidth));
             }
-            else if (contentType == "1" && panel4.Controls.Count > 0)
+            else if (contentType == "1" && viewPanel.Controls.Count > 0)
             {
-                if (trackBar1.Value - 50 > 0)
+                if (zoomTrackBar.Value - 50 > 0)
                 {
                     // Above the midpoint each 5 steps add 0.5: a value of 60 gives 1 + 10/5*0.5 =
                     // 2.0.
-                    currentScale = 1 + (trackBar1.Value - 50f) / 5 * 0.5f;
+                    zoomFactor = 1 + (zoomTrackBar.Value - 50f) / 5 * 0.5f;
                 }
                 else
                 {
                     // At or below the midpoint each 5 steps take off only 0.1: 50 gives 1.0 and 40
                     // gives 0.8, so zooming in is five times steeper than zooming out.
-                    currentScale = 1 - (50f - trackBar1.Value) / 5 * 0.1f;
+                    zoomFactor = 1 - (50f - zoomTrackBar.Value) / 5 * 0.1f;
                 }
-                rtxbChat.ZoomFactor = currentScale;
+                contentRichTextBox.ZoomFactor = zoomFactor;
             }
-            else if (contentType == "2" && panel4.Controls.Count > 0)
+            else if (contentType == "2" && viewPanel.Controls.Count > 0)
             {
 
                 if (pdfPageMode == 0)
@@ -281,7 +281,7 @@ namespace VellaTro
                 }
                 else
                 {
-                    ThumbnailZoomChanged.Invoke(this, new ThumbnailDocEventArgs(trackBar1.Value, pdfPageMode));
+                    ThumbnailZoomChanged.Invoke(this, new ThumbnailDocEventArgs(zoomTrackBar.Value, pdfPageMode));
                 }
 
             }
@@ -300,7 +300,7 @@ namespace VellaTro
         // 拖动视图
         private void ViewPanel_MouseMove(object sender, MouseEventArgs e)
         {
-            panel4.Focus();
+            viewPanel.Focus();
             Point mouse = System.Windows.Forms.Control.MousePosition;
             if (e.Button == MouseButtons.Left)
             {
@@ -312,8 +312,8 @@ namespace VellaTro
                     // set, so the current value is negated before the pointer delta is subtracted.
                     // Dragging 10 px right moves the offset 10 px left, and the content follows
                     // the pointer.
-                    panel4.AutoScrollPosition = new Point(-panel4.AutoScrollPosition.X - _move.X
-                        , -panel4.AutoScrollPosition.Y - _move.Y);
+                    viewPanel.AutoScrollPosition = new Point(-viewPanel.AutoScrollPosition.X - _move.X
+                        , -viewPanel.AutoScrollPosition.Y - _move.Y);
                 }
 
             }
@@ -327,9 +327,9 @@ namespace VellaTro
         private void ZoomOut_Click(object sender, EventArgs e)
         {
             // The bounds check keeps Value inside Minimum..Maximum, which the setter requires.
-            if (trackBar1.Value > trackBar1.Minimum)
+            if (zoomTrackBar.Value > zoomTrackBar.Minimum)
             {
-                this.trackBar1.Value--;
+                this.zoomTrackBar.Value--;
             }
 
         }
@@ -337,9 +337,9 @@ namespace VellaTro
         // 放大一档
         private void ZoomIn_Click(object sender, EventArgs e)
         {
-            if (trackBar1.Value < trackBar1.Maximum)
+            if (zoomTrackBar.Value < zoomTrackBar.Maximum)
             {
-                this.trackBar1.Value++;
+                this.zoomTrackBar.Value++;
             }
         }
 
@@ -347,10 +347,10 @@ namespace VellaTro
         private void Splitter_SplitterMoved(object sender, SplitterEventArgs e)
         {
             // The splitter can move before this view exists, hence the null check.
-            if (rtxbChat != null)
+            if (contentRichTextBox != null)
             {
-                rtxbChat.Width = panel4.Width;
-                rtxbChat.Height = panel4.Height;
+                contentRichTextBox.Width = viewPanel.Width;
+                contentRichTextBox.Height = viewPanel.Height;
             }
         }
 
@@ -358,7 +358,7 @@ namespace VellaTro
         private void ChapterList_MouseMove(object sender, MouseEventArgs e)
         {
             // Focus moves on hover so page-up and page-down keys reach the list.
-            treeView1.Focus();
+            tocListView.Focus();
         }
 
         // 清空书名搜索，显示全部结果
@@ -366,19 +366,19 @@ namespace VellaTro
         {
 
             txt_search.Text = "";
-            big_panel.Controls.Clear();
+            shelfPanel.Controls.Clear();
             foreach (var i in books_list)
             {
                 // Each rebuilt item gets both click handlers wired, the same way as in the name
                 // search below.
-                bk item = new bk();
-                item.fTitle = i.BookTag;
-                item.fbkpath = i.BookPath;
-                item.skinTreeView1 = LoadCatalogueTree(item.fbkpath);
-                item.skinButton1.Click += SKinButton1_Click;
+                BookCard item = new BookCard();
+                item.BookTitle = i.BookTag;
+                item.BookPath = i.BookPath;
+                item.ChapterTitles = LoadChapterTitles(item.BookPath);
+                item.readButton.Click += ReadBook_Click;
 
-                item.skinButton2.Click += SkinButton2_Click;
-                big_panel.Controls.Add(item);
+                item.deleteButton.Click += DeleteBook_Click;
+                shelfPanel.Controls.Add(item);
             }
         }
 
@@ -390,19 +390,19 @@ namespace VellaTro
             {
                 return;
             }
-            big_panel.Controls.Clear();
+            shelfPanel.Controls.Clear();
             // Matching is a case-sensitive substring test on the name.
             List<Book> matches = books_list.FindAll(s => s.BookTag.Contains(txt_search.Text));
             foreach (var i in matches)
             {
-                bk item = new bk();
-                item.fTitle = i.BookTag;
-                item.fbkpath = i.BookPath;
-                item.skinTreeView1 = LoadCatalogueTree(item.fbkpath);
-                item.skinButton1.Click += SKinButton1_Click;
+                BookCard item = new BookCard();
+                item.BookTitle = i.BookTag;
+                item.BookPath = i.BookPath;
+                item.ChapterTitles = LoadChapterTitles(item.BookPath);
+                item.readButton.Click += ReadBook_Click;
 
-                item.skinButton2.Click += SkinButton2_Click;
-                big_panel.Controls.Add(item);
+                item.deleteButton.Click += DeleteBook_Click;
+                shelfPanel.Controls.Add(item);
             }
         }
 
@@ -413,7 +413,7 @@ namespace VellaTro
             {
                 // The button stays disabled while the search window is open. It is enabled again
                 // either on close or when a result is opened.
-                btn_TopicPage.Enabled = false;
+                btn_global_search.Enabled = false;
                 // The search dialog runs modally on its own background thread. Its events arrive
                 // there, which is why the close and pick handlers go through Invoke.
                 new Thread(ShowGlobalSearchForm)
@@ -431,7 +431,7 @@ namespace VellaTro
         private bool SupportsGlobalSearch()
         {
             bool result = false;
-            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(cs))
+            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(connectionString))
             {
                 conn.Open();
                 try
@@ -465,7 +465,7 @@ namespace VellaTro
             var searchForm = new GlobalSearchForm();
             searchForm.ResultList.MouseUp += new MouseEventHandler(SearchResultList_MouseUp);
             searchForm.FormClosed += new FormClosedEventHandler(GlobalSearchForm_FormClosed);
-            searchForm.ConnectionString = cs;
+            searchForm.ConnectionString = connectionString;
             searchForm.ShowDialog();
         }
 
@@ -480,7 +480,7 @@ namespace VellaTro
         // 关闭全局搜索窗口  刷新界面
         private void RestoreAfterGlobalSearch()
         {
-            btn_TopicPage.Enabled = true;
+            btn_global_search.Enabled = true;
             ClearChapterSearch_Click(null, null);
         }
 
@@ -508,15 +508,15 @@ namespace VellaTro
         //  搜索关键字 加载列表 打开第一个章节
         private void OpenFirstMatch(string keyword)
         {
-            btn_TopicPage.Enabled = true;
-            txt_bInfo.Text = keyword;
+            btn_global_search.Enabled = true;
+            txt_chapter_search.Text = keyword;
             FilterChapters();
             // The first filtered row is selected. If nothing matched, the index stays -1 and no
             // chapter opens.
-            treeView1.SelectItem(0, true);
-            if (treeView1.SelectedItemIndex != -1)
+            tocListView.SelectItem(0, true);
+            if (tocListView.SelectedItemIndex != -1)
             {
-                string chapterKey = displayIds[treeView1.SelectedItemIndex];
+                string chapterKey = displayIds[tocListView.SelectedItemIndex];
                 OpenChapter(chapterKey);
             }
         }
@@ -527,8 +527,8 @@ namespace VellaTro
             // Only comic mode keeps this view the same size as the panel.
             if (contentType == "1")
             {
-                rtxbChat.Width = panel4.Width;
-                rtxbChat.Height = panel4.Height;
+                contentRichTextBox.Width = viewPanel.Width;
+                contentRichTextBox.Height = viewPanel.Height;
             }
         }
 
@@ -547,10 +547,10 @@ namespace VellaTro
             {
                 // With nothing selected, the index is -1 and the list indexer throws. That lands
                 // in the catch and shows the "no chapter selected" message.
-                treeView1.SelectPrev(true);
-                int index = treeView1.SelectedItemIndex;
-                label1.Text = displayTitles[index];
-                treeView1.SelectItem(index, true);
+                tocListView.SelectPrev(true);
+                int index = tocListView.SelectedItemIndex;
+                chapterTitleLabel.Text = displayTitles[index];
+                tocListView.SelectItem(index, true);
                 OpenChapter(displayIds[index]);
             }
             catch (Exception)
@@ -564,10 +564,10 @@ namespace VellaTro
         {
             try
             {
-                treeView1.SelectNext(true);
-                int index = treeView1.SelectedItemIndex;
-                label1.Text = displayTitles[index];
-                treeView1.SelectItem(index, true);
+                tocListView.SelectNext(true);
+                int index = tocListView.SelectedItemIndex;
+                chapterTitleLabel.Text = displayTitles[index];
+                tocListView.SelectItem(index, true);
                 OpenChapter(displayIds[index]);
 
             }
@@ -585,7 +585,7 @@ namespace VellaTro
                 return;
             }
             // Bookmarks are deleted by checked items, not by the highlighted row.
-            if (skinTreeView1.CheckedItemIndex.Count == 0)
+            if (bookmarkListView.CheckedItemIndex.Count == 0)
             {
                 MessageBox.Show("没有选择收藏！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
@@ -595,7 +595,7 @@ namespace VellaTro
             {
                 List<string> selected = new List<string>();
 
-                foreach (var i in skinTreeView1.CheckedItemIndex)
+                foreach (var i in bookmarkListView.CheckedItemIndex)
                 {
                     selected.Add(books_labels[i]);
                 }
@@ -612,7 +612,7 @@ namespace VellaTro
 
                     }
                 }
-                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(cs))
+                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(connectionString))
                 {
                     conn.Open();
 
@@ -635,9 +635,9 @@ namespace VellaTro
                             // The in-memory list is swapped only after the update succeeds. On an
                             // exception the method returns with the old list intact.
                             books_labels.Clear();
-                            skinTreeView1.ItemCount = 0;
+                            bookmarkListView.ItemCount = 0;
                             books_labels = remaining;
-                            skinTreeView1.ItemCount = books_labels.Count;
+                            bookmarkListView.ItemCount = books_labels.Count;
                         }
                         catch (Exception)
                         {
@@ -652,16 +652,16 @@ namespace VellaTro
         // 双击收藏
         private void BookmarkList_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            if (skinTreeView1.SelectedItemIndex == -1)
+            if (bookmarkListView.SelectedItemIndex == -1)
             {
                 return;
             }
-            string title = books_labels[skinTreeView1.SelectedItemIndex];
+            string title = books_labels[bookmarkListView.SelectedItemIndex];
             // A label that names no chapter, such as one piece of a title that held a comma,
             // opens nothing.
-            if (!is_currentChapter && chapterTitles.Contains(title))
+            if (!isBindingChapters && chapterTitles.Contains(title))
             {
-                label1.Text = title;
+                chapterTitleLabel.Text = title;
                 // The title is looked up in the full chapter list rather than the filtered one, so
                 // a bookmark opens whatever filter is active.
                 int index = chapterTitles.IndexOf(title);
@@ -673,11 +673,11 @@ namespace VellaTro
         // 添加收藏
         private void AddBookmark_Click(object sender, EventArgs e)
         {
-            if (treeView1.SelectedItemIndex == -1)
+            if (tocListView.SelectedItemIndex == -1)
             {
                 return;
             }
-            string title = displayTitles[treeView1.SelectedItemIndex];
+            string title = displayTitles[tocListView.SelectedItemIndex];
             // The same title is never bookmarked twice.
             if (books_labels.Contains(title))
             {
@@ -694,7 +694,7 @@ namespace VellaTro
         public bool HasLabelsColumn()
         {
             bool result = false;
-            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(cs))
+            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(connectionString))
             {
                 // Matches by text in the stored CREATE statement, so any occurrence of "labels" in
                 // the config definition counts. SQLite LIKE ignores ASCII case.
@@ -721,7 +721,7 @@ namespace VellaTro
             try
             {
                 string labels = "";
-                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(cs))
+                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(connectionString))
                 {
 
                     using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand("select labels from config where id=1", conn))
@@ -751,7 +751,7 @@ namespace VellaTro
                         books_labels.Add(i.Trim());
                     }
                 }
-                skinTreeView1.ItemCount = books_labels.Count;
+                bookmarkListView.ItemCount = books_labels.Count;
             }
             catch (Exception)
             {

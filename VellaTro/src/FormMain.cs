@@ -26,12 +26,12 @@ namespace VellaTro
 
         private int totalPages;
 
-        private List<books_price> books;
+        private List<BookPrice> priceList;
 
 
-        public bool is_currentChapter;
+        public bool isBindingChapters;
 
-        private SkinChatRichTextBox rtxbChat;
+        private SkinChatRichTextBox contentRichTextBox;
 
         private readonly bool isOldBooks = false;
 
@@ -53,41 +53,41 @@ namespace VellaTro
 
         private SkinTextBox txt_search;
 
-        private SkinFlowLayoutPanel details;
+        private SkinFlowLayoutPanel linksPanel;
 
-        private SkinTrackBar trackBar1;
+        private SkinTrackBar zoomTrackBar;
 
-        private FastList treeView1;
+        private FastList tocListView;
 
-        private SkinSplitContainer splitContainer1;
+        private SkinSplitContainer readerSplitContainer;
 
-        private Label label1;
+        private Label chapterTitleLabel;
 
-        private SkinGroupBox groupBox2;
+        private SkinGroupBox readerGroupBox;
 
-        private SkinTabControl skinTabControl2;
+        private SkinTabControl mainTabControl;
 
-        private SkinTabPage skinTabPage1;
+        private SkinTabPage shelfTabPage;
 
-        private SkinTabPage skinTabPage2;
+        private SkinTabPage readerTabPage;
 
-        private SkinFlowLayoutPanel big_panel;
+        private SkinFlowLayoutPanel shelfPanel;
 
         private SkinButton btn_return;
 
-        private SkinGroupBox groupBox1;
+        private SkinGroupBox shelfGroupBox;
 
-        private SkinTextBox txt_bInfo;
+        private SkinTextBox txt_chapter_search;
 
         private Label lbl_bInfo;
 
-        private FastList skinTreeView1;
+        private FastList bookmarkListView;
 
         private SkinTabControl tabBooks;
 
-        private SkinTabPage skinTabPage3;
+        private SkinTabPage contentsTabPage;
 
-        private SkinTabPage skinTabPage4;
+        private SkinTabPage bookmarksTabPage;
 
         private SkinButton btn_new_books;
 
@@ -99,21 +99,21 @@ namespace VellaTro
 
         private SkinButton btn_books_update;
 
-        private SkinFlowLayoutPanel skinFlowLayoutPanel1;
+        private SkinFlowLayoutPanel readerToolbar;
 
-        private PictureBox pictureBox1;
+        private PictureBox logoPictureBox;
 
-        private TableLayoutPanel tableLayoutPanel1;
+        private TableLayoutPanel mainLayoutPanel;
 
         private TableLayoutPanel tableLayoutPanel_right;
 
         private SkinButton btn_download;
 
-        private SkinButton skinButton1;
+        private SkinButton btn_clear_book_search;
 
-        private SkinButton skinButton2;
+        private SkinButton btn_clear_chapter_search;
 
-        private SkinToolStrip skinToolStrip1;
+        private SkinToolStrip chapterToolStrip;
 
         private ToolStripButton btn_add_url;
 
@@ -129,7 +129,7 @@ namespace VellaTro
 
         private ToolStripButton btn_next_page;
 
-        private SkinToolStrip skinToolStrip2;
+        private SkinToolStrip shelfToolStrip;
 
         private ToolStripButton btn_book_path;
 
@@ -165,7 +165,7 @@ namespace VellaTro
         [DllImport("user32", EntryPoint = "GetScrollRange", CharSet = CharSet.Auto)]
         private static extern bool GetScrollRange(IntPtr hWnd, int nBar, out int lpMinPos, out int lpMaxPos);
 
-        public string cs = "";
+        public string connectionString = "";
 
         private string btnUrl = "";
 
@@ -173,7 +173,7 @@ namespace VellaTro
 
         private string user_id = "";
 
-        private string dbfileopen = "";
+        private string openBookTitle = "";
 
         private int middleSize = 100;
 
@@ -193,9 +193,9 @@ namespace VellaTro
 
         private List<Book> books_list = new List<Book>();
 
-        private loading_form frmloading = new loading_form();
+        private loading_form loadingForm = new loading_form();
 
-        private float currentScale = 1f;
+        private float zoomFactor = 1f;
         public FormMain()
         {
             InitializeComponent();
@@ -204,44 +204,44 @@ namespace VellaTro
         private void FrmMain_Shown(object sender, EventArgs e)
         {
 
-            skinTabControl2.SelectedTab = skinTabPage1;//默认打开我的书柜
+            mainTabControl.SelectedTab = shelfTabPage;//默认打开我的书柜
 
-            groupBox2.Visible = false;
+            readerGroupBox.Visible = false;
 
-            splitContainer1.SplitterWidth = 20;
+            readerSplitContainer.SplitterWidth = 20;
 
-            skinTabControl2.DrawType = DrawStyle.None;
+            mainTabControl.DrawType = DrawStyle.None;
 
-            skinTabControl2.Dock = DockStyle.Fill;
+            mainTabControl.Dock = DockStyle.Fill;
 
-            skinTabControl2.Appearance = TabAppearance.FlatButtons;
+            mainTabControl.Appearance = TabAppearance.FlatButtons;
 
-            skinTabControl2.SizeMode = TabSizeMode.Fixed;
+            mainTabControl.SizeMode = TabSizeMode.Fixed;
 
-            details.AutoScroll = true;
+            linksPanel.AutoScroll = true;
 
-            tableLayoutPanel1.ColumnStyles[1].Width = 0;
+            mainLayoutPanel.ColumnStyles[1].Width = 0;
 
             //输入搜索功能
-            txt_search.SkinTxt.TextChanged += new EventHandler(this.txt_search2);
+            txt_search.SkinTxt.TextChanged += new EventHandler(this.BookSearchBox_TextChanged);
 
-            txt_bInfo.SkinTxt.TextChanged += new EventHandler(this.txt_bInfo2);
+            txt_chapter_search.SkinTxt.TextChanged += new EventHandler(this.ChapterSearchBox_TextChanged);
 
             //更新检查
             Updater.CheckUpdateSimple("http://books.example/win_update/{0}", "update.xml");
 
             //加载书籍列表
-            searchBooks();
+            LoadShelf();
 
             new Thread(new ThreadStart(LoadNetData)) { IsBackground = true }.Start();
         }
 
-        private void txt_bInfo2(object sender, EventArgs e)
+        private void ChapterSearchBox_TextChanged(object sender, EventArgs e)
         {
-            if (string.IsNullOrEmpty(txt_bInfo.Text))
+            if (string.IsNullOrEmpty(txt_chapter_search.Text))
             {
                 ClearChapterSearch_Click(null, null);
-                txt_bInfo.Icon = null;
+                txt_chapter_search.Icon = null;
             }
             else
             {
@@ -249,7 +249,7 @@ namespace VellaTro
             }
         }
 
-        private void txt_search2(object sender, EventArgs e)
+        private void BookSearchBox_TextChanged(object sender, EventArgs e)
         {
             if (string.IsNullOrEmpty(txt_search.Text))
             {
@@ -279,7 +279,7 @@ namespace VellaTro
                 // Only data that parses replaces the cache, so a bad answer keeps the last good copy.
                 if (data != "")
                 {
-                    serializerData(data);
+                    ParseServerData(data);
                     using (StreamWriter streamWriter = new StreamWriter("data.config", false, Encoding.Default))
                     {
                         streamWriter.Write(data);
@@ -288,16 +288,16 @@ namespace VellaTro
             }
             catch (Exception e)
             {
-                showLocalData();
+                LoadLocalData();
             }
             // The window may have been closed while the request was pending.
             if (!IsDisposed)
             {
-                Invoke(new SolveDataDispaly(ShowUIControl));
+                Invoke(new InvokeHandle(ShowNotice));
             }
         }
 
-        public void showLocalData()
+        public void LoadLocalData()
         {
             try
             {
@@ -306,7 +306,7 @@ namespace VellaTro
                     string data = streamReader.ReadToEnd();
                     if (data != "")
                     {
-                        serializerData(data);
+                        ParseServerData(data);
                     }
                 }
             }
@@ -315,27 +315,27 @@ namespace VellaTro
             }
         }
 
-        public void serializerData(string strData)
+        public void ParseServerData(string strData)
         {
             //创建json序列化对象
             JavaScriptSerializer jsS = new JavaScriptSerializer();
-            data d = jsS.Deserialize<data>(strData);
+            ServerData d = jsS.Deserialize<ServerData>(strData);
             notice = d.notice;
-            books = d.books_price;
+            priceList = d.books_price;
             
         }
 
-        public void ShowUIControl()
+        public void ShowNotice()
         {
             if (books_list.Count > 0)
             {
                 lbl_notice.Text = notice;
-                tableLayoutPanel1.ColumnStyles[1].Width = 300;
+                mainLayoutPanel.ColumnStyles[1].Width = 300;
             }
             else
             {
                 lbl_notice.Text = "";
-                tableLayoutPanel1.ColumnStyles[1].Width = 0;
+                mainLayoutPanel.ColumnStyles[1].Width = 0;
             }
         }
 
@@ -346,14 +346,14 @@ namespace VellaTro
             try
             {
                 //更新保存目录节点索引
-                cur_chapter();
+                SaveCurrentChapter();
             }
             catch (Exception ex)
             {
             }
         }
 
-        public void searchBooks()
+        public void LoadShelf()
         {
             List<string> configs = new List<string>();
             try
@@ -400,7 +400,7 @@ namespace VellaTro
                     MessageBox.Show("未找到书籍！请拖拽书籍文件或者书籍文件夹到软件界面", "信息", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return;
                 }
-                Invoke(new SolveDataDispaly(clear_label));
+                Invoke(new InvokeHandle(ClearShelf));
                 this.books_list.Clear();
                 foreach (string config in configs)
                 {
@@ -415,8 +415,8 @@ namespace VellaTro
                 }
                 if (this.books_list.Count != 0)
                 {
-                    lv_click(null);
-                    Invoke(new SolveDataDispaly(ShowButton));
+                    InvokeShowBookShelf(null);
+                    Invoke(new InvokeHandle(ShowSidePanel));
                 }
                 else
                 {
@@ -442,8 +442,8 @@ namespace VellaTro
                 {
                     try
                     {
-                        File_Attributes_ReadOnly(file.FullName);
-                        UpdateTopstuff(file.FullName, ".ts");
+                        ClearReadOnly(file.FullName);
+                        ConvertToDb(file.FullName, ".ts");
                     }
                     catch (Exception ex)
                     {
@@ -462,8 +462,8 @@ namespace VellaTro
                 {
                     try
                     {
-                        File_Attributes_ReadOnly(file.FullName);
-                        UpdateTopstuff(file.FullName, ".dat");
+                        ClearReadOnly(file.FullName);
+                        ConvertToDb(file.FullName, ".dat");
                     }
                     catch (Exception ex)
                     {
@@ -483,7 +483,7 @@ namespace VellaTro
                 {
                     try
                     {
-                        File_Attributes_ReadOnly(file.FullName);
+                        ClearReadOnly(file.FullName);
                     }
                     catch (Exception ex)
                     {
@@ -507,15 +507,15 @@ namespace VellaTro
                     return s.BookTag.Equals(book.BookTag);
                 }).Count <= 0)
                 {
-                    bk list_book = new bk
+                    BookCard list_book = new BookCard
                     {
-                        fTitle = name,
-                        fbkpath = file2.FullName
+                        BookTitle = name,
+                        BookPath = file2.FullName
                     };
                     try
                     {
                         //加载目录树
-                        list_book.skinTreeView1 = LoadCatalogueTree(list_book.fbkpath);
+                        list_book.ChapterTitles = LoadChapterTitles(list_book.BookPath);
 
                     }
                     catch (Exception e)
@@ -526,14 +526,14 @@ namespace VellaTro
 
                     //添加书籍数据进入本地书籍列表
                     this.books_list.Add(book);
-                    list_book.skinButton1.Click += new EventHandler(this.SKinButton1_Click);
-                    list_book.skinButton2.Click += new EventHandler(this.SkinButton2_Click);
+                    list_book.readButton.Click += new EventHandler(this.ReadBook_Click);
+                    list_book.deleteButton.Click += new EventHandler(this.DeleteBook_Click);
                     if (isOldBooks)
                     {
                         list_book.BackColor = Color.White;
-                        list_book.skinFlowLayoutPanel1.BackColor = Color.White;
+                        list_book.cataloguePanel.BackColor = Color.White;
                     }
-                    Invoke(new RefreshPaihangBang(AddControlsToMore), new object[]
+                    Invoke(new AddControlHandle(AddToShelf), new object[]
                     {
                         list_book
                     });
@@ -550,7 +550,7 @@ namespace VellaTro
 
             try
             {
-                File_Attributes_ReadOnly(bookPath);
+                ClearReadOnly(bookPath);
             }
             catch
             {
@@ -560,7 +560,7 @@ namespace VellaTro
             {
                 try
                 {
-                    UpdateTopstuff(bookPath, ".ts");
+                    ConvertToDb(bookPath, ".ts");
                     bookPath = Path.ChangeExtension(bookPath, ".db");
                 }
                 catch (Exception ex)
@@ -572,7 +572,7 @@ namespace VellaTro
             {
                 try
                 {
-                    UpdateTopstuff(bookPath, ".dat");
+                    ConvertToDb(bookPath, ".dat");
                     bookPath = Path.ChangeExtension(bookPath, ".db");
                 }
                 catch (Exception ex2)
@@ -598,15 +598,15 @@ namespace VellaTro
             {
                 return;
             }
-            bk list_book = new bk
+            BookCard list_book = new BookCard
             {
-                fTitle = name,
-                fbkpath = bookPath
+                BookTitle = name,
+                BookPath = bookPath
             };
             try
             {
                 //加载目录树
-                list_book.skinTreeView1 = LoadCatalogueTree(list_book.fbkpath);
+                list_book.ChapterTitles = LoadChapterTitles(list_book.BookPath);
 
             }
             catch (Exception e)
@@ -617,16 +617,16 @@ namespace VellaTro
 
             //添加书籍数据进入本地书籍列表
             this.books_list.Add(book);
-            list_book.skinButton1.Click += new EventHandler(this.SKinButton1_Click);
-            list_book.skinButton2.Click += new EventHandler(this.SkinButton2_Click);
-            Invoke(new RefreshPaihangBang(AddControlsToMore), new object[]
+            list_book.readButton.Click += new EventHandler(this.ReadBook_Click);
+            list_book.deleteButton.Click += new EventHandler(this.DeleteBook_Click);
+            Invoke(new AddControlHandle(AddToShelf), new object[]
             {
                 list_book
             });
-            Invoke(new SolveDataDispaly(ShowButton));
+            Invoke(new InvokeHandle(ShowSidePanel));
         }
 
-        private void UpdateTopstuff(string filename, string type)
+        private void ConvertToDb(string filename, string type)
         {
             using (System.IO.FileStream fs = new FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite))
             {
@@ -639,44 +639,44 @@ namespace VellaTro
             File.Move(filename, Path.ChangeExtension(filename, ".db"));
         }
 
-        private void File_Attributes_ReadOnly(string fileName)
+        private void ClearReadOnly(string fileName)
         {
             if ((File.GetAttributes(fileName) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
             {
                 File.SetAttributes(fileName, File.GetAttributes(fileName) & ~FileAttributes.ReadOnly);
             }
         }
-        private void AddControlsToMore(Control control)
+        private void AddToShelf(Control control)
         {
-            big_panel.Controls.Add(control);
+            shelfPanel.Controls.Add(control);
         }
-        private void clear_label()
+        private void ClearShelf()
         {
-            big_panel.Controls.Clear();
+            shelfPanel.Controls.Clear();
         }
-        private void ShowButton()
+        private void ShowSidePanel()
         {
-            big_panel.BackgroundImage = Resources.bk;
-            tableLayoutPanel1.ColumnStyles[1].Width = 300;
+            shelfPanel.BackgroundImage = Resources.bk;
+            mainLayoutPanel.ColumnStyles[1].Width = 300;
         }
-        private void btn_perch_Click(object sender, EventArgs e)
+        private void RefreshShelf_Click(object sender, EventArgs e)
         {
-            searchBooks();
+            LoadShelf();
         }
 
-        private void SkinButton2_Click(object sender, EventArgs e)//删除按钮
+        private void DeleteBook_Click(object sender, EventArgs e)//删除按钮
         {
-            bk mid = (sender as SkinButton).Parent as bk;
-            if (MessageBox.Show("确定删除：" + mid.fTitle + "？", "提示",
+            BookCard mid = (sender as SkinButton).Parent as BookCard;
+            if (MessageBox.Show("确定删除：" + mid.BookTitle + "？", "提示",
                                 MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
             {
                 //删除本地书籍
                 try
                 {
-                    if (System.IO.File.Exists(mid.fbkpath))
+                    if (System.IO.File.Exists(mid.BookPath))
                     {
-                        System.IO.File.Delete(mid.fbkpath);
-                        btn_perch_Click(null, null);
+                        System.IO.File.Delete(mid.BookPath);
+                        RefreshShelf_Click(null, null);
                     }
                 }
                 catch (System.IO.IOException x)
@@ -686,37 +686,37 @@ namespace VellaTro
             }
         }
 
-        private void SKinButton1_Click(object sender, EventArgs e)//继续阅读按钮
+        private void ReadBook_Click(object sender, EventArgs e)//继续阅读按钮
         {
             tabBooks.SelectedIndex = 0;
 
-            groupBox1.Visible = false;
-            groupBox2.Visible = true;
+            shelfGroupBox.Visible = false;
+            readerGroupBox.Visible = true;
 
-            skinTabControl2.SelectedIndex = 1;
+            mainTabControl.SelectedIndex = 1;
 
-            bk ext = (sender as SkinButton).Parent as bk;
-            this.cs = "data source =" + ext.fbkpath;
-            dbfileopen = ext.fTitle;
+            BookCard ext = (sender as SkinButton).Parent as BookCard;
+            this.connectionString = "data source =" + ext.BookPath;
+            openBookTitle = ext.BookTitle;
 
             InitReader();//列表选项加载
-            is_currentChapter = true;
+            isBindingChapters = true;
             LoadBookmarks();
             new Thread(new ThreadStart(LoadChapters)) { IsBackground = true }.Start();
 
             HideReaderButtons();
         }
 
-        public void cur_chapter()
+        public void SaveCurrentChapter()
         {
 
-            if (cs == "")
+            if (connectionString == "")
             {
                 return;
             }
             else
             {
-                using (SQLiteConnection connection = new SQLiteConnection(cs))
+                using (SQLiteConnection connection = new SQLiteConnection(connectionString))
                 {
                     connection.Open();
                     using (SQLiteCommand command = new SQLiteCommand(connection))
@@ -726,7 +726,7 @@ namespace VellaTro
                         {
                             command.CommandText = "update config set alias= :alias  where id=1";
                             SQLiteParameter title = command.Parameters.Add("alias", DbType.String);
-                            title.Value = this.treeView1.SelectedItemIndex.ToString();
+                            title.Value = this.tocListView.SelectedItemIndex.ToString();
                             command.ExecuteNonQuery();
                             return;
                         }

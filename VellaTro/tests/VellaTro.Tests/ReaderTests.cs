@@ -18,21 +18,21 @@ namespace VellaTro.Tests
             return form;
         }
 
-        private static string Title(FormMain form) => Ui.Get<Label>(form, "label1").Text;
+        private static string Title(FormMain form) => Ui.Get<Label>(form, "chapterTitleLabel").Text;
 
         [Fact]
         public void D8_ReadButtonOpensContentsAtSavedChapterWithBookmarks() => Ui.Run(() =>
         {
             FormMain form = OpenBook(alias: "2", labels: ",第1章,第3章");
             Assert.Equal(new[] { "10", "20", "30" }, Ui.Strings(form, "chapterIds"));
-            Assert.Equal(3, Ui.Get<FastList>(form, "treeView1").ItemCount);
-            Assert.Equal(2, Ui.Get<FastList>(form, "treeView1").SelectedItemIndex);
+            Assert.Equal(3, Ui.Get<FastList>(form, "tocListView").ItemCount);
+            Assert.Equal(2, Ui.Get<FastList>(form, "tocListView").SelectedItemIndex);
             Assert.Equal("第3章", Title(form));
-            Assert.Contains("第3章正文", Ui.Get<RichTextBox>(form, "rtxbChat").Text);
+            Assert.Contains("第3章正文", Ui.Get<RichTextBox>(form, "contentRichTextBox").Text);
             Assert.Equal(new[] { "第1章", "第3章" }, Ui.Strings(form, "books_labels"));
-            Assert.Equal(2, Ui.Get<FastList>(form, "skinTreeView1").ItemCount);
+            Assert.Equal(2, Ui.Get<FastList>(form, "bookmarkListView").ItemCount);
             Assert.EndsWith("书", form.Text);
-            Assert.Equal(1, Ui.Get<TabControl>(form, "skinTabControl2").SelectedIndex);
+            Assert.Equal(1, Ui.Get<TabControl>(form, "mainTabControl").SelectedIndex);
         });
 
         [Theory]
@@ -43,24 +43,24 @@ namespace VellaTro.Tests
         public void D8_AliasFallsBackToTheFirstChapter(string alias, int index) => Ui.Run(() =>
         {
             FormMain form = OpenBook(alias: alias);
-            Assert.Equal(index, Ui.Get<FastList>(form, "treeView1").SelectedItemIndex);
+            Assert.Equal(index, Ui.Get<FastList>(form, "tocListView").SelectedItemIndex);
         });
 
         [Fact]
         public void D9_ImageChapterShowsEachChunkAsAPage() => Ui.Run(() =>
         {
             FormMain form = OpenBook("0");
-            var pages = Ui.Get<Panel>(form, "panel4").Controls.OfType<ImagePageView>().ToList();
+            var pages = Ui.Get<Panel>(form, "viewPanel").Controls.OfType<ImagePageView>().ToList();
             Assert.Equal(2, pages.Count);
             Assert.Equal(new[] { 630, 210 }, pages.Select(p => p.Height).OrderByDescending(h => h));
-            Assert.True(Ui.Get<SkinTrackBar>(form, "trackBar1").Visible);
+            Assert.True(Ui.Get<SkinTrackBar>(form, "zoomTrackBar").Visible);
         });
 
         [Fact]
         public void D9_TextChapterShowsTextAndPictures() => Ui.Run(() =>
         {
             FormMain form = OpenBook("1");
-            var text = Ui.Get<SkinChatRichTextBox>(form, "rtxbChat");
+            var text = Ui.Get<SkinChatRichTextBox>(form, "contentRichTextBox");
             Assert.Contains("第1章正文", text.Text);
             Assert.Contains("后文", text.Text);
             GifBox box = text.Controls.OfType<GifBox>().Single();
@@ -73,12 +73,12 @@ namespace VellaTro.Tests
         public void D9_PdfChapterAsListOrSinglePage(string tag2) => Ui.Run(() =>
         {
             FormMain form = OpenBook("2", tag2: tag2);
-            var panel = Ui.Get<Panel>(form, "panel4");
+            var panel = Ui.Get<Panel>(form, "viewPanel");
             var views = panel.Controls.OfType<PdfPageView>().ToList();
             Assert.Equal(2, views.Count);
             Assert.All(views, v => Assert.Equal(tag2 != "0", v.PagedMode));
             Assert.All(views, v => Assert.Equal(tag2 == "0" ? 1530 : panel.Height, v.Height));
-            Assert.False(Ui.Get<SkinButton>(form, "btn_TopicPage").Visible);
+            Assert.False(Ui.Get<SkinButton>(form, "btn_global_search").Visible);
             Ui.Click(Ui.Get<ToolStripItem>(form, "btn_chapter_down"));
             Ui.Until(() => Ui.Idle(form) && Title(form) == "第2章");
             Assert.All(views, v => Assert.True(v.IsDisposed));
@@ -88,8 +88,8 @@ namespace VellaTro.Tests
         public void D10_ClickPrevNextOpenChapters() => Ui.Run(() =>
         {
             FormMain form = OpenBook();
-            var list = Ui.Get<FastList>(form, "treeView1");
-            var text = Ui.Get<RichTextBox>(form, "rtxbChat");
+            var list = Ui.Get<FastList>(form, "tocListView");
+            var text = Ui.Get<RichTextBox>(form, "contentRichTextBox");
             Ui.ClickRow(list, 2);
             Ui.Until(() => text.Text.Contains("第3章正文") && Ui.Idle(form));
             Ui.Click(Ui.Get<ToolStripItem>(form, "btn_chapter_up"));
@@ -107,13 +107,13 @@ namespace VellaTro.Tests
         public void D11_ChapterSearchFiltersAndKeepsIdsAligned() => Ui.Run(() =>
         {
             FormMain form = OpenBook();
-            var box = Ui.Get<SkinTextBox>(form, "txt_bInfo");
-            var list = Ui.Get<FastList>(form, "treeView1");
+            var box = Ui.Get<SkinTextBox>(form, "txt_chapter_search");
+            var list = Ui.Get<FastList>(form, "tocListView");
             box.Text = "3";
             Assert.Equal(new[] { "第3章" }, Ui.Strings(form, "displayTitles"));
             Assert.Equal(new[] { "30" }, Ui.Strings(form, "displayIds"));
             Ui.ClickRow(list, 0);
-            Ui.Until(() => Ui.Get<RichTextBox>(form, "rtxbChat").Text.Contains("第3章正文") && Ui.Idle(form));
+            Ui.Until(() => Ui.Get<RichTextBox>(form, "contentRichTextBox").Text.Contains("第3章正文") && Ui.Idle(form));
             box.Text = "";
             Assert.Equal(3, list.ItemCount);
             Assert.Equal(new[] { "10", "20", "30" }, Ui.Strings(form, "displayIds"));
@@ -123,14 +123,14 @@ namespace VellaTro.Tests
         public void D12_ZoomResizesImagesTextAndPdf() => Ui.Run(() =>
         {
             FormMain form = OpenBook("0");
-            var bar = Ui.Get<SkinTrackBar>(form, "trackBar1");
-            Ui.Click(Ui.Get<SkinButton>(form, "btn_Info"));
+            var bar = Ui.Get<SkinTrackBar>(form, "zoomTrackBar");
+            Ui.Click(Ui.Get<SkinButton>(form, "btn_zoom_in"));
             Assert.Equal(21, bar.Value);
-            Assert.Contains(Ui.Get<Panel>(form, "panel4").Controls.OfType<ImagePageView>(), p => p.Height == 660);
+            Assert.Contains(Ui.Get<Panel>(form, "viewPanel").Controls.OfType<ImagePageView>(), p => p.Height == 660);
 
             form = OpenBook("1");
-            bar = Ui.Get<SkinTrackBar>(form, "trackBar1");
-            var text = Ui.Get<SkinChatRichTextBox>(form, "rtxbChat");
+            bar = Ui.Get<SkinTrackBar>(form, "zoomTrackBar");
+            var text = Ui.Get<SkinChatRichTextBox>(form, "contentRichTextBox");
             System.Func<int> line = () => text.GetPositionFromCharIndex(text.Text.IndexOf('\n') + 1).Y;
             int normal = line();
             bar.Value = 60;
@@ -142,26 +142,26 @@ namespace VellaTro.Tests
             bar.Value = 50;
             Assert.Equal(normal, line());
             Assert.Equal(120, text.Controls.OfType<GifBox>().Single().Width);
-            Ui.Click(Ui.Get<SkinButton>(form, "btn_Comment"));
+            Ui.Click(Ui.Get<SkinButton>(form, "btn_zoom_out"));
             Assert.Equal(49, bar.Value);
 
             form = OpenBook("2");
-            var panel = Ui.Get<Panel>(form, "panel4");
+            var panel = Ui.Get<Panel>(form, "viewPanel");
             System.Func<int> white = () => { Bitmap shot = Ui.Shot(panel); return Enumerable.Range(0, shot.Width).Count(x => shot.GetPixel(x, 40).B > 250); };
             Assert.InRange(white(), 500, 2000);
-            Ui.Get<SkinTrackBar>(form, "trackBar1").Value = 20;
+            Ui.Get<SkinTrackBar>(form, "zoomTrackBar").Value = 20;
             Assert.InRange(white(), 415, 425);
 
             form = OpenBook("2", tag2: "1");
-            Ui.Get<SkinTrackBar>(form, "trackBar1").Value = 100;
-            Assert.All(Ui.Get<Panel>(form, "panel4").Controls.OfType<PdfPageView>(), v => Assert.Equal(2.0, v.Renderer.Zoom));
+            Ui.Get<SkinTrackBar>(form, "zoomTrackBar").Value = 100;
+            Assert.All(Ui.Get<Panel>(form, "viewPanel").Controls.OfType<PdfPageView>(), v => Assert.Equal(2.0, v.Renderer.Zoom));
         });
 
         [Fact]
         public void D13_DragWheelAndPictureDialog() => Ui.Run(() =>
         {
             FormMain form = OpenBook("0");
-            var panel = Ui.Get<Panel>(form, "panel4");
+            var panel = Ui.Get<Panel>(form, "viewPanel");
             var page = panel.Controls.OfType<ImagePageView>().First();
             Cursor.Position = new Point(300, 600);
             Ui.Call(page.ImageBox, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0));
@@ -171,7 +171,7 @@ namespace VellaTro.Tests
             Assert.Equal(-100, panel.AutoScrollPosition.Y);
 
             form = OpenBook("1");
-            var text = Ui.Get<SkinChatRichTextBox>(form, "rtxbChat");
+            var text = Ui.Get<SkinChatRichTextBox>(form, "contentRichTextBox");
             var wheel = new HandledMouseEventArgs(MouseButtons.None, 0, 0, 0, -120);
             Ui.Call(text, "OnMouseWheel", wheel);
             Assert.True(wheel.Handled);
@@ -191,19 +191,19 @@ namespace VellaTro.Tests
             string book = Books.Make(Path.Combine(Books.NewDir(), "书.db"), "1", labels: ",第2章");
             FormMain form = Ui.Open(book);
             Ui.Read(form);
-            Ui.ClickRow(Ui.Get<FastList>(form, "treeView1"), 1);
-            Ui.Until(() => Ui.Get<RichTextBox>(form, "rtxbChat").Text.Contains("第2章正文") && Ui.Idle(form));
+            Ui.ClickRow(Ui.Get<FastList>(form, "tocListView"), 1);
+            Ui.Until(() => Ui.Get<RichTextBox>(form, "contentRichTextBox").Text.Contains("第2章正文") && Ui.Idle(form));
             Ui.Click(Ui.Get<SkinButton>(form, "btn_return"));
-            Assert.Equal(0, Ui.Get<TabControl>(form, "skinTabControl2").SelectedIndex);
-            Assert.Empty(Ui.Get<Panel>(form, "panel4").Controls);
+            Assert.Equal(0, Ui.Get<TabControl>(form, "mainTabControl").SelectedIndex);
+            Assert.Empty(Ui.Get<Panel>(form, "viewPanel").Controls);
             Assert.Empty(Ui.Strings(form, "chapterTitles"));
             Assert.Empty(Ui.Strings(form, "books_labels"));
-            Assert.Equal(0, Ui.Get<FastList>(form, "treeView1").ItemCount);
+            Assert.Equal(0, Ui.Get<FastList>(form, "tocListView").ItemCount);
 
             Ui.Read(form);
             Assert.Equal(3, Ui.Strings(form, "chapterTitles").Count);
-            Ui.ClickRow(Ui.Get<FastList>(form, "treeView1"), 1);
-            Ui.Until(() => Ui.Get<RichTextBox>(form, "rtxbChat").Text.Contains("第2章正文") && Ui.Idle(form));
+            Ui.ClickRow(Ui.Get<FastList>(form, "tocListView"), 1);
+            Ui.Until(() => Ui.Get<RichTextBox>(form, "contentRichTextBox").Text.Contains("第2章正文") && Ui.Idle(form));
             Ui.Pump(500);
             form.Close();
             Assert.Equal("1", Books.Config(book, "alias"));

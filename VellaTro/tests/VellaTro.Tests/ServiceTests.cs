@@ -24,8 +24,8 @@ namespace VellaTro.Tests
         {
             string book = Books.Make(Path.Combine(Books.NewDir(), "书.db"));
             FormMain form = Read(book);
-            var list = Ui.Get<FastList>(form, "treeView1");
-            var marks = Ui.Get<FastList>(form, "skinTreeView1");
+            var list = Ui.Get<FastList>(form, "tocListView");
+            var marks = Ui.Get<FastList>(form, "bookmarkListView");
             Ui.ClickRow(list, 1);
             Ui.Until(() => Ui.Idle(form));
             Ui.Click(Ui.Get<ToolStripItem>(form, "btn_add_label"));
@@ -36,7 +36,7 @@ namespace VellaTro.Tests
             Ui.ClickRow(list, 0);
             Ui.Until(() => Ui.Idle(form));
             Ui.ClickRow(marks, 0, 2);
-            Ui.Until(() => Ui.Get<RichTextBox>(form, "rtxbChat").Text.Contains("第2章正文") && Ui.Idle(form));
+            Ui.Until(() => Ui.Get<RichTextBox>(form, "contentRichTextBox").Text.Contains("第2章正文") && Ui.Idle(form));
             Ui.Click(Ui.Get<ToolStripItem>(form, "btn_del_label"));
             Assert.True(Ui.Said("没有选择收藏"));
             Ui.ClickRow(marks, 0, x: 5);
@@ -51,15 +51,15 @@ namespace VellaTro.Tests
         {
             // A title with a comma is stored comma-joined and comes back in pieces.
             FormMain form = Read(Books.Make(Path.Combine(Books.NewDir(), "书.db"), labels: ",第2章,上"));
-            Ui.ClickRow(Ui.Get<FastList>(form, "skinTreeView1"), 1, 2);
-            Assert.Equal("第1章", Ui.Get<Label>(form, "label1").Text);
+            Ui.ClickRow(Ui.Get<FastList>(form, "bookmarkListView"), 1, 2);
+            Assert.Equal("第1章", Ui.Get<Label>(form, "chapterTitleLabel").Text);
         });
 
         [Fact]
         public void D15_GlobalSearchPicksAndOpensTheFirstMatch() => Ui.Run(() =>
         {
             FormMain form = Read(Books.Make(Path.Combine(Books.NewDir(), "书.db"), search: true));
-            var button = Ui.Get<SkinButton>(form, "btn_TopicPage");
+            var button = Ui.Get<SkinButton>(form, "btn_global_search");
             Form dialog = null;
             Ui.OnDialog = d =>
             {
@@ -69,12 +69,12 @@ namespace VellaTro.Tests
             };
             Ui.Click(button);
             Assert.False(button.Enabled);
-            Ui.Until(() => Ui.Strings(form, "displayTitles").SequenceEqual(new[] { "第2章" }) && Ui.Get<RichTextBox>(form, "rtxbChat").Text.Contains("第2章正文") && Ui.Idle(form));
+            Ui.Until(() => Ui.Strings(form, "displayTitles").SequenceEqual(new[] { "第2章" }) && Ui.Get<RichTextBox>(form, "contentRichTextBox").Text.Contains("第2章正文") && Ui.Idle(form));
             dialog.BeginInvoke(new Action(dialog.Close));
             Ui.Until(() => Ui.Strings(form, "displayTitles").Count == 3);
 
             form = Read(Books.Make(Path.Combine(Books.NewDir(), "书.db")));
-            Ui.Click(Ui.Get<SkinButton>(form, "btn_TopicPage"));
+            Ui.Click(Ui.Get<SkinButton>(form, "btn_global_search"));
             Assert.True(Ui.Said("当前书籍暂不支持全局搜索"));
         });
 
@@ -93,14 +93,14 @@ namespace VellaTro.Tests
                 d.Controls.OfType<TextBox>().Single(t => !t.ReadOnly).Text = code;
                 d.Controls.OfType<Button>().Single().PerformClick();
             };
-            Ui.Click(Ui.Cards(form)[0].skinButton1);
+            Ui.Click(Ui.Cards(form)[0].readButton);
             Ui.Until(() => Ui.Messages.Count(m => m.Contains("前0章节免费")) == 2);
             Assert.Equal(code, Books.Config(book, "license"));
             Assert.Equal(File.ReadAllText("/etc/machine-id").Trim() + "S1", shown.SubmitText);
             Assert.Equal("99", shown.Price);
             Assert.Equal("公告甲", shown.Notice);
             Assert.Equal(0, shown.FreeChapters);
-            Assert.Empty(Ui.Get<Panel>(form, "panel4").Controls.OfType<Control>().Where(c => c.Visible && c.Text != ""));
+            Assert.Empty(Ui.Get<Panel>(form, "viewPanel").Controls.OfType<Control>().Where(c => c.Visible && c.Text != ""));
 
             Ui.Set(form, "seriesName", "S9");
             Ui.OnDialog = d => { shown = (register)d; d.Close(); };
@@ -116,7 +116,7 @@ namespace VellaTro.Tests
             FormMain form = Ui.Open(book);
             var notice = Ui.Get<ToolStripItem>(form, "lbl_notice");
             Ui.Until(() => notice.Text == "公告甲");
-            Assert.Equal(300, Ui.Get<TableLayoutPanel>(form, "tableLayoutPanel1").ColumnStyles[1].Width);
+            Assert.Equal(300, Ui.Get<TableLayoutPanel>(form, "mainLayoutPanel").ColumnStyles[1].Width);
             Assert.Contains("公告甲", File.ReadAllText("data.config"));
 
             File.WriteAllText("data.config", Data.Replace("公告甲", "缓存公告"));
@@ -149,7 +149,7 @@ namespace VellaTro.Tests
             {
                 Ui.Click(Ui.Get<SkinButton>(form, link));
             }
-            Ui.Call(Ui.Get<PictureBox>(form, "pictureBox1"), "OnClick", EventArgs.Empty);
+            Ui.Call(Ui.Get<PictureBox>(form, "logoPictureBox"), "OnClick", EventArgs.Empty);
             Ui.Until(() => File.Exists(log) && File.ReadAllLines(log).Length == 8);
             Assert.Contains("https://jiapu.library.example/", File.ReadAllLines(log));
             Assert.Equal("https://library.example/", File.ReadAllLines(log).Last());

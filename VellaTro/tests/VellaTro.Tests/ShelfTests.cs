@@ -12,8 +12,8 @@ namespace VellaTro.Tests
         {
             string dir = Books.NewDir();
             FormMain form = Ui.Open(Books.Make(Path.Combine(dir, "甲.db")), Books.Make(Path.Combine(dir, "乙.db")));
-            Assert.Equal(new[] { "甲", "乙" }, Ui.Cards(form).Select(c => c.fTitle));
-            Assert.Equal(new[] { "第1章", "第2章", "第3章" }, Ui.Cards(form)[0].skinTreeView1);
+            Assert.Equal(new[] { "甲", "乙" }, Ui.Cards(form).Select(c => c.BookTitle));
+            Assert.Equal(new[] { "第1章", "第2章", "第3章" }, Ui.Cards(form)[0].ChapterTitles);
             Assert.False(Ui.Said("未找到书籍"));
         });
 
@@ -34,7 +34,7 @@ namespace VellaTro.Tests
     
         private static string Make(string dir, string name) => Books.Make(Path.Combine(dir, name + ".db"));
 
-        private static string[] Titles(FormMain form) => Ui.Cards(form).Select(c => c.fTitle).OrderBy(t => t).ToArray();
+        private static string[] Titles(FormMain form) => Ui.Cards(form).Select(c => c.BookTitle).OrderBy(t => t).ToArray();
 
         private static string[] Config() => File.ReadAllLines(Path.Combine(Ui.AppDir, "config.txt"));
 
@@ -142,10 +142,10 @@ namespace VellaTro.Tests
             string book = Make(dir, "甲");
             FormMain form = Ui.Open(book, Make(dir, "乙"));
             Ui.Answer = DialogResult.No;
-            Ui.Click(Ui.Cards(form)[0].skinButton2);
+            Ui.Click(Ui.Cards(form)[0].deleteButton);
             Assert.True(File.Exists(book));
             Ui.Answer = DialogResult.Yes;
-            Ui.Click(Ui.Cards(form)[0].skinButton2);
+            Ui.Click(Ui.Cards(form)[0].deleteButton);
             Assert.True(Ui.Said("确定删除：甲"));
             Assert.False(File.Exists(book));
             Assert.Equal(new[] { "乙" }, Titles(form));

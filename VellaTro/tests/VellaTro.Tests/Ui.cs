@@ -299,21 +299,21 @@ namespace VellaTro.Tests
         /// <summary>Presses a card's read button and waits until the saved chapter has loaded.</summary>
         public static void Read(FormMain form, int card = 0)
         {
-            Click(Cards(form)[card].skinButton1);
-            Until(() => !Get<bool>(form, "is_currentChapter") && Idle(form));
+            Click(Cards(form)[card].readButton);
+            Until(() => !Get<bool>(form, "isBindingChapters") && Idle(form));
         }
 
         /// <summary>The reader has nothing loading and shows the chapter content.</summary>
         public static bool Idle(FormMain form)
         {
-            return !Get<loading_form>(form, "frmloading").Visible && Get<Control>(form, "panel4").Controls.Count > 0;
+            return !Get<loading_form>(form, "loadingForm").Visible && Get<Control>(form, "viewPanel").Controls.Count > 0;
         }
 
         public static List<string> Strings(FormMain form, string name) => Get<List<string>>(form, name);
 
-        public static List<bk> Cards(FormMain form)
+        public static List<BookCard> Cards(FormMain form)
         {
-            return Get<Control>(form, "big_panel").Controls.OfType<bk>().ToList();
+            return Get<Control>(form, "shelfPanel").Controls.OfType<BookCard>().ToList();
         }
     }
 }

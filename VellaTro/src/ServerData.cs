@@ -3,15 +3,15 @@ using System.Collections.Generic;
 namespace VellaTro
 {
     // 服务器数据（data.txt）：公告与价格表
-    public class data
+    public class ServerData
     {
         public string notice { get; set; }
 
-        public List<books_price> books_price { get; set; }
+        public List<BookPrice> books_price { get; set; }
     }
 
     // 价格：k 系列名，v 价格
-    public class books_price
+    public class BookPrice
     {
         public string k { get; set; }
 

@@ -6,43 +6,43 @@ using CCWin.SkinControl;
 namespace VellaTro
 {
     // 书柜中的一本书：书名、目录预览、阅读与删除按钮
-    public class bk : UserControl
+    public class BookCard : UserControl
     {
         private readonly Label lblTitle = new Label { Dock = DockStyle.Top, Height = 28, TextAlign = ContentAlignment.MiddleCenter, Font = new Font(Control.DefaultFont.FontFamily, 11f, FontStyle.Bold) };
 
         private readonly ListBox lstCatalogue = new ListBox { IntegralHeight = false };
 
-        public SkinFlowLayoutPanel skinFlowLayoutPanel1 = new SkinFlowLayoutPanel { Location = new Point(6, 34), Size = new Size(188, 180) };
+        public SkinFlowLayoutPanel cataloguePanel = new SkinFlowLayoutPanel { Location = new Point(6, 34), Size = new Size(188, 180) };
 
-        public SkinButton skinButton1 = new SkinButton { Text = "阅读", Location = new Point(16, 222), Size = new Size(76, 30) };
+        public SkinButton readButton = new SkinButton { Text = "阅读", Location = new Point(16, 222), Size = new Size(76, 30) };
 
-        public SkinButton skinButton2 = new SkinButton { Text = "删除", Location = new Point(108, 222), Size = new Size(76, 30) };
+        public SkinButton deleteButton = new SkinButton { Text = "删除", Location = new Point(108, 222), Size = new Size(76, 30) };
 
         private List<string> catalogue = new List<string>();
 
-        public string fbkpath;
+        public string BookPath;
 
-        public bk()
+        public BookCard()
         {
             Size = new Size(200, 260);
             Margin = new Padding(10);
             BackColor = Color.Bisque;
             lstCatalogue.Size = new Size(182, 174);
-            skinFlowLayoutPanel1.Controls.Add(lstCatalogue);
-            Controls.Add(skinFlowLayoutPanel1);
-            Controls.Add(skinButton1);
-            Controls.Add(skinButton2);
+            cataloguePanel.Controls.Add(lstCatalogue);
+            Controls.Add(cataloguePanel);
+            Controls.Add(readButton);
+            Controls.Add(deleteButton);
             Controls.Add(lblTitle);
         }
 
-        public string fTitle
+        public string BookTitle
         {
             get { return lblTitle.Text; }
             set { lblTitle.Text = value; }
         }
 
         // 目录预览
-        public List<string> skinTreeView1
+        public List<string> ChapterTitles
         {
             get { return catalogue; }
             set
