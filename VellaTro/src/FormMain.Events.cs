@@ -15,43 +15,41 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
-#pragma warning disable CS0108
-#pragma warning disable CS0115
 namespace VellaTro
 {
 	public partial class FormMain : Skin_Metro
 	{
 		public void AddLabel(string label)
 		{
-			using (SQLiteConnection sQLiteConnection = new SQLiteConnection(this.connectionString))
+			using (SQLiteConnection conn = new SQLiteConnection(this.connectionString))
 			{
-				sQLiteConnection.Open();
-				using (SQLiteCommand sQLiteCommand = new SQLiteCommand(sQLiteConnection))
+				conn.Open();
+				using (SQLiteCommand cmd = new SQLiteCommand(conn))
 				{
 					try
 					{
 						if (!HasLabelsColumn())
 						{
-							sQLiteCommand.CommandText = "alter table config add column labels text";
-							sQLiteCommand.ExecuteNonQuery();
+							cmd.CommandText = "alter table config add column labels text";
+							cmd.ExecuteNonQuery();
 						}
-						string text = "";
-						sQLiteCommand.CommandText = "select labels from config where id=1";
-						using (SQLiteDataReader sQLiteDataReader = sQLiteCommand.ExecuteReader())
+						string labels = "";
+						cmd.CommandText = "select labels from config where id=1";
+						using (SQLiteDataReader reader = cmd.ExecuteReader())
 						{
-							if (sQLiteDataReader.HasRows)
+							if (reader.HasRows)
 							{
-								while (sQLiteDataReader.Read())
+								while (reader.Read())
 								{
-									text = sQLiteDataReader["labels"].ToString();
+									labels = reader["labels"].ToString();
 								}
 							}
 						}
-						sQLiteCommand.CommandText = "update config set labels= :labels  where id=1";
+						cmd.CommandText = "update config set labels= :labels  where id=1";
 						// Labels are kept as one comma-joined string in row id=1. Each add
 						// prepends a comma, so "" becomes ",a" and then ",a,b".
-						sQLiteCommand.Parameters.Add("labels", DbType.String).Value = text + "," + label;
-						sQLiteCommand.ExecuteNonQuery();
+						cmd.Parameters.Add("labels", DbType.String).Value = labels + "," + label;
+						cmd.ExecuteNonQuery();
 						// The in-memory list and its count change only after the update succeeds.
 						// Any exception above is reported and leaves them as they were.
 						this.books_labels.Add(label);
@@ -76,10 +74,9 @@ namespace VellaTro
 			{
 				foreach (Control current in this.viewPanel.Controls)
 				{
-					PdfPageView pdfiumViewer_Viewer;
-					if ((pdfiumViewer_Viewer = (current as PdfPageView)) != null)
+					if (current is PdfPageView view)
 					{
-						pdfiumViewer_Viewer.Size = this.viewPanel.Size;
+						view.Size = this.viewPanel.Size;
 					}
 				}
 			}
@@ -107,43 +104,41 @@ namespace VellaTro
 		private void SaveBookPaths(List<string> paths)
 		{
 			string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
-			List<string> list = new List<string>();
+			List<string> entries = new List<string>();
 			// New paths go first, so they keep their place ahead of stored entries in the
 			// rewritten file.
 			if (paths != null && paths.Count != 0)
 			{
-				list.AddRange(paths);
+				entries.AddRange(paths);
 			}
 			// The read is outside the try, so only write failures reach the message box.
 			using (StreamReader streamReader = new StreamReader(baseDirectory + "/config.txt", Encoding.Default))
 			{
-				string text;
-				while ((text = streamReader.ReadLine()) != null)
+				string line;
+				while ((line = streamReader.ReadLine()) != null)
 				{
-					list.Add(text.Trim());
+					entries.Add(line.Trim());
 				}
 			}
 			foreach (Book book in this.books_list)
 			{
-				list.Add(book.BookPath);
+				entries.Add(book.BookPath);
 			}
-			List<string> list2 = new List<string>();
+			List<string> kept = new List<string>();
 			// Only existing files or folders survive, each kept once at its first position.
 			// Missing entries drop out of config.txt.
-			foreach (string current in list)
+			foreach (string current in entries)
 			{
-				bool flag = File.Exists(current);
-				bool flag2 = Directory.Exists(current);
-				if (flag)
+				if (File.Exists(current))
 				{
-					if (!list2.Contains(current))
+					if (!kept.Contains(current))
 					{
-						list2.Add(current);
+						kept.Add(current);
 					}
 				}
-				else if (flag2 && !list2.Contains(current))
+				else if (Directory.Exists(current) && !kept.Contains(current))
 				{
-					list2.Add(current);
+					kept.Add(current);
 				}
 			}
 			try
@@ -151,7 +146,7 @@ namespace VellaTro
 				// This overwrites the whole file with the merged list.
 				using (StreamWriter streamWriter = new StreamWriter(baseDirectory + "/config.txt", false, Encoding.Default))
 				{
-					foreach (string current in list2)
+					foreach (string current in kept)
 					{
 						streamWriter.WriteLine(current);
 					}
@@ -229,17 +224,16 @@ namespace VellaTro
 		private void OnBookDragDrop(object sender, DragEventArgs e)
 		{
 			e.Effect = DragDropEffects.Copy;
-			string[] array = (string[])e.Data.GetData(DataFormats.FileDrop, true);
-			List<string> list = new List<string>();
-			string[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			string[] files = (string[])e.Data.GetData(DataFormats.FileDrop, true);
+			List<string> books = new List<string>();
+			for (int i = 0; i < files.Length; i++)
 			{
-				string text = array2[i];
+				string file = files[i];
 				// Suffixes must match exactly, including case. Each rejected file shows its own
 				// message, and the accepted ones are still saved.
-				if (text.Substring(text.Length - 4) == ".dat" || text.Substring(text.Length - 3) == ".ts" || text.Substring(text.Length - 3) == ".db")
+				if (file.Substring(file.Length - 4) == ".dat" || file.Substring(file.Length - 3) == ".ts" || file.Substring(file.Length - 3) == ".db")
 				{
-					list.Add(text);
+					books.Add(file);
 				}
 				else
 				{
@@ -248,7 +242,7 @@ namespace VellaTro
 			}
 			// This may be an empty list. SaveBookPaths still rewrites config.txt from the stored
 			// and loaded entries.
-			this.SaveBookPaths(list);
+			this.SaveBookPaths(books);
 			this.LoadShelf();
 		}
 		private void OnBookDragEnter(object sender, DragEventArgs e)
@@ -279,31 +273,31 @@ namespace VellaTro
 			}
 			// Only the sign of Delta is used. Each notch moves the position by 100 units per
 			// system wheel line, so 3 lines move it 300, clamped to the range read below.
-			int num = GetScrollPos(this.contentRichTextBox.Handle, 1);
+			int position = GetScrollPos(this.contentRichTextBox.Handle, SB_VERT);
 			int mouseWheelScrollLines = SystemInformation.MouseWheelScrollLines;
-			GetScrollRange(this.contentRichTextBox.Handle, 1, out this.min, out this.max);
+			GetScrollRange(this.contentRichTextBox.Handle, SB_VERT, out this.min, out this.max);
 			for (int i = 0; i < mouseWheelScrollLines; i++)
 			{
 				if (e.Delta > 0)
 				{
-					num -= 100;
-					if (num < this.min)
+					position -= 100;
+					if (position < this.min)
 					{
-						num = this.min;
+						position = this.min;
 					}
 				}
 				else
 				{
-					num += 100;
-					if (num > this.max)
+					position += 100;
+					if (position > this.max)
 					{
-						num = this.max;
+						position = this.max;
 					}
 				}
-				SetScrollPos(this.contentRichTextBox.Handle, 1, num, true);
+				SetScrollPos(this.contentRichTextBox.Handle, SB_VERT, position, true);
 				// The low word 4 is SB_THUMBPOSITION and the high word carries the position. For
-				// example, num = 300 gives 4 + 300 × 65536 = 19660804.
-				PostMessage(this.contentRichTextBox.Handle, WM_VSCROLL, 4 + 65536 * num, 0);
+				// example, position = 300 gives 4 + 300 × 65536 = 19660804.
+				PostMessage(this.contentRichTextBox.Handle, WM_VSCROLL, SB_THUMBPOSITION + 65536 * position, 0);
 			}
 		}
 		protected override void Dispose(bool disposing)

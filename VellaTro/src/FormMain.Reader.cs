@@ -1,5 +1,6 @@
 using CCWin;
 using CCWin.SkinControl;
+using FastTreeNS;
 using PdfiumViewer;
 using System;
 using System.Collections.Generic;
@@ -110,19 +111,19 @@ namespace VellaTro
         /// <summary>
         /// 禁止RichTextBox直接粘贴图片
         /// </summary>
-        /// <param name="MyRtbEx"></param>
-        void SetCopyOnlyContextMenu(RichTextBox MyRtbEx)
+        /// <param name="richTextBox"></param>
+        void SetCopyOnlyContextMenu(RichTextBox richTextBox)
         {
             // Replacing the whole menu leaves only Copy, so images cannot be pasted through the
             // right-click menu.
-            ContextMenu MyContext = new ContextMenu();//自定义菜单
+            ContextMenu menu = new ContextMenu();//自定义菜单
             MenuItem copy = new MenuItem("复制");//　右键菜单增加复制功能
             copy.Click += (sender, eventArgs) =>
             {
-                MyRtbEx.Copy();
+                richTextBox.Copy();
             };
-            MyContext.MenuItems.Add(copy);
-            MyRtbEx.ContextMenu = MyContext;
+            menu.MenuItems.Add(copy);
+            richTextBox.ContextMenu = menu;
         }
         /// <summary>
         /// 读取授权code、自定章节数、TAG标签
@@ -249,15 +250,15 @@ namespace VellaTro
 
         private void RichTextBox_MouseDoubleClick(object sender, EventArgs e)
         {
-            var MycontrolView = sender as SkinChatRichTextBox;
-            if (MycontrolView.SelectControl != null)
+            var textBox = sender as SkinChatRichTextBox;
+            if (textBox.SelectControl != null)
             {
-                var myGif = MycontrolView.SelectControl as GifBox;
-                if (myGif.Image != null)
+                var gif = textBox.SelectControl as GifBox;
+                if (gif.Image != null)
                 {
-                    ImageDialog ido = new ImageDialog();
-                    ido.Show();
-                    ido.ShowImage(myGif.Image);
+                    ImageDialog dialog = new ImageDialog();
+                    dialog.Show();
+                    dialog.ShowImage(gif.Image);
                 }
             }
         }
@@ -323,16 +324,16 @@ namespace VellaTro
             //将书内部章节名称绑定到listview中数据上去
             this.displayTitles.Clear();
             // The display lists are copies, so changing them leaves the full chapter lists intact.
-            this.chapterTitles.ForEach((Action<string>)(i =>
+            this.chapterTitles.ForEach(i =>
             {
                 this.displayTitles.Add(i);
-            }));
+            });
 
             this.displayIds.Clear();
-            this.chapterIds.ForEach((Action<string>)(j =>
+            this.chapterIds.ForEach(j =>
             {
                 this.displayIds.Add(j);
-            }));
+            });
 
             this.tocListView.ItemCount = this.displayTitles.Count;
             // Cleared only after ItemCount is set, once the display lists are complete.
@@ -340,7 +341,7 @@ namespace VellaTro
         }
 
 
-        private void TocList_GetItemText(object sender, FastTreeNS.StringItemEventArgs e)
+        private void TocList_GetItemText(object sender, StringItemEventArgs e)
         {
             e.Result = this.displayTitles[e.ItemIndex];
         }
@@ -551,7 +552,7 @@ namespace VellaTro
 
         private void AddImagePage(MemoryStream imageStream)
         {
-            ImagePageView each2 = new ImagePageView
+            ImagePageView page = new ImagePageView
             {
                 Dock = DockStyle.Bottom
             };
@@ -560,38 +561,38 @@ namespace VellaTro
             btn_zoom_in.Visible = true;
             zoomTrackBar.Visible = true;
             btn_global_search.Visible = true;
-            float myheight = each2.LoadImage(imageStream);
-            each2.Width = PageWidth;
+            float ratio = page.LoadImage(imageStream);
+            page.Width = PageWidth;
             // The height keeps the image's ratio. A ratio of 1.5 at width 420 gives 630.
-            each2.Height =  Convert.ToInt32(Convert.ToDouble(PageWidth) * myheight);
-            each2.ImageBox.MouseMove += new MouseEventHandler(this.ViewPanel_MouseMove);
+            page.Height =  Convert.ToInt32(Convert.ToDouble(PageWidth) * ratio);
+            page.ImageBox.MouseMove += new MouseEventHandler(this.ViewPanel_MouseMove);
             // Each page subscribes to ThumbnailZoomChanged, so one event resizes all loaded pages.
-            ThumbnailZoomChanged += new ThumbnailDocEventHandler(each2.OnThumbnailZoom);
-            viewPanel.Controls.Add(each2);
+            ThumbnailZoomChanged += new ThumbnailDocEventHandler(page.OnThumbnailZoom);
+            viewPanel.Controls.Add(page);
             viewPanel.AutoScroll = true;
         }
 
         private void AddPdfPage(MemoryStream pdfStream)
         {
-            var each2 = new PdfPageView
+            var view = new PdfPageView
             {
                 Dock = DockStyle.Bottom,
                 ShowBookmarks=true,
                 Document = PdfDocument.Load(pdfStream)
             };
             // The height-to-width ratio of the first page sizes the whole view.
-            var myheight = each2.Document.PageSizes[0].Height / each2.Document.PageSizes[0].Width;
+            var ratio = view.Document.PageSizes[0].Height / view.Document.PageSizes[0].Width;
             if (pdfPageMode == 0)
             {
                 btn_zoom_out.Visible = true;
                 btn_zoom_in.Visible = true;
                 zoomTrackBar.Visible = true;
                 btn_global_search.Visible = false;
-                each2.Size = new Size(PageWidth, Convert.ToInt32(Convert.ToDouble(PageWidth) * myheight));
-                each2.FitScreenClicked += new PdfPageView.fitScreenClick(ResetZoom);
-                each2.ShowToolbar = false;
-                each2.PagedMode = false;
-                each2.ThumbnailMode = true;
+                view.Size = new Size(PageWidth, Convert.ToInt32(Convert.ToDouble(PageWidth) * ratio));
+                view.FitScreenClicked += new PdfPageView.fitScreenClick(ResetZoom);
+                view.ShowToolbar = false;
+                view.PagedMode = false;
+                view.ThumbnailMode = true;
                 viewPanel.AutoScroll = true;
             }
             else
@@ -600,20 +601,20 @@ namespace VellaTro
                 btn_zoom_in.Visible = true;
                 zoomTrackBar.Visible = true;
                 btn_global_search.Visible = false;
-                each2.Size = new Size(viewPanel.Size.Width,viewPanel.Size.Height);
+                view.Size = new Size(viewPanel.Size.Width,viewPanel.Size.Height);
                 // Slider 50 maps to zoom 1.0, and 100 maps to 2.0.
-                each2.Renderer.Zoom =Convert.ToDouble(zoomTrackBar.Value)/50;
-                each2.FitScreenClicked += new PdfPageView.fitScreenClick(ResetZoom);
-                each2.ShowToolbar = false;
-                each2.PagedMode = true;
-                each2.ThumbnailMode = false;
+                view.Renderer.Zoom =Convert.ToDouble(zoomTrackBar.Value)/50;
+                view.FitScreenClicked += new PdfPageView.fitScreenClick(ResetZoom);
+                view.ShowToolbar = false;
+                view.PagedMode = true;
+                view.ThumbnailMode = false;
                 viewPanel.AutoScroll = false;
                 // Paged mode opens on the first page.
-                each2.GoToPage(0);
+                view.GoToPage(0);
             }          
-            each2.Renderer.MouseMove += new MouseEventHandler(this.ViewPanel_MouseMove);
-            ThumbnailZoomChanged += new ThumbnailDocEventHandler(each2.OnThumbnailZoom);
-            viewPanel.Controls.Add(each2);
+            view.Renderer.MouseMove += new MouseEventHandler(this.ViewPanel_MouseMove);
+            ThumbnailZoomChanged += new ThumbnailDocEventHandler(view.OnThumbnailZoom);
+            viewPanel.Controls.Add(view);
         }
 
         private void ResetZoom()
@@ -637,18 +638,18 @@ namespace VellaTro
                 MemoryStream memoryStream = new MemoryStream();
                 memoryStream.Write(data, 0, data.Length);
                 contentRichTextBox.AppendText("        ");
-                GifBox insertTanoshimiGif = contentRichTextBox.InsertImage(Image.FromStream(memoryStream));
+                GifBox picture = contentRichTextBox.InsertImage(Image.FromStream(memoryStream));
                 // Wide images are clamped to the reading pane's width, so the text box does not
                 // scroll sideways for them.
-                if (insertTanoshimiGif.Width > readerSplitContainer.Panel2.Width)
+                if (picture.Width > readerSplitContainer.Panel2.Width)
                 {
-                    insertTanoshimiGif.Width = readerSplitContainer.Panel2.Width;
+                    picture.Width = readerSplitContainer.Panel2.Width;
                 }
                 contentRichTextBox.AppendText("\r\n");
                 return;
             }
-            string myGif = Encoding.UTF8.GetString(data);
-            contentRichTextBox.AppendText(myGif);
+            string text = Encoding.UTF8.GetString(data);
+            contentRichTextBox.AppendText(text);
             contentRichTextBox.AppendText("\r\n");
         }
 
@@ -675,18 +676,17 @@ namespace VellaTro
             // Images are released for every page before any control is disposed.
             foreach (object each in viewPanel.Controls)
             {
-                var onecc2 = each as ImagePageView;
-                if (onecc2 != null)
+                var page = each as ImagePageView;
+                if (page != null)
                 {
-                    onecc2.ReleaseImage();
+                    page.ReleaseImage();
                 }
             }
             // Disposing a control removes it from viewPanel.Controls. Iterating over a copied array
             // keeps the loop off the collection it is changing.
-            foreach (object each in viewPanel.Controls.Cast<Control>().ToArray())
+            foreach (Control page in viewPanel.Controls.Cast<Control>().ToArray())
             {
-                var onecc2 = each as Control;
-                onecc2.Dispose();
+                page.Dispose();
             }
             viewPanel.Controls.Clear();
         }

@@ -1,7 +1,9 @@
 using CCWin;
+using FastTreeNS;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SQLite;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
@@ -11,27 +13,27 @@ using System.Windows.Forms;
 
 namespace VellaTro
 {
-    public partial class FormMain : CCWin.Skin_Metro
+    public partial class FormMain : Skin_Metro
     {
         #region 窗口事件
 
         // 清空面板 
         private void ClearViewPanel()
         {
-            foreach (var i in viewPanel.Controls)
+            foreach (var control in viewPanel.Controls)
             {
                 // PdfiumViewer controls get their own call before any control in the panel is
                 // disposed.
-                var j = i as PdfPageView;
-                if (j != null)
+                var view = control as PdfPageView;
+                if (view != null)
                 {
-                    j.ReleaseImage();
+                    view.ReleaseImage();
                 }
             }
 
-            foreach (Control i in viewPanel.Controls.Cast<Control>().ToArray())
+            foreach (Control control in viewPanel.Controls.Cast<Control>().ToArray())
             {
-                i.Dispose();
+                control.Dispose();
             }
             // The panel is emptied explicitly after disposal, so the next chapter starts with no
             // children.
@@ -301,7 +303,7 @@ namespace VellaTro
         private void ViewPanel_MouseMove(object sender, MouseEventArgs e)
         {
             viewPanel.Focus();
-            Point mouse = System.Windows.Forms.Control.MousePosition;
+            Point mouse = Control.MousePosition;
             if (e.Button == MouseButtons.Left)
             {
                 Point _move = new Point(mouse.X - mouseOffset.X
@@ -431,17 +433,17 @@ namespace VellaTro
         private bool SupportsGlobalSearch()
         {
             bool result = false;
-            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(connectionString))
+            using (SQLiteConnection conn = new SQLiteConnection(connectionString))
             {
                 conn.Open();
                 try
                 {
-                    using (System.Data.SQLite.SQLiteCommand cmd = conn.CreateCommand())
+                    using (SQLiteCommand cmd = conn.CreateCommand())
                     {
                         // HasRows is already true with one row, so a single title is enough
                         // despite LIMIT 10. A missing table throws and leaves the result false.
                         cmd.CommandText = "select title from search_data LIMIT 10";
-                        using (System.Data.SQLite.SQLiteDataReader reader = cmd.ExecuteReader())
+                        using (SQLiteDataReader reader = cmd.ExecuteReader())
                         {
                             if (reader.HasRows)
                             {
@@ -487,9 +489,8 @@ namespace VellaTro
         // 双击列表  搜索关联数据库章节
         private void SearchResultList_MouseUp(object sender, MouseEventArgs e)
         {
-            FastTreeNS.FastList list = sender as FastTreeNS.FastList;
-            List<string> keys = new List<string>();
-            keys = list.Tag as List<string>;
+            FastList list = sender as FastList;
+            List<string> keys = list.Tag as List<string>;
             if (list.SelectedItemIndex != -1)
             {
                 // Each tag entry holds the keyword before the first ':'. For example, "abc:12"
@@ -612,11 +613,11 @@ namespace VellaTro
 
                     }
                 }
-                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(connectionString))
+                using (SQLiteConnection conn = new SQLiteConnection(connectionString))
                 {
                     conn.Open();
 
-                    using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand(conn))
+                    using (SQLiteCommand cmd = new SQLiteCommand(conn))
                     {
                         try
                         {
@@ -630,7 +631,7 @@ namespace VellaTro
                             // Only the row with id 1 holds the labels. If that row is absent, the
                             // update changes nothing.
                             cmd.CommandText = "update config set labels= :labels  where id=1";
-                            cmd.Parameters.Add("labels", System.Data.DbType.String).Value = labels;
+                            cmd.Parameters.Add("labels", DbType.String).Value = labels;
                             cmd.ExecuteNonQuery();
                             // The in-memory list is swapped only after the update succeeds. On an
                             // exception the method returns with the old list intact.
@@ -694,14 +695,14 @@ namespace VellaTro
         public bool HasLabelsColumn()
         {
             bool result = false;
-            using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(connectionString))
+            using (SQLiteConnection conn = new SQLiteConnection(connectionString))
             {
                 // Matches by text in the stored CREATE statement, so any occurrence of "labels" in
                 // the config definition counts. SQLite LIKE ignores ASCII case.
-                using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand("SELECT * from sqlite_master where name = 'config' and sql like '%labels%'", conn))
+                using (SQLiteCommand cmd = new SQLiteCommand("SELECT * from sqlite_master where name = 'config' and sql like '%labels%'", conn))
                 {
                     conn.Open();
-                    using (System.Data.SQLite.SQLiteDataReader reader = cmd.ExecuteReader())
+                    using (SQLiteDataReader reader = cmd.ExecuteReader())
                     {
                         if (reader.HasRows)
                         {
@@ -721,14 +722,14 @@ namespace VellaTro
             try
             {
                 string labels = "";
-                using (System.Data.SQLite.SQLiteConnection conn = new System.Data.SQLite.SQLiteConnection(connectionString))
+                using (SQLiteConnection conn = new SQLiteConnection(connectionString))
                 {
 
-                    using (System.Data.SQLite.SQLiteCommand cmd = new System.Data.SQLite.SQLiteCommand("select labels from config where id=1", conn))
+                    using (SQLiteCommand cmd = new SQLiteCommand("select labels from config where id=1", conn))
                     {
                         conn.Open();
 
-                        using (System.Data.SQLite.SQLiteDataReader reader = cmd.ExecuteReader())
+                        using (SQLiteDataReader reader = cmd.ExecuteReader())
                         {
                             if (reader.HasRows)
                             {

@@ -315,13 +315,13 @@ namespace VellaTro
             }
         }
 
-        public void ParseServerData(string strData)
+        public void ParseServerData(string json)
         {
             //创建json序列化对象
-            JavaScriptSerializer jsS = new JavaScriptSerializer();
-            ServerData d = jsS.Deserialize<ServerData>(strData);
-            notice = d.notice;
-            priceList = d.books_price;
+            JavaScriptSerializer serializer = new JavaScriptSerializer();
+            ServerData serverData = serializer.Deserialize<ServerData>(json);
+            notice = serverData.notice;
+            priceList = serverData.books_price;
             
         }
 
@@ -494,28 +494,28 @@ namespace VellaTro
             {
                 return;
             }
-            foreach (FileInfo file2 in files)
+            foreach (FileInfo file in files)
             {
-                string name = file2.Name.Replace(".db", "");
+                string name = file.Name.Replace(".db", "");
                 Book book = new Book
                 {
                     BookTag = name,
-                    BookPath = file2.FullName
+                    BookPath = file.FullName
                 };
                 if (this.books_list.FindAll(delegate (Book s)
                 {
                     return s.BookTag.Equals(book.BookTag);
                 }).Count <= 0)
                 {
-                    BookCard list_book = new BookCard
+                    BookCard card = new BookCard
                     {
                         BookTitle = name,
-                        BookPath = file2.FullName
+                        BookPath = file.FullName
                     };
                     try
                     {
                         //加载目录树
-                        list_book.ChapterTitles = LoadChapterTitles(list_book.BookPath);
+                        card.ChapterTitles = LoadChapterTitles(card.BookPath);
 
                     }
                     catch (Exception e)
@@ -526,16 +526,16 @@ namespace VellaTro
 
                     //添加书籍数据进入本地书籍列表
                     this.books_list.Add(book);
-                    list_book.readButton.Click += new EventHandler(this.ReadBook_Click);
-                    list_book.deleteButton.Click += new EventHandler(this.DeleteBook_Click);
+                    card.readButton.Click += new EventHandler(this.ReadBook_Click);
+                    card.deleteButton.Click += new EventHandler(this.DeleteBook_Click);
                     if (isOldBooks)
                     {
-                        list_book.BackColor = Color.White;
-                        list_book.cataloguePanel.BackColor = Color.White;
+                        card.BackColor = Color.White;
+                        card.cataloguePanel.BackColor = Color.White;
                     }
                     Invoke(new AddControlHandle(AddToShelf), new object[]
                     {
-                        list_book
+                        card
                     });
                 }
             }
@@ -598,7 +598,7 @@ namespace VellaTro
             {
                 return;
             }
-            BookCard list_book = new BookCard
+            BookCard card = new BookCard
             {
                 BookTitle = name,
                 BookPath = bookPath
@@ -606,7 +606,7 @@ namespace VellaTro
             try
             {
                 //加载目录树
-                list_book.ChapterTitles = LoadChapterTitles(list_book.BookPath);
+                card.ChapterTitles = LoadChapterTitles(card.BookPath);
 
             }
             catch (Exception e)
@@ -617,18 +617,18 @@ namespace VellaTro
 
             //添加书籍数据进入本地书籍列表
             this.books_list.Add(book);
-            list_book.readButton.Click += new EventHandler(this.ReadBook_Click);
-            list_book.deleteButton.Click += new EventHandler(this.DeleteBook_Click);
+            card.readButton.Click += new EventHandler(this.ReadBook_Click);
+            card.deleteButton.Click += new EventHandler(this.DeleteBook_Click);
             Invoke(new AddControlHandle(AddToShelf), new object[]
             {
-                list_book
+                card
             });
             Invoke(new InvokeHandle(ShowSidePanel));
         }
 
         private void ConvertToDb(string filename, string type)
         {
-            using (System.IO.FileStream fs = new FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite))
+            using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
             {
                 fs.Position = 0L;
                 fs.WriteByte(0x53);
@@ -666,20 +666,20 @@ namespace VellaTro
 
         private void DeleteBook_Click(object sender, EventArgs e)//删除按钮
         {
-            BookCard mid = (sender as SkinButton).Parent as BookCard;
-            if (MessageBox.Show("确定删除：" + mid.BookTitle + "？", "提示",
+            BookCard card = (sender as SkinButton).Parent as BookCard;
+            if (MessageBox.Show("确定删除：" + card.BookTitle + "？", "提示",
                                 MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
             {
                 //删除本地书籍
                 try
                 {
-                    if (System.IO.File.Exists(mid.BookPath))
+                    if (File.Exists(card.BookPath))
                     {
-                        System.IO.File.Delete(mid.BookPath);
+                        File.Delete(card.BookPath);
                         RefreshShelf_Click(null, null);
                     }
                 }
-                catch (System.IO.IOException x)
+                catch (IOException x)
                 {
                     MessageBox.Show("错误：" + x.Message, "删除书籍失败");
                 }
@@ -695,9 +695,9 @@ namespace VellaTro
 
             mainTabControl.SelectedIndex = 1;
 
-            BookCard ext = (sender as SkinButton).Parent as BookCard;
-            this.connectionString = "data source =" + ext.BookPath;
-            openBookTitle = ext.BookTitle;
+            BookCard card = (sender as SkinButton).Parent as BookCard;
+            this.connectionString = "data source =" + card.BookPath;
+            openBookTitle = card.BookTitle;
 
             InitReader();//列表选项加载
             isBindingChapters = true;
@@ -730,7 +730,7 @@ namespace VellaTro
                             command.ExecuteNonQuery();
                             return;
                         }
-                        catch (System.Exception x)
+                        catch (Exception x)
                         {
                             return;
                         }

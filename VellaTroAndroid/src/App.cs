@@ -12,14 +12,14 @@ namespace VellaTro
     /// </summary>
     public class App : Application
     {
-        public static Action ShowQuestionaireDelegate;
+        public static Action ShowShopDelegate;
 
         public override void OnFrameworkInitializationCompleted()
         {
             if (ApplicationLifetime is ISingleViewApplicationLifetime singleView)
             {
                 var shop = new Button { Content = "进入店铺", HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
-                shop.Click += (sender, e) => ShowQuestionaireDelegate?.Invoke();
+                shop.Click += (sender, e) => ShowShopDelegate?.Invoke();
                 singleView.MainView = shop;
             }
             if (JNIHelper.CheckStoragePermissionAction != null && !JNIHelper.CheckStoragePermissionAction())

@@ -27,18 +27,18 @@ namespace VellaTro.Android
         {
             // The shared JNIHelper members are set here, before the Avalonia app is built, so
             // shared code can call them once the app runs.
-            VellaTro.JNIHelper.currentEnv = JNIEnv.Handle;
+            JNIHelper.currentEnv = JNIEnv.Handle;
 
-            VellaTro.JNIHelper.SDK_INT = (int)Build.VERSION.SdkInt;
+            JNIHelper.SDK_INT = (int)Build.VERSION.SdkInt;
             // The delegates capture this activity, so shared code reaches Android APIs without
             // referencing Android types.
-            VellaTro.JNIHelper.ShowStoragePermissionSettingsAction = () => ShowStoragePermissionSettings();
-            VellaTro.App.ShowQuestionaireDelegate = () => ShowQuestionaire();
-            VellaTro.JNIHelper.CheckStoragePermissionAction = () => CheckStoragePermission(); ;
+            JNIHelper.ShowStoragePermissionSettingsAction = () => ShowStoragePermissionSettings();
+            App.ShowShopDelegate = () => ShowShop();
+            JNIHelper.CheckStoragePermissionAction = () => CheckStoragePermission();
             return base.CustomizeAppBuilder(builder)
                 .WithInterFont();
         }
-        protected override void OnCreate(global::Android.OS.Bundle savedInstanceState)
+        protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
         }
@@ -55,7 +55,7 @@ namespace VellaTro.Android
                 }
                 else
                 {
-                    return ContextCompat.CheckSelfPermission(this, global::Android.Manifest.Permission.WriteExternalStorage) == global::Android.Content.PM.Permission.Granted;
+                    return ContextCompat.CheckSelfPermission(this, global::Android.Manifest.Permission.WriteExternalStorage) == Permission.Granted;
                 }
             }
             catch (Exception ex)
@@ -110,7 +110,7 @@ namespace VellaTro.Android
                     global::Android.Manifest.Permission.WriteExternalStorage
              };
 
-        public void ShowQuestionaire()
+        public void ShowShop()
         {
             string appUrl = "taobao://shop.m.taobao.com/shop/shop_index.htm?shop_id=000000000";
             var appContext = global::Android.App.Application.Context;

@@ -60,7 +60,7 @@ namespace VellaTro.Tests
             Assert.IsType<App>(Avalonia.Application.Current);
             Assert.NotEqual(IntPtr.Zero, JNIHelper.currentEnv);
             Assert.Equal(30, JNIHelper.SDK_INT);
-            Assert.NotNull(App.ShowQuestionaireDelegate);
+            Assert.NotNull(App.ShowShopDelegate);
         }
 
         [Theory]
