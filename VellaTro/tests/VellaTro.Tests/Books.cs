@@ -9,7 +9,7 @@ using System.Text;
 
 namespace VellaTro.Tests
 {
-    // Book files as shared/JOBS.md describes them. Chapter ids are 10, 20, 30 ... so that an id is
+    // Book files in the format the program reads. Chapter ids are 10, 20, 30 ... so that an id is
     // never mistaken for a position.
     public static class Books
     {

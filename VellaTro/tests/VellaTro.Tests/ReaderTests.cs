@@ -21,7 +21,7 @@ namespace VellaTro.Tests
         private static string Title(FormMain form) => Ui.Get<Label>(form, "chapterTitleLabel").Text;
 
         [Fact]
-        public void D8_ReadButtonOpensContentsAtSavedChapterWithBookmarks() => Ui.Run(() =>
+        public void ReadButtonOpensContentsAtSavedChapterWithBookmarks() => Ui.Run(() =>
         {
             FormMain form = OpenBook(alias: "2", labels: ",第1章,第3章");
             Assert.Equal(new[] { "10", "20", "30" }, Ui.Strings(form, "chapterIds"));
@@ -40,14 +40,14 @@ namespace VellaTro.Tests
         [InlineData("-3", 0)]
         [InlineData("abc", 0)]
         [InlineData("1", 1)]
-        public void D8_AliasFallsBackToTheFirstChapter(string alias, int index) => Ui.Run(() =>
+        public void AliasFallsBackToTheFirstChapter(string alias, int index) => Ui.Run(() =>
         {
             FormMain form = OpenBook(alias: alias);
             Assert.Equal(index, Ui.Get<FastList>(form, "tocListView").SelectedItemIndex);
         });
 
         [Fact]
-        public void D9_ImageChapterShowsEachChunkAsAPage() => Ui.Run(() =>
+        public void ImageChapterShowsEachChunkAsAPage() => Ui.Run(() =>
         {
             FormMain form = OpenBook("0");
             var pages = Ui.Get<Panel>(form, "viewPanel").Controls.OfType<ImagePageView>().ToList();
@@ -57,7 +57,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D9_TextChapterShowsTextAndPictures() => Ui.Run(() =>
+        public void TextChapterShowsTextAndPictures() => Ui.Run(() =>
         {
             FormMain form = OpenBook("1");
             var text = Ui.Get<SkinChatRichTextBox>(form, "contentRichTextBox");
@@ -70,7 +70,7 @@ namespace VellaTro.Tests
         [Theory]
         [InlineData("0")]
         [InlineData("1")]
-        public void D9_PdfChapterAsListOrSinglePage(string tag2) => Ui.Run(() =>
+        public void PdfChapterAsListOrSinglePage(string tag2) => Ui.Run(() =>
         {
             FormMain form = OpenBook("2", tag2: tag2);
             var panel = Ui.Get<Panel>(form, "viewPanel");
@@ -85,7 +85,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D10_ClickPrevNextOpenChapters() => Ui.Run(() =>
+        public void ClickPrevNextOpenChapters() => Ui.Run(() =>
         {
             FormMain form = OpenBook();
             var list = Ui.Get<FastList>(form, "tocListView");
@@ -104,7 +104,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D11_ChapterSearchFiltersAndKeepsIdsAligned() => Ui.Run(() =>
+        public void ChapterSearchFiltersAndKeepsIdsAligned() => Ui.Run(() =>
         {
             FormMain form = OpenBook();
             var box = Ui.Get<SkinTextBox>(form, "txt_chapter_search");
@@ -120,7 +120,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D12_ZoomResizesImagesTextAndPdf() => Ui.Run(() =>
+        public void ZoomResizesImagesTextAndPdf() => Ui.Run(() =>
         {
             FormMain form = OpenBook("0");
             var bar = Ui.Get<SkinTrackBar>(form, "zoomTrackBar");
@@ -158,7 +158,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D13_DragWheelAndPictureDialog() => Ui.Run(() =>
+        public void DragWheelAndPictureDialog() => Ui.Run(() =>
         {
             FormMain form = OpenBook("0");
             var panel = Ui.Get<Panel>(form, "viewPanel");
@@ -186,7 +186,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D19_BackToShelfClearsAndClosingSavesTheChapter() => Ui.Run(() =>
+        public void BackToShelfClearsAndClosingSavesTheChapter() => Ui.Run(() =>
         {
             string book = Books.Make(Path.Combine(Books.NewDir(), "书.db"), "1", labels: ",第2章");
             FormMain form = Ui.Open(book);

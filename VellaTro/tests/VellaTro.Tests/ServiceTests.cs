@@ -20,7 +20,7 @@ namespace VellaTro.Tests
         }
 
         [Fact]
-        public void D14_BookmarksAddListOpenDeleteAndPersist() => Ui.Run(() =>
+        public void BookmarksAddListOpenDeleteAndPersist() => Ui.Run(() =>
         {
             string book = Books.Make(Path.Combine(Books.NewDir(), "书.db"));
             FormMain form = Read(book);
@@ -47,7 +47,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D14_BookmarkThatNamesNoChapterOpensNothing() => Ui.Run(() =>
+        public void BookmarkThatNamesNoChapterOpensNothing() => Ui.Run(() =>
         {
             // A title with a comma is stored comma-joined and comes back in pieces.
             FormMain form = Read(Books.Make(Path.Combine(Books.NewDir(), "书.db"), labels: ",第2章,上"));
@@ -56,7 +56,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D15_GlobalSearchPicksAndOpensTheFirstMatch() => Ui.Run(() =>
+        public void GlobalSearchPicksAndOpensTheFirstMatch() => Ui.Run(() =>
         {
             FormMain form = Read(Books.Make(Path.Combine(Books.NewDir(), "书.db"), search: true));
             var button = Ui.Get<SkinButton>(form, "btn_global_search");
@@ -79,7 +79,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D16_PaidChapterAsksToRegisterAndStaysRefused() => Ui.Run(() =>
+        public void PaidChapterAsksToRegisterAndStaysRefused() => Ui.Run(() =>
         {
             string book = Books.Make(Path.Combine(Books.NewDir(), "书.db"), tag1: "0", alias: "1");
             Ui.Server("data.txt", Data);
@@ -109,7 +109,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D17_ServerDataIsShownAndCachedCacheReadWhenDown() => Ui.Run(() =>
+        public void ServerDataIsShownAndCachedCacheReadWhenDown() => Ui.Run(() =>
         {
             string book = Books.Make(Path.Combine(Books.NewDir(), "书.db"));
             Ui.Server("data.txt", Data);
@@ -128,7 +128,7 @@ namespace VellaTro.Tests
         [Theory]
         [InlineData("9.0.0.0", true)]
         [InlineData("1.0.0.0", false)]
-        public void D18_UpdateCheckTellsOfANewerVersion(string version, bool told) => Ui.Run(() =>
+        public void UpdateCheckTellsOfANewerVersion(string version, bool told) => Ui.Run(() =>
         {
             Ui.Server("win_update/update.xml", "<UpdateInfo><version>" + version + "</version></UpdateInfo>");
             Ui.Open(Books.Make(Path.Combine(Books.NewDir(), "书.db")));
@@ -137,7 +137,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D20_AboutAndLinksOpen() => Ui.Run(() =>
+        public void AboutAndLinksOpen() => Ui.Run(() =>
         {
             string log = Path.Combine(Books.NewDir(), "urls.log");
             Environment.SetEnvironmentVariable("XDG_OPEN_LOG", log);

@@ -8,7 +8,7 @@ namespace VellaTro.Tests
     public class ShelfTests
     {
         [Fact]
-        public void D1_OpensOnTheShelfWithACardForEachBook() => Ui.Run(() =>
+        public void OpensOnTheShelfWithACardForEachBook() => Ui.Run(() =>
         {
             string dir = Books.NewDir();
             FormMain form = Ui.Open(Books.Make(Path.Combine(dir, "甲.db")), Books.Make(Path.Combine(dir, "乙.db")));
@@ -18,7 +18,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D1_EmptyOrMissingConfigSaysNoBooks() => Ui.Run(() =>
+        public void EmptyOrMissingConfigSaysNoBooks() => Ui.Run(() =>
         {
             Ui.Open();
             Assert.True(Ui.Said("未找到书籍"));
@@ -51,7 +51,7 @@ namespace VellaTro.Tests
         }
 
         [Fact]
-        public void D2_TsAndDatBooksArePatchedAndListed() => Ui.Run(() =>
+        public void TsAndDatBooksArePatchedAndListed() => Ui.Run(() =>
         {
             string dir = Books.NewDir(), folder = Books.NewDir();
             string ts = Disguise(Make(dir, "甲"), ".ts");
@@ -64,7 +64,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D2_DuplicateNamesOnceDamagedBooksReportedAndSkipped() => Ui.Run(() =>
+        public void DuplicateNamesOnceDamagedBooksReportedAndSkipped() => Ui.Run(() =>
         {
             string a = Books.NewDir(), b = Books.NewDir();
             Make(a, "甲");
@@ -76,7 +76,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D3_DroppedBooksAreSavedWrongSuffixRefusedMissingEntriesDropped() => Ui.Run(() =>
+        public void DroppedBooksAreSavedWrongSuffixRefusedMissingEntriesDropped() => Ui.Run(() =>
         {
             string dir = Books.NewDir();
             string gone = Path.Combine(dir, "无.db");
@@ -92,7 +92,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D4_FolderButtonAddsTheChosenFolderCancelAddsNothing() => Ui.Run(() =>
+        public void FolderButtonAddsTheChosenFolderCancelAddsNothing() => Ui.Run(() =>
         {
             string dir = Books.NewDir();
             Make(dir, "甲");
@@ -112,7 +112,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D5_RefreshReloadsFromConfig() => Ui.Run(() =>
+        public void RefreshReloadsFromConfig() => Ui.Run(() =>
         {
             string dir = Books.NewDir();
             FormMain form = Ui.Open(Make(dir, "甲"));
@@ -122,7 +122,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D6_SearchShowsMatchingCardsClearShowsAll() => Ui.Run(() =>
+        public void SearchShowsMatchingCardsClearShowsAll() => Ui.Run(() =>
         {
             string dir = Books.NewDir();
             FormMain form = Ui.Open(Make(dir, "甲书"), Make(dir, "乙书"));
@@ -136,7 +136,7 @@ namespace VellaTro.Tests
         });
 
         [Fact]
-        public void D7_DeleteAsksThenRemovesTheBook() => Ui.Run(() =>
+        public void DeleteAsksThenRemovesTheBook() => Ui.Run(() =>
         {
             string dir = Books.NewDir();
             string book = Make(dir, "甲");

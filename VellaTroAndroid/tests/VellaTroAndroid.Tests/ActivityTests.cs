@@ -54,7 +54,7 @@ namespace VellaTro.Tests
         }
 
         [Fact]
-        public void A1_StartHandsOnDelegatesAndTheAppAsksForStorage()
+        public void StartHandsOnDelegatesAndTheAppAsksForStorage()
         {
             Assert.Equal(new[] { Settings }, StartLog);
             Assert.IsType<App>(Avalonia.Application.Current);
@@ -68,7 +68,7 @@ namespace VellaTro.Tests
         [InlineData(30, false, true, false)]
         [InlineData(29, false, true, true)]
         [InlineData(29, true, false, false)]
-        public void A2_StorageCheckFollowsTheApiLevel(int sdk, bool manager, bool granted, bool expected)
+        public void StorageCheckFollowsTheApiLevel(int sdk, bool manager, bool granted, bool expected)
         {
             Given(sdk, manager, granted);
             Assert.Equal(expected, JNIHelper.CheckStoragePermissionAction());
@@ -79,7 +79,7 @@ namespace VellaTro.Tests
         [InlineData(30, true, "mounted", null)]
         [InlineData(29, false, "mounted", "requestPermissions android.permission.WRITE_EXTERNAL_STORAGE 1000")]
         [InlineData(29, false, "removed", null)]
-        public void A3_AskingForStorage(int sdk, bool manager, string storage, string asked)
+        public void AskingForStorage(int sdk, bool manager, string storage, string asked)
         {
             Given(sdk, manager, storage: storage);
             JNIHelper.ShowStoragePermissionSettingsAction();
@@ -89,7 +89,7 @@ namespace VellaTro.Tests
         [Theory]
         [InlineData(false, "startActivity android.intent.action.VIEW https://shop.example/")]
         [InlineData(true, "startActivity android.intent.action.VIEW taobao://shop.m.taobao.com/shop/shop_index.htm?shop_id=000000000")]
-        public void A4_ShopButtonOpensTheAppOrTheWebPage(bool taobao, string started)
+        public void ShopButtonOpensTheAppOrTheWebPage(bool taobao, string started)
         {
             Given(30);
             if (taobao)
