@@ -306,7 +306,7 @@ namespace VellaTro
             Point mouse = Control.MousePosition;
             if (e.Button == MouseButtons.Left)
             {
-                Point _move = new Point(mouse.X - mouseOffset.X
+                Point move = new Point(mouse.X - mouseOffset.X
     , mouse.Y - mouseOffset.Y);
                 if (mouse.X != mouseOffset.X || mouse.Y != mouseOffset.Y)
                 {
@@ -314,8 +314,8 @@ namespace VellaTro
                     // set, so the current value is negated before the pointer delta is subtracted.
                     // Dragging 10 px right moves the offset 10 px left, and the content follows
                     // the pointer.
-                    viewPanel.AutoScrollPosition = new Point(-viewPanel.AutoScrollPosition.X - _move.X
-                        , -viewPanel.AutoScrollPosition.Y - _move.Y);
+                    viewPanel.AutoScrollPosition = new Point(-viewPanel.AutoScrollPosition.X - move.X
+                        , -viewPanel.AutoScrollPosition.Y - move.Y);
                 }
 
             }
