@@ -1,6 +1,6 @@
 // Stand-in for FSLib.App.SimpleUpdater, which no registry serves: fetches the update file in the
 // background, compares the version it names (<version> element or attribute) with the program's,
-// and tells the user when a newer one exists.
+// and tells the user when a newer one exists, on the thread that asked (the UI thread).
 using System;
 using System.Net;
 using System.Reflection;
@@ -17,6 +17,7 @@ namespace FSLib.App.SimpleUpdater
         public static void CheckUpdateSimple(string urlTemplate, string fileName)
         {
             Version current = Assembly.GetCallingAssembly().GetName().Version;
+            SynchronizationContext caller = SynchronizationContext.Current ?? new SynchronizationContext();
             new Thread(() =>
             {
                 try
@@ -33,8 +34,8 @@ namespace FSLib.App.SimpleUpdater
                     var latest = new Version(node.InnerText.Trim());
                     if (latest > current)
                     {
-                        MessageBox.Show("发现新版本 " + latest + "（当前版本 " + current + "），请前往官网下载更新。", "更新提示",
-                            MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        caller.Post(_ => MessageBox.Show("发现新版本 " + latest + "（当前版本 " + current + "），请前往官网下载更新。",
+                            "更新提示", MessageBoxButtons.OK, MessageBoxIcon.Information), null);
                     }
                 }
                 catch (Exception)
